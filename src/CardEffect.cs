@@ -1,0 +1,231 @@
+using SynoNix;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Base of all card effects: a MonoBehaviour whose coroutine-style routine plays on a card or a
+/// hero and, by default, destroys its own game object when done.
+/// </summary>
+public class CardEffect : MonoBehaviour
+{
+  public bool DestroyGameObjectAfterRoutine = true;
+
+  public Card ParentCard { get; set; }
+
+  public BoardHeroPickingInfos ParentHero { get; set; }
+
+  public virtual void Initialize(object data)
+  {
+  }
+
+  /// <summary>
+  /// Drives the subclass routine, then optionally destroys the effect. With neither a card nor a
+  /// hero parent nothing runs, and the object is not destroyed either.
+  /// </summary>
+  public IEnumerable<Routine> EffectRoutine()
+  {
+    if ((UnityEngine.Object) this.ParentCard == (UnityEngine.Object) null && (UnityEngine.Object) this.ParentHero == (UnityEngine.Object) null)
+    {
+      yield break;
+    }
+    IEnumerator<Routine> enumerator = this.EffectRoutineInternal().GetEnumerator();
+    if (enumerator != null)
+    {
+      while (enumerator.MoveNext())
+      {
+        Routine current = enumerator.Current;
+        yield return current;
+      }
+      enumerator = (IEnumerator<Routine>) null;
+    }
+    // Destruction comes after the last yielded routine, so an effect is never removed while its
+    // own steps are still waiting.
+    if (this.DestroyGameObjectAfterRoutine)
+    {
+      IEnumerator<Routine> enumerator2 = CardEffect.DestroyEffect(this).GetEnumerator();
+      if (enumerator2 != null)
+      {
+        while (enumerator2.MoveNext())
+        {
+          Routine current = enumerator2.Current;
+          yield return current;
+        }
+      }
+    }
+  }
+
+  /// <summary>
+  /// Subclasses yield their steps here; the base yields nothing, so a bare CardEffect only destroys
+  /// itself.
+  /// </summary>
+  protected virtual IEnumerable<Routine> EffectRoutineInternal()
+  {
+    yield break;
+  }
+
+  /// <summary>
+  /// Does nothing when the cheat flag disables effects or when the template or card is missing; no
+  /// instance is created in that case.
+  /// </summary>
+  public static IEnumerable<Routine> InstantiateAndRunEffect(
+    CardEffect effect_template,
+    Card parent_card,
+    CardEffect.EffectDestructionOverride destruction_override = CardEffect.EffectDestructionOverride.UseDefault)
+  {
+    if (!(Singleton<CheatManager>.Instance.NoEffect || (Object) effect_template == (Object) null || (Object) parent_card == (Object) null))
+    {
+      CardEffect effect = CardEffect.InstantiateEffect(effect_template, parent_card, destruction_override);
+      IEnumerator<Routine> enumerator = CardEffect.RunEffect(effect).GetEnumerator();
+      if (enumerator != null)
+      {
+        while (enumerator.MoveNext())
+        {
+          Routine current = enumerator.Current;
+          yield return current;
+        }
+      }
+    }
+  }
+
+  /// <summary>
+  /// Clones the template under the card at local origin. UseDefault keeps whatever
+  /// DestroyGameObjectAfterRoutine the template was authored with.
+  /// </summary>
+  public static CardEffect InstantiateEffect(
+    CardEffect effect_template,
+    Card parent_card,
+    CardEffect.EffectDestructionOverride destruction_override = CardEffect.EffectDestructionOverride.UseDefault)
+  {
+    CardEffect instance = Object.Instantiate<CardEffect>(effect_template);
+    instance.transform.SetParent(parent_card.transform);
+    instance.transform.localPosition = Vector3.zero;
+    instance.ParentCard = parent_card;
+    switch (destruction_override)
+    {
+      case CardEffect.EffectDestructionOverride.ForceDestroy:
+        instance.DestroyGameObjectAfterRoutine = true;
+        break;
+      case CardEffect.EffectDestructionOverride.ForceKeep:
+        instance.DestroyGameObjectAfterRoutine = false;
+        break;
+    }
+    return instance;
+  }
+
+  /// <summary>
+  /// Hero counterpart of InstantiateAndRunEffect; it always attaches to the hero itself, never to
+  /// the mana text.
+  /// </summary>
+  public static IEnumerable<Routine> InstantiateAndRunEffectOnHero(
+    CardEffect effect_template,
+    BoardHeroPickingInfos parent_hero,
+    CardEffect.EffectDestructionOverride destruction_override = CardEffect.EffectDestructionOverride.UseDefault)
+  {
+      if (!(Singleton<CheatManager>.Instance.NoEffect || (Object)effect_template == (Object)null || (Object)parent_hero == (Object)null))
+      {
+          var instance = CardEffect.InstantiateEffectHero(effect_template, parent_hero, false, destruction_override);
+          var enumerator = CardEffect.RunEffect(instance).GetEnumerator();
+          if (enumerator != null)
+          {
+              while (enumerator.MoveNext())
+              {
+                  var current = enumerator.Current;
+                  yield return current;
+              }
+          }
+      }
+  }
+
+  /// <summary>
+  /// When is_played_on_mana is true the effect is reparented to the owner's mana text, but
+  /// ParentHero is still the hero.
+  /// </summary>
+  public static CardEffect InstantiateEffectHero(
+    CardEffect effect_template,
+    BoardHeroPickingInfos parent_hero,
+    bool is_played_on_mana,
+    CardEffect.EffectDestructionOverride destruction_override = CardEffect.EffectDestructionOverride.UseDefault)
+  {
+    // Instantiating with a parent and then calling SetParent again is redundant in the hero
+    // branch; only the final parent matters.
+    CardEffect cardEffect = Object.Instantiate<CardEffect>(effect_template, parent_hero.transform);
+    if (is_played_on_mana)
+    {
+      cardEffect.transform.SetParent(Board.Get.GetPlayerBoard(parent_hero.PlayerType).ManaText.transform);
+    }
+    else
+    {
+      cardEffect.transform.SetParent(parent_hero.transform);
+    }
+    // Reset after reparenting so the effect sits exactly on its new parent.
+    cardEffect.transform.localPosition = Vector3.zero;
+    cardEffect.ParentHero = parent_hero;
+    switch (destruction_override)
+    {
+      case CardEffect.EffectDestructionOverride.ForceDestroy:
+        cardEffect.DestroyGameObjectAfterRoutine = true;
+        break;
+      case CardEffect.EffectDestructionOverride.ForceKeep:
+        cardEffect.DestroyGameObjectAfterRoutine = false;
+        break;
+    }
+    return cardEffect;
+  }
+
+  public static IEnumerable<Routine> RunEffect(CardEffect effect)
+  {
+    IEnumerator<Routine> enumerator = effect.EffectRoutine().GetEnumerator();
+    if (enumerator != null)
+    {
+      while (enumerator.MoveNext())
+      {
+        Routine current = enumerator.Current;
+        yield return current;
+      }
+    }
+  }
+
+  /// <summary>
+  /// Object.Destroy is deferred to the end of the frame, so the effect still exists for the rest of
+  /// this step.
+  /// </summary>
+  public static IEnumerable<Routine> DestroyEffect(CardEffect effect)
+  {
+    if ((Object) effect != (Object) null && (Object) effect.gameObject != (Object) null)
+      Object.Destroy((Object) effect.gameObject);
+    yield break;
+  }
+
+  /// <summary>
+  /// Never and Always ignore the card; the other two compare the card owner with User or AI, so
+  /// ParentCard must be set for them.
+  /// </summary>
+  protected bool CardOwnerMatchesCondition(CardEffect.ParentCardOwnerCondition condition)
+  {
+    switch (condition)
+    {
+      case CardEffect.ParentCardOwnerCondition.Never:
+        return false;
+      case CardEffect.ParentCardOwnerCondition.Always:
+        return true;
+      default:
+        // ParentCardOwnerIsPlayer maps to User and ParentCardOwnerIsOpponent to AI.
+        return this.ParentCard.Owner == (condition == CardEffect.ParentCardOwnerCondition.ParentCardOwnerIsOpponent ? PLAYER_TYPE.AI : PLAYER_TYPE.User);
+    }
+  }
+
+  public enum ParentCardOwnerCondition
+  {
+    Never,
+    Always,
+    ParentCardOwnerIsPlayer,
+    ParentCardOwnerIsOpponent,
+  }
+
+  public enum EffectDestructionOverride
+  {
+    UseDefault,
+    ForceDestroy,
+    ForceKeep,
+  }
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+public class CardEffectInstantiateParticles : CardEffectInstantiate
+{
+  [Header("Particles specific")]
+  public float ParticlesRotation;
+  public CardEffect.ParentCardOwnerCondition RotationCondition;
+
+  /// <summary>
+  /// Sets the particle start rotation only when the card owner matches the condition, converting
+  /// degrees to radians: 90 becomes about 1.571.
+  /// </summary>
+  protected override void InstanceCreated()
+  {
+    if (!this.CardOwnerMatchesCondition(this.RotationCondition))
+      return;
+    ParticleSystem component = this.instance.GetComponent<ParticleSystem>();
+    component.startRotation = this.ParticlesRotation * ((float) Math.PI / 180f);
+  }
+}

@@ -1,0 +1,26 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class CardEffectTweenSlotScale : CardEffectTween
+{
+    public Vector3 StartScale;
+    public Vector3 EndScale;
+    public bool InvertTweenOrder;
+
+    protected override void StartTween()
+    {
+        // Scales the slot's card indicator; InvertTweenOrder swaps the two scales so the same
+        // asset plays the opposite way.
+        Transform transform = this.ParentCard.GetComponentInParent<BoardCardSlot>().AttachedCardIndicator.transform;
+        if (this.InvertTweenOrder)
+        {
+            transform.localScale = this.EndScale;
+            transform.DOScale(this.StartScale, this.TweenDuration);
+        }
+        else
+        {
+            transform.localScale = this.StartScale;
+            transform.DOScale(this.EndScale, this.TweenDuration);
+        }
+    }
+}

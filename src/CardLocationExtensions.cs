@@ -1,0 +1,13 @@
+public static class CardLocationExtensions
+{
+    public static bool InDeck(this CARD_LOCATION location)
+    { return location == CARD_LOCATION.Deck; }
+
+    /// <summary>
+    /// This is true only for Hand itself.
+    /// </summary>
+    public static bool InHand(this CARD_LOCATION location)
+    {
+        return location == CARD_LOCATION.Hand && location <= CARD_LOCATION.PlayHand2;
+    }
+}

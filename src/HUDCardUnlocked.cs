@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HUDCardUnlocked : MonoBehaviour {
+
+	public Image ImageComponentLink;
+
+	[HideInInspector]
+	public string CardToUnlockName = "card_1001";
+
+	/// <summary>
+	/// Runs once when the popup is first enabled, so CardToUnlockName must be set before
+	/// activation; a second unlock reuses the popup without Start running again.
+	/// </summary>
+	void Start () {
+        // Generate Card Texture
+        Texture2D generated_texture;
+        Sprite generated_sprite;
+        CardData card_to_unlock = Resources.Load<CardData>(CardData.GetCardResourceName(CardToUnlockName)) as CardData;
+        generated_texture = TextureGenerator.Get.GenerateHandCardTexture(card_to_unlock);
+        generated_sprite = Sprite.Create(generated_texture, new Rect(0, 0, generated_texture.width, generated_texture.height), Vector2.zero);
+        ImageComponentLink.sprite = generated_sprite;
+
+        // Save unlocked card
+        SaveManager.Instance.SaveValue(SaveManager.GetCardStatusKey(CardToUnlockName), 0);
+    }
+
+}

@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using SynoNix;
+
+/// <summary>
+/// One full turn: update player infos, draw, optional invocation, turn-start animations and input
+/// resets, then the start-turn ritual.
+/// </summary>
+public class PlayerTurnRoutine : SequentialRoutine
+{
+    private readonly PLAYER_TYPE playerType;
+
+    public PlayerTurnRoutine(PLAYER_TYPE player_type)
+    {
+        // Turn ownership is set when the routine is built, not when it starts running.
+        BattleManager.TurnPlayerType = player_type;
+        playerType = player_type;
+
+        Enumerator = Routine();
+    }
+
+    public override string ToString()
+    {
+        return base.ToString() + " : " + playerType.ToString();
+    }
+
+    private IEnumerator<Routine> Routine()
+    {
+        foreach (Routine increment_and_refill_routine in BattleManager.UpdatePlayerInfos())
+        {
+            yield return increment_and_refill_routine;
+        }
+
+        // Updating player infos can end the game; nothing else runs after that.
+        if (BattleManager.Get.GameIsOver)
+        {
+            yield break;
+        }
+
+        foreach (Routine draw_card_routine in DrawCardsForDeck(Board.Get.GetDeck(playerType)))
+        {
+            yield return draw_card_routine;
+        }
+
+        if (Board.Get.GetDeck(playerType).HasInvokableCard())
+        {
+            yield return new CardInvocationRoutine(playerType);
+        }
+
+        BoardCards board_cards = Board.Get.GetBoardCards(playerType);
+
+        foreach (BoardCard card in board_cards.Cards)
+        {
+            foreach (Routine routine in card.CardBehaviour.PlayAnimationTurnStart())
+            {
+                yield return routine;
+            }
+
+            foreach (Routine routine in card.ActiveCardInputController.ResetStatesAndUpdateDeselectedState())
+            {
+                yield return routine;
+            }
+        }
+
+        foreach (CardItem item in BattleManager.GetPlayerInfos(playerType).Items)
+        {
+            foreach (Routine routine in item.ActiveCardItemInputController.ResetStatesAndUpdateDeselectedState())
+            {
+                yield return routine;
+            }
+
+            foreach (Routine routine in item.PlayAnimationTurnStart())
+            {
+                yield return routine;
+            }
+        }
+
+        yield return new StartTurnRitualRoutine(playerType);
+    }
+
+    /// <summary>
+    /// Draws either until the hand is full or exactly DrawCardCount cards, whichever the hand
+    /// options select, and never past an empty deck.
+    /// </summary>
+    private IEnumerable<Routine> DrawCardsForDeck(Deck deck)
+    {
+        int drawn_card_count = 0;
+
+        while (deck.CardCount > 0)
+        {
+            if (deck.Hand.IsFull)
+            {
+                // Shows the full-hand message only when the hand is already full before a draw.
+                HUDManager.Get.DisplayErrorMessage("UCG.Error_Draw_HandIsFull");
+                break;
+            }
+
+            // A DrawCardCount of zero or less disables drawing even in fill-the-hand mode.
+            if (deck.Hand.Options.DrawCardCount <= 0)
+            {
+                break;
+            }
+
+            HUDAttackButton.Get.GoToWaitState("Draw");
+            yield return new DrawCardRoutine(deck, false);
+
+            drawn_card_count++;
+
+            if (deck.Hand.Options.DrawCardsUntilHandIsFull)
+            {
+                if (deck.Hand.IsFull)
+                {
+                    break;
+                }
+            }
+            else
+            {
+                if (drawn_card_count == deck.Hand.Options.DrawCardCount)
+                {
+                    break;
+                }
+            }
+        }
+    }
+}
