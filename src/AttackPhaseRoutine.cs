@@ -34,6 +34,6 @@ public class AttackPhaseRoutine : SequentialRoutine
 			}
 		}
 
-		yield return new PropagateEventRoutine(CardEventBehaviourType.BattlePhaseEnd, null);
+		yield return new PropagateEventRoutine(CardEventBehaviourType.BattlePhaseEnd, null, false);
 	}
 }

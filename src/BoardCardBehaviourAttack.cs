@@ -48,7 +48,7 @@ public class BoardCardBehaviourAttack : CardBehaviour<CardBehaviourAttackData, A
 	{
 		switch (instigator)
 		{
-			case CardEventInstigatorType.CARD:
+			case CardEventInstigatorType.OwningCard:
 				if (game_event == CardEventBehaviourType.Battlecry)
 				{
 					if (CurrentBehaviorData.Windfury && WindfuryCardEffect != null)
@@ -453,7 +453,7 @@ public class BoardCardBehaviourAttack : CardBehaviour<CardBehaviourAttackData, A
 
 					// Index order is mirrored between the local player's board and the other
 					// board. This keeps the left and right effects matching the screen side.
-					if (opposing_card.Owner == BattleManager.LocalPlayerIdentifier)
+					if (opposing_card.Owner == PLAYER_TYPE.User)
 					{
 						is_right = card.BoardCardIndex > opposing_card.BoardCardIndex;
 					}

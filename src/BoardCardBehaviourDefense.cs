@@ -41,7 +41,7 @@ public class BoardCardBehaviourDefense : CardBehaviour<CardBehaviourDefenseData,
 	{
 		switch (instigator)
 		{
-			case CardEventInstigatorType.CARD:
+			case CardEventInstigatorType.OwningCard:
 				if (game_event == CardEventBehaviourType.Battlecry)
 				{
 					foreach (Routine routine in InstantiateDivineShieldEffect())

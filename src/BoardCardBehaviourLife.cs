@@ -164,7 +164,7 @@ public class BoardCardBehaviourLife : CardBehaviour<CardBehaviourLifeData, LifeD
             {
                 TMPro.TextMeshPro text = damage_effect_transform.transform.Find("Dmg_FX_Text").GetComponent<TMPro.TextMeshPro>();
                 string copy = text.text;
-                copy = Board.Get.AddToString(copy, attack_points);
+                copy = Board.Get.AddToString(copy, attack_points, false);
                 text.text = copy;
             }
             else
@@ -203,7 +203,7 @@ public class BoardCardBehaviourLife : CardBehaviour<CardBehaviourLifeData, LifeD
             // Reached when no shield overflowed; this includes a shield that fully absorbed the
             // hit, where full attack_points is still taken from health.
             CurrentHealth -= attack_points;
-            foreach (Routine routine in Board.Get.PropagateEvent(CardEventBehaviourType.Damaged, ParentBoardCard))
+            foreach (Routine routine in Board.Get.PropagateEvent(CardEventBehaviourType.Damaged, ParentBoardCard, true))
             {
                 yield return routine;
             }
@@ -342,7 +342,7 @@ public class BoardCardBehaviourLife : CardBehaviour<CardBehaviourLifeData, LifeD
         // pre-heal value.
         if (CurrentHealth < CurrentBehaviorData.MaxHealth)
         {
-            foreach (Routine routine in Board.Get.PropagateEvent(CardEventBehaviourType.IsHealed, ParentBoardCard))
+            foreach (Routine routine in Board.Get.PropagateEvent(CardEventBehaviourType.IsHealed, ParentBoardCard, true))
             {
                 yield return routine;
             }

@@ -13,7 +13,7 @@ using SynoNix;
 public class BoardCards : MonoBehaviour
 {
 	private List<BoardCardSlot>	slotTable			= new List<BoardCardSlot>();
-	private PLAYER_TYPE			owner				= PLAYER_TYPE.NONE;
+	private PLAYER_TYPE			owner				= PLAYER_TYPE.Nobody;
 	public float				OpponentZOffset		= -0.54f;
 	private BoxCollider			boardCollider;
 
@@ -197,7 +197,7 @@ public class BoardCards : MonoBehaviour
 		}
 	}
 
-	public void ToggleCardSlotsCollision( bool empty_slots_are_enabled, bool minions_are_enabled, bool hero_is_enabled, bool board_collider_is_enabled )
+	public void ToggleCardSlotsCollision( bool empty_slots_are_enabled, bool minions_are_enabled, bool hero_is_enabled, bool board_collider_is_enabled = false )
 	{
 		foreach( BoardCardSlot slot in this.slotTable )
 		{

@@ -23,10 +23,9 @@ public class BoardHeroPickingInfos : MonoBehaviour
 
     public void ToggleCollision(bool it_is_enabled)
     {
-        // Disabling maps to OccupiedOurs, which the switch does not draw, so the sprite keeps its
-        // last visibility and color.
+        // Disabling hides the indicator, as BoardCardSlot.ToggleCollision does.
         BoardCardSlot.BoardCardSlotState new_state =
-            it_is_enabled ? BoardCardSlot.BoardCardSlotState.Free : BoardCardSlot.BoardCardSlotState.OccupiedOurs;
+            it_is_enabled ? BoardCardSlot.BoardCardSlotState.Free : BoardCardSlot.BoardCardSlotState.Hidden;
 
         BoxColliderComponentLink.enabled = it_is_enabled;
         SetFreeSlotState(new_state);
@@ -44,8 +43,8 @@ public class BoardHeroPickingInfos : MonoBehaviour
 
     public void OnMouseExit()
     {
-        // Hidden is only set at start, so this keeps the indicator from appearing before the first
-        // toggle.
+        // Hidden is set at start and while picking is disabled, so this keeps the indicator from
+        // appearing then.
         if(CurrentState != BoardCardSlot.BoardCardSlotState.Hidden)
         {
             SetFreeSlotState(BoardCardSlot.BoardCardSlotState.Free);
@@ -54,8 +53,7 @@ public class BoardHeroPickingInfos : MonoBehaviour
 
     private void SetFreeSlotState(BoardCardSlot.BoardCardSlotState new_state)
     {
-        // The state is stored even when unsupported, so OnMouseExit still sees OccupiedOurs as not
-        // hidden.
+        // The state is stored even when unsupported.
         CurrentState = new_state;
         switch(new_state)
         {

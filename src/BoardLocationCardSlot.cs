@@ -53,7 +53,7 @@ public class BoardLocationCardSlot : MonoBehaviour
             Destroy(previous_card.gameObject);
         }
 
-        // World position is kept while reparenting.
+        // Snapped onto the attach point (local position and rotation reset).
         equipment_card.transform.SetParent(attachPoint, true, true);
         LocationCard = equipment_card;
         LocationCard.Location = CARD_LOCATION.Location;

@@ -44,7 +44,7 @@ public class BoardPlayground : MonoBehaviour
 
         // Only the local player gets the real deck; the opponent gets a 60-card placeholder deck
         // so the same Deck component can drive it.
-        if( player_type == PLAYER_TYPE.PLAYER )
+        if( player_type == PLAYER_TYPE.User )
         {
             this.Deck.Initialize( player_type, CARD_LOCATION.Deck, battle_data.PlayerDeckCardData, player_level_data.CompleteDeckOptions );
             this.Deck.Hand.Initialize( player_type, CARD_LOCATION.Hand, OptionsManager.Instance.CurrentOptions.HandOptions, this.HandSpline );

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using StateMachine;
 using SynoNix;
 
 public class CardAttackRoutine : SequentialRoutine

@@ -159,7 +159,7 @@ public abstract class CardBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBehavio
     /// Data must be set before calling this. Buffed data is refreshed before InitializeInternal, so
     /// subclasses can read CurrentBehaviorData there.
     /// </summary>
-    public void Initialize(Card parent_card, BoardCardSlot linked_board_slot)
+    public void Initialize(Card parent_card, BoardCardSlot linked_board_slot = null)
     {
         if (Data == null || Data.Data == null)
         {
@@ -203,7 +203,7 @@ public abstract class CardBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBehavio
 
     public override string GetDescription(CardDescriptionBuilder.Formatter formatter)
     {
-        return CurrentBehaviorData.GetDescription(formatter);
+        return CurrentBehaviorData.GetDescription(formatter, false);
     }
 
     public override void FillDescriptionHintTable(List<HintType> hint_table)

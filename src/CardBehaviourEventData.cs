@@ -275,7 +275,7 @@ public class CardBehaviorPotentialTargetData
             return false;
         }
 
-        if (target_type == CARD_TARGET_TYPE.All)
+        if (target_type == CARD_TARGET_TYPE.NONE)
         {
             return true;
         }

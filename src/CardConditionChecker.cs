@@ -58,8 +58,6 @@ public class CardConditionChecker
     }
 
     // Compute board slot to use with placement rule condition table
-    public enum PLAYER_TYPE {User, AI};
-
     // Return free slot index in board to use depending of RuleType
     public static int GetSlotToUseByAIFromRuleTable(List<PlacementRuleCondition> placement_rule_condition_table, bool it_is_in_target_mode, out PLAYER_TYPE selected_slot_player_type, int excluded_slot_index = -1)
     {
@@ -74,6 +72,9 @@ public class CardConditionChecker
 
         foreach (PlacementRuleCondition _placement_rule_condition in placement_rule_condition_table)
         {
+            // Each rule starts on the AI board, so a User rule that found nothing does not leave
+            // its side to the rules after it.
+            selected_slot_player_type = PLAYER_TYPE.AI;
             switch (_placement_rule_condition.RuleType)
             {
                 case PLACEMENT_RULE_TYPE.Hero:
@@ -175,9 +176,8 @@ public class CardConditionChecker
                 case PLACEMENT_RULE_TYPE.Lowest:
                     {
                         List<int> _found_slot_indexes = new List<int>();
-                        // The comparison starts at 0, not at the first slot's value. So Highest
-                        // only keeps values of 0 or more, and Lowest only keeps values of 0 or
-                        // less. A slot equal to 0 is kept as a tie.
+                        // Seeded by the first candidate slot's value (no slot found yet), so
+                        // negative values count for Highest and positive ones for Lowest.
                         int _attribute_value = 0;
                         List<BoardValuesSlotData> _list_to_use = new List<BoardValuesSlotData>();
 
@@ -246,7 +246,8 @@ public class CardConditionChecker
                                 foreach (CardConditionParameters _rule_parameters in _placement_rule_condition.AttributeToCheckTable)
                                 {
                                     int _value = _list_to_use[_card_index].GetSlotAttributeValue(_rule_parameters.AttributeName);
-                                    if (((_placement_rule_condition.RuleType == PLACEMENT_RULE_TYPE.Highest) && (_value > _attribute_value)) ||
+                                    if ((_found_slot_indexes.Count == 0) ||
+                                        ((_placement_rule_condition.RuleType == PLACEMENT_RULE_TYPE.Highest) && (_value > _attribute_value)) ||
                                         ((_placement_rule_condition.RuleType == PLACEMENT_RULE_TYPE.Lowest) && (_value < _attribute_value)))
                                     {
                                         _attribute_value = _value;

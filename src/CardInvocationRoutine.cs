@@ -516,6 +516,7 @@ public class CardInvocationRoutine : Routine
             effectAIFinished = true;
             if (endSwapOrInvokeWaitingEffect)
             {
+                endSwapOrInvokeWaitingEffect = false;
                 CardInvocator.InvokeNextCard();
             }
         }

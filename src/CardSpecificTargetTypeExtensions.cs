@@ -1,13 +1,13 @@
 public static class CardSpecificTargetTypeExtensions
 {
 	/// <summary>
-	/// AnyType accepts every card and any entry not listed below rejects every card.
+	/// NONE accepts every card and any entry not listed below rejects every card.
 	/// </summary>
 	public static bool ValidateCard(this CARD_TARGET_TYPE specific_type, Card card)
 	{
 		switch (specific_type)
 		{
-			case CARD_TARGET_TYPE.AnyType:
+			case CARD_TARGET_TYPE.NONE:
 				return true;
 			default:
 				return false;

@@ -7,12 +7,12 @@ using System.Linq;
 public static class CardTargetOwnerTypeExtensions
 {
     /// <summary>
-    /// Owner means both players are the same and Any accepts every pair. Every other side value
+    /// Owner means both players are the same and All accepts every pair. Every other side value
     /// means they must differ.
     /// </summary>
     public static bool ValidateOwner(this CARD_TARGET_BOARD_SIDE target_owner_type, PLAYER_TYPE first_player_type, PLAYER_TYPE second_player_type)
     {
-        if (target_owner_type == CARD_TARGET_BOARD_SIDE.Any)
+        if (target_owner_type == CARD_TARGET_BOARD_SIDE.All)
             return true;
 
         if (target_owner_type == CARD_TARGET_BOARD_SIDE.Owner)
@@ -22,12 +22,12 @@ public static class CardTargetOwnerTypeExtensions
     }
 
     /// <summary>
-    /// Any matches every side, and otherwise the sides must be equal.
+    /// All matches every side, and otherwise the sides must be equal.
     /// </summary>
     public static bool ValidateSide(this CARD_TARGET_BOARD_SIDE current_side, CARD_TARGET_BOARD_SIDE side_to_check)
     {
         // Special case : Every "Not Me" selector can choose a card on his side
-        if (current_side == CARD_TARGET_BOARD_SIDE.Any || current_side == side_to_check)
+        if (current_side == CARD_TARGET_BOARD_SIDE.All || current_side == side_to_check)
             return true;
 
         return false;

@@ -130,7 +130,7 @@ public class Deck : MonoBehaviour
             {
                 Shuffle();
             }
-            else if (CheatManager.Instance.ReverseOpponentDeck && Owner == PLAYER_TYPE.AI || Owner == PLAYER_TYPE.SELF)
+            else if (CheatManager.Instance.ReverseOpponentDeck && Owner == PLAYER_TYPE.AI || Owner == PLAYER_TYPE.User)
             {
                 CardDataTable.Reverse();
             }
@@ -245,11 +245,11 @@ public class Deck : MonoBehaviour
 
     /// <summary>
     /// Fires for every card this deck created, so both counters grow each time one of them moves to
-    /// INVOKED.
+    /// Board.
     /// </summary>
     void OnCardLocationChanged(Card card, CARD_LOCATION location)
     {
-        if (location == CARD_LOCATION.INVOKED)
+        if (location == CARD_LOCATION.Board)
         {
             ++InvokedCardsThisTurn;
             ++InvokedCardsTotal;

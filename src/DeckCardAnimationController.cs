@@ -16,15 +16,15 @@ public class DeckCardAnimationController : MonoBehaviour
     }
 
     /// <summary>
-    /// Reparenting keeps the world pose so the card follows the animated bone from where it
-    /// currently is.
+    /// The card is snapped onto the animated bone (local position and rotation reset), so it
+    /// follows the draw animation.
     /// </summary>
     public void TriggerDrawAnimation(Card card, float animator_speed)
     {
         card.transform.SetParent(cardAttachTransform, true, true);
         animator.speed = animator_speed;
 
-        if (card.Owner == PLAYER_TYPE.SELF)
+        if (card.Owner == PLAYER_TYPE.User)
         {
             animator.SetTrigger("DrawPlayer");
         }

@@ -41,7 +41,7 @@ public class DeckHelper
         }
         else
         {
-            deck_cards_data = new DeckCardsData();
+            deck_cards_data = ScriptableObject.CreateInstance<DeckCardsData>();
         }
 
         return new_cards_unlocked;

@@ -78,6 +78,6 @@ public class EquipmentCardExecuteBehaviour : EquipmentCardBehaviour
             eventBehaviour.SetupHeroPlayerType(picking_info != null ? picking_info.PlayerType : PLAYER_TYPE.User);
         }
 
-        return eventBehaviour.Execute(CardEventInstigatorType.OwningCard, CardEventBehaviourType.Instant);
+        return eventBehaviour.Execute(CardEventInstigatorType.OwningCard, CardEventBehaviourType.Instant, null);
     }
 }

@@ -7,5 +7,6 @@ public class GoToMainMenuButton : MonoBehaviour
     /// </summary>
     public void OnButtonClick()
     {
+        GameObject.FindWithTag("SceneLoader").GetComponent<SceneLoader>().ChangeScene("01_Map");
     }
 }

@@ -64,7 +64,7 @@ public class HandSpline : MonoBehaviour
 
         Transform spline_transform = transform.Find("SplineTransform");
 
-        // Reparented after refresh, keeping its world position.
+        // Reparented after refresh and snapped onto SplineTransform.
         spline.transform.SetParent(spline_transform, true, true);
     }
 

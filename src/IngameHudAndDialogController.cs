@@ -255,7 +255,9 @@ public class IngameHudAndDialogController : MonoBehaviour
 	{
 		List<string> loca_entries;
 		// A missing saved battle key falls back to the inspector filter, "a0-f0" by default.
-		string selected_battle_filter = SaveManager.Instance.GetSavedString(SaveManager.SelectedBattleKey) ?? BattleDialogFilter;
+		string selected_battle_filter = SaveManager.Instance.GetSavedString(SaveManager.SelectedBattleKey);
+		if (selected_battle_filter == string.Empty)
+			selected_battle_filter = BattleDialogFilter;
 		DialogManagerComponent.LoadLocalizationData(out loca_entries);
 		BattleDialogEntryTable.Clear();
 		foreach (string loca_text in loca_entries)

@@ -162,7 +162,7 @@ public class MenuPanelOption : MonoBehaviour {
 
     private void SetLanguageButton()
     {
-        // Index 0 is French; the button for the current language is disabled so it cannot be
+        // Index 0 is English; the button for the current language is disabled so it cannot be
         // picked again.
         if (CurrentLanguageIndex == 0)
         {

@@ -50,7 +50,7 @@ public class PlayerInfos : MonoBehaviour
 
         int lotOfManaCheat = 0;
 
-        if (player_type == PLAYER_TYPE.USER)
+        if (player_type == PLAYER_TYPE.User)
         {
             lotOfManaCheat = SaveManager.Instance.GetSavedCheatInteger(SaveManager.CheatLotOfManaUser);
         }
@@ -301,7 +301,7 @@ public class PlayerInfos : MonoBehaviour
 
         if (DamageEffect != null)
         {
-            CardEffect damage_effect = CardEffect.InstantiateEffectHero(DamageEffect, Board.Get.GetBoardCards(Type).HeroPickingComponentLink);
+            CardEffect damage_effect = CardEffect.InstantiateEffectHero(DamageEffect, Board.Get.GetBoardCards(Type).HeroPickingComponentLink, false);
 
             TextMeshPro text = damage_effect.GetComponentInChildren<TextMeshPro>();
 
@@ -341,7 +341,7 @@ public class PlayerInfos : MonoBehaviour
 
         if (HealEffect != null)
         {
-            CardEffect heal_effect = CardEffect.InstantiateEffectHero(HealEffect, Board.Get.GetBoardCards(Type).HeroPickingComponentLink);
+            CardEffect heal_effect = CardEffect.InstantiateEffectHero(HealEffect, Board.Get.GetBoardCards(Type).HeroPickingComponentLink, false);
 
             TextMeshPro text = heal_effect.GetComponentInChildren<TextMeshPro>();
 
@@ -372,10 +372,10 @@ public class PlayerInfos : MonoBehaviour
 internal static class PlayerTypeExtensions
 {
     /// <summary>
-    /// Any value other than USER maps to USER.
+    /// Any value other than User maps to User.
     /// </summary>
     public static PLAYER_TYPE GetOtherType(this PLAYER_TYPE type)
     {
-        return type == PLAYER_TYPE.USER ? PLAYER_TYPE.COMPUTER : PLAYER_TYPE.USER;
+        return type == PLAYER_TYPE.User ? PLAYER_TYPE.AI : PLAYER_TYPE.User;
     }
 }

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using SynoNix;
 
 /// <summary>
-/// One full turn: update player infos, draw, optional invocation, turn-start animations and input
-/// resets, then the start-turn ritual.
+/// One full turn: turn start, update player infos, draw, optional invocation, then turn end.
 /// </summary>
 public class PlayerTurnRoutine : SequentialRoutine
 {
@@ -25,7 +24,12 @@ public class PlayerTurnRoutine : SequentialRoutine
 
     private IEnumerator<Routine> Routine()
     {
-        foreach (Routine increment_and_refill_routine in BattleManager.UpdatePlayerInfos())
+        // Resets the deck's per-turn invocation count and makes this player the owner of events
+        // sent without an instigator, like the turn events.
+        Board.Get.BeginTurn(playerType);
+        yield return new PropagateEventRoutine(CardEventBehaviourType.BeginPlayerTurn, null, false);
+
+        foreach (Routine increment_and_refill_routine in BattleManager.Get.GetPlayerInfos(playerType).IncrementAndRegenMana())
         {
             yield return increment_and_refill_routine;
         }
@@ -46,35 +50,7 @@ public class PlayerTurnRoutine : SequentialRoutine
             yield return new CardInvocationRoutine(playerType);
         }
 
-        BoardCards board_cards = Board.Get.GetBoardCards(playerType);
-
-        foreach (BoardCard card in board_cards.Cards)
-        {
-            foreach (Routine routine in card.CardBehaviour.PlayAnimationTurnStart())
-            {
-                yield return routine;
-            }
-
-            foreach (Routine routine in card.ActiveCardInputController.ResetStatesAndUpdateDeselectedState())
-            {
-                yield return routine;
-            }
-        }
-
-        foreach (CardItem item in BattleManager.GetPlayerInfos(playerType).Items)
-        {
-            foreach (Routine routine in item.ActiveCardItemInputController.ResetStatesAndUpdateDeselectedState())
-            {
-                yield return routine;
-            }
-
-            foreach (Routine routine in item.PlayAnimationTurnStart())
-            {
-                yield return routine;
-            }
-        }
-
-        yield return new StartTurnRitualRoutine(playerType);
+        yield return new PropagateEventRoutine(CardEventBehaviourType.EndPlayerTurn, null, false);
     }
 
     /// <summary>

@@ -114,7 +114,7 @@ public class TextureGenerator : MonoBehaviour
 
 		// Equipment cards get a hand texture only; their BoardCardTexture stays as first allocated
 		// and is never drawn.
-		if (card.Type != CARD_TYPE.EQUIPMENT)
+		if (card.Type != CARD_TYPE.Equipment)
 		{
 			RenderCard(card, cardMeshBoardInstance, RenderTextureBoardCard, card_textures.BoardCardTexture, CardMeshBoardCameraSize, false);
 		}

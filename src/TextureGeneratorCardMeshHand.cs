@@ -85,7 +85,7 @@ public class TextureGeneratorCardMeshHand : TextureGeneratorCardMesh
 	ShaderData GetShaderData()
 	{
 		CARD_TYPE card_type = ParentCard.Type;
-		if (card_type == CARD_TYPE.EQUIPMENT)
+		if (card_type == CARD_TYPE.Equipment)
 		{
 			return EquipmentShaderData;
 		}

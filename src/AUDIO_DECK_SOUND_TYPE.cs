@@ -1,0 +1,12 @@
+public enum AUDIO_DECK_SOUND_TYPE
+{
+	DefaultButton,
+	SaveDeck,
+	Cancel,
+	Ok,
+	NewDeck,
+	DeleteDeck,
+	DeckFull,
+	AddCard,
+	RemoveCard
+}

@@ -1,0 +1,5 @@
+public enum CARD_CONDITION_FAILURE_TYPE
+{
+	None,
+	Attribute
+}

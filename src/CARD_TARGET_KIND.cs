@@ -1,0 +1,10 @@
+public enum CARD_TARGET_KIND
+{
+	EmptySlot,
+	Hero,
+	Minions,
+	MinionsExceptMe,
+	Characters,
+	CharactersExceptMe,
+	MinionAndSlot
+}

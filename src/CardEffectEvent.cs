@@ -1,0 +1,5 @@
+public enum CardEffectEvent
+{
+	EndAttack,
+	StartIdle
+}

@@ -1,0 +1,5 @@
+public enum CardMeshVisibleFlags
+{
+	BoardCard,
+	Equipment
+}

@@ -1,0 +1,7 @@
+public enum EquipmentCardTarget
+{
+	None,
+	Slot,
+	Spell,
+	BoardCard
+}

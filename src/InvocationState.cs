@@ -1,0 +1,6 @@
+public enum InvocationState
+{
+	Invocation,
+	PickTarget,
+	WaitAnimation
+}

@@ -1,0 +1,5 @@
+public enum LANGUAGE_TYPE
+{
+	English = 0,
+	French = 1
+}

@@ -1,0 +1,6 @@
+public enum LIBRARY_FILTER_TYPE
+{
+	Mana,
+	Attack,
+	Health
+}

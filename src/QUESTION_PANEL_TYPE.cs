@@ -1,0 +1,9 @@
+public enum QUESTION_PANEL_TYPE
+{
+	Exit,
+	Save,
+	Clear,
+	Reload,
+	ChangeDeck,
+	Warning
+}

@@ -1,0 +1,106 @@
+// Stand-in for Unity's Animator, AnimationCurve and Keyframe. There are no clips: the Animator keeps
+// its parameters, and the animation events the clips would raise are declared with ★ AddEvent.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Animator : Behaviour
+	{
+		[Serializable]
+		class AnimationEvent
+		{
+			public string Parameter;
+			public float Delay;
+			public string Method;
+		}
+
+		class PendingEvent
+		{
+			public Animator Animator;
+			public float Remaining;
+			public string Method;
+		}
+
+		static readonly List<PendingEvent> pending = new List<PendingEvent>();
+
+		public float speed = 1f;
+		[SerializeField] List<AnimationEvent> events = new List<AnimationEvent>();
+		readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+
+		// ★ When SetTrigger(parameter) or SetBool(parameter, true) is called, SendMessage(method) on
+		// this object after delay seconds of frame time (while the animator is active and enabled).
+		public void AddEvent(string parameter, float delay, string method)
+		{
+			events.Add(new AnimationEvent { Parameter = parameter, Delay = delay, Method = method });
+		}
+
+		public void SetTrigger(string name) { SetBool(name, true); }
+		public void ResetTrigger(string name) { parameters[name] = 0f; }
+
+		public void SetBool(string name, bool value)
+		{
+			parameters[name] = value ? 1f : 0f;
+			if (!value) { return; }
+			foreach (AnimationEvent e in events)
+			{
+				if (e.Parameter == name) { pending.Add(new PendingEvent { Animator = this, Remaining = e.Delay, Method = e.Method }); }
+			}
+		}
+
+		public bool GetBool(string name) { return GetFloat(name) != 0f; }
+		public void SetInteger(string name, int value) { parameters[name] = value; }
+		public int GetInteger(string name) { return (int)GetFloat(name); }
+		public void SetFloat(string name, float value) { parameters[name] = value; }
+		public float GetFloat(string name) { float value; return parameters.TryGetValue(name, out value) ? value : 0f; }
+
+		internal static void Tick(float dt)
+		{
+			foreach (PendingEvent e in pending.ToArray())
+			{
+				if (e.Animator == null) { pending.Remove(e); continue; }
+				if (!e.Animator.enabled || !e.Animator.gameObject.activeInHierarchy) { continue; }
+				e.Remaining -= dt;
+				if (e.Remaining > 0f) { continue; }
+				pending.Remove(e);
+				e.Animator.gameObject.SendMessage(e.Method);
+			}
+		}
+	}
+
+	[Serializable]
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	// Linear between keys, constant outside them.
+	[Serializable]
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve() : this(new Keyframe[0]) { }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+		public int length { get { return keys.Length; } }
+
+		public float Evaluate(float time)
+		{
+			if (time <= keys[0].time) { return keys[0].value; }
+			for (int i = 1; i < keys.Length; i++)
+			{
+				if (time <= keys[i].time)
+				{
+					float span = keys[i].time - keys[i - 1].time;
+					float t = span > 0f ? (time - keys[i - 1].time) / span : 1f;
+					return keys[i - 1].value + (keys[i].value - keys[i - 1].value) * t;
+				}
+			}
+			return keys[keys.Length - 1].value;
+		}
+	}
+}

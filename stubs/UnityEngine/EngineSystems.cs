@@ -1,0 +1,50 @@
+// Stand-in for the parts of Unity's player loop outside the core: input edges, mouse picking
+// (OnMouseEnter/Exit/Over/Down/Up), animation events, DOTween updates and scene loads.
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static partial class Engine
+	{
+		static GameObject hovered;
+		static GameObject pressed;
+
+		static partial void TickInput() { Input.Tick(); }
+
+		// Like Unity's legacy mouse events: the nearest collider under the mouse gets Enter/Over,
+		// the one it leaves gets Exit; Down on the press edge, Up on release to the one pressed.
+		static partial void TickPicking()
+		{
+			GameObject hit = null;
+			Camera camera = Camera.main;
+			if (camera != null)
+			{
+				float best = float.MaxValue;
+				foreach (RaycastHit h in Physics.RaycastAll(camera.ScreenPointToRay(Input.mousePosition), camera.farClipPlane))
+				{
+					if (h.distance < best) { best = h.distance; hit = h.collider.gameObject; }
+				}
+			}
+			if (hovered != hit)
+			{
+				if (hovered != null) { hovered.SendMessage("OnMouseExit"); }
+				hovered = hit;
+				if (hit != null) { hit.SendMessage("OnMouseEnter"); }
+			}
+			if (hit != null) { hit.SendMessage("OnMouseOver"); }
+			if (hit != null && Input.GetMouseButtonDown(0)) { pressed = hit; hit.SendMessage("OnMouseDown"); }
+			if (Input.GetMouseButtonUp(0) && pressed != null)
+			{
+				GameObject released = pressed;
+				pressed = null;
+				released.SendMessage("OnMouseUp");
+			}
+		}
+
+		static partial void TickAnimators(float dt) { Animator.Tick(dt); }
+
+		static partial void TickTweens(float dt) { DG.Tweening.DOTween.Tick(dt); }
+
+		static partial void TickSceneLoad() { SceneManager.Tick(); }
+	}
+}

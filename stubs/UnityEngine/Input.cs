@@ -1,0 +1,54 @@
+// Stand-in for Unity's Input, Screen, Cursor and GUI: the mouse and typed text are set by the host
+// (★ setters) and seen by the game from the next frame; there is no display, so the cursor and GUI
+// drawing only keep what is set on them.
+namespace UnityEngine
+{
+	public static class Input
+	{
+		static readonly bool[] held = new bool[3];
+		static readonly bool[] wasHeld = new bool[3];
+		static readonly bool[] next = new bool[3];
+		static string nextString = "";
+
+		public static Vector3 mousePosition { get; private set; }
+		public static string inputString { get; private set; } = "";
+
+		// ★ Mouse position in screen pixels.
+		public static void SetMousePosition(Vector3 screenPixels) { mousePosition = screenPixels; }
+		// ★ The change becomes GetMouseButtonDown/Up in the next frame.
+		public static void SetMouseButton(int button, bool pressed) { next[button] = pressed; }
+		// ★ Typed characters ('\b' = backspace), seen as inputString during the next frame only.
+		public static void SetInputString(string s) { nextString = s; }
+
+		public static bool GetMouseButton(int button) { return held[button]; }
+		public static bool GetMouseButtonDown(int button) { return held[button] && !wasHeld[button]; }
+		public static bool GetMouseButtonUp(int button) { return !held[button] && wasHeld[button]; }
+
+		internal static void Tick()
+		{
+			for (int i = 0; i < held.Length; i++) { wasHeld[i] = held[i]; held[i] = next[i]; }
+			inputString = nextString;
+			nextString = "";
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return 1920; } }
+		public static int height { get { return 1080; } }
+	}
+
+	public enum CursorMode { Auto, ForceSoftware }
+
+	public static class Cursor
+	{
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
+	}
+
+	public static class GUI
+	{
+		public static Color color = Color.white;
+		public static int depth;
+		public static void DrawTexture(Rect position, Texture image) { }
+	}
+}
