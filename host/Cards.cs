@@ -10,7 +10,8 @@ using Kind = CARD_TARGET_KIND;
 // under CardData.GetCardResourceName. card_000..card_011 make the starting deck; card_012..card_023
 // come with the reward decks; card_0 is the opponent's placeholder. Between them the cards hold
 // every attack, defense and life keyword, every event behaviour (damage, heal, mana, draw, buff),
-// both equipment kinds, every event, target mode, kind and side.
+// both equipment kinds, every event, target mode, kind and side. The add-buff cards (card_014,
+// card_016, card_019, card_023) have no BuffCreatorData yet: src has no concrete creator.
 public static class Cards
 {
 	public static DamageType Physical, Splash, Pierce, AntiHero, Ripost, Taunted, Magic;

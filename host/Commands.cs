@@ -42,7 +42,8 @@ public class Commands
 					Hover(Find(words[1]));
 					break;
 				case "type":
-					foreach (char c in rest)
+					// "\b" stands for the backspace key.
+					foreach (char c in rest.Replace("\\b", "\b"))
 					{
 						Input.SetInputString(c.ToString());
 						Program.Frames(1);

@@ -12,6 +12,7 @@ public static class DeckBuilderScene
 	public static void Build()
 	{
 		Persistent.Bank(Make.Add<DeckAudioBank>(Make.SceneRoot("DeckAudioBank", "AudioBank")).SoundBank);
+		MapScene.TextureGeneratorRig();
 		GameObject canvas = Make.Canvas("Canvas");
 		canvas.tag = "DeckBuilderSceneController";
 		DeckBuilderSceneController controller = Make.Add<DeckBuilderSceneController>(canvas);

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Make = Build;
@@ -10,13 +8,9 @@ using Make = Build;
 // end, as a scene load does, so every Awake finds its fields and children set.
 public static class IngameScene
 {
-	static List<GameObject> roots;
-
 	public static void Build()
 	{
-		roots = new List<GameObject>();
-
-		GameObject camera_object = Root("Main Camera", "MainCamera");
+		GameObject camera_object = Make.SceneRoot("MainCamera", "MainCamera");
 		camera_object.transform.position = new Vector3(0, 20, 0);
 		camera_object.transform.rotation = Quaternion.Euler(90, 0, 0);
 		Camera camera = Make.Add<Camera>(camera_object);
@@ -25,12 +19,12 @@ public static class IngameScene
 		Make.Add<BoardCamera>(camera_object);
 		Make.Add<CameraShake>(camera_object);
 
-		Make.Add<IngameAudioBank>(Root("IngameAudioBank", "AudioBank"));
-		Make.Add<PickingManager>(Root("PickingManager"));
-		Make.Add<CardHoverManager>(Root("CardHoverManager")).EffectHintTemplate = Prefabs.EffectHint;
-		TextureGeneratorRig();
+		Persistent.Bank(Make.Add<IngameAudioBank>(Make.SceneRoot("IngameAudioBank", "AudioBank")).SoundBank);
+		Make.Add<PickingManager>(Make.SceneRoot("PickingManager"));
+		Make.Add<CardHoverManager>(Make.SceneRoot("CardHoverManager")).EffectHintTemplate = Prefabs.EffectHint;
+		MapScene.TextureGeneratorRig();
 
-		GameObject board = Root("Board");
+		GameObject board = Make.SceneRoot("Board");
 		Make.Add<Board>(board);
 		GameObject location_slot = Make.Child(board, "LocationCardSlot");
 		location_slot.transform.localPosition = new Vector3(-8.5f, 0, 0);
@@ -40,7 +34,7 @@ public static class IngameScene
 		BoardPlayground player = Playground(board, "Player", PLAYER_TYPE.User, -1);
 		BoardPlayground opponent = Playground(board, "Opponent", PLAYER_TYPE.AI, 1);
 
-		GameObject button = Root("HUDAttackButton");
+		GameObject button = Make.SceneRoot("HUDAttackButton");
 		button.transform.position = new Vector3(8.5f, 0.5f, 0);
 		Make.Box(button, new Vector3(2, 0.5f, 1.2f));
 		Make.Add<HUDAttackButton>(button);
@@ -50,32 +44,28 @@ public static class IngameScene
 		Make.Text3D(bone, "ReadyStateText");
 		Make.Text3D(bone, "WaitStateText");
 
-		GameObject hud_root = Root("HUD");
-		IngameHudAndDialogController hud = Make.Add<IngameHudAndDialogController>(Make.Child(hud_root, "IngameHudAndDialogController"));
-		Button menu_button = Make.ButtonUI(hud_root, "MenuButton", hud.OnExtraPanelClic);
-		HUDManager(hud_root, menu_button);
-		PlayerInfos(hud_root, "PlayerHUD", PLAYER_TYPE.User);
-		PlayerInfos(hud_root, "OpponentHUD", PLAYER_TYPE.AI);
-		Toggle auto_skip = Make.Add<Toggle>(Make.Child(hud_root, "AutoSkipToggle"));
+		GameObject canvas = Make.Canvas("HUD");
+		IngameHudAndDialogController hud = Make.Add<IngameHudAndDialogController>(Make.UI(canvas, "IngameHudAndDialogController"));
+		Button menu_button = Make.ButtonUI(canvas, "MenuButton", "menu_button_menu", hud.OnExtraPanelClic);
+		HUDManager(canvas, menu_button);
+		PlayerInfos(canvas, "PlayerHUD", PLAYER_TYPE.User);
+		PlayerInfos(canvas, "OpponentHUD", PLAYER_TYPE.AI);
+		Toggle auto_skip = Make.Add<Toggle>(Make.UI(canvas, "AutoSkipToggle"));
 		Make.Add<HUDAutoSkipToggle>(auto_skip.gameObject);
 		auto_skip.onValueChanged.AddListener(is_on => BattleManager.Get.ToggleAutoSkip());
-		hud.PlayerHudSpriteLink = Make.Add<SpriteRenderer>(Make.Child(hud_root, "PlayerHudSprite"));
-		hud.OpponentHudSpriteLink = Make.Add<SpriteRenderer>(Make.Child(hud_root, "OpponentHudSprite"));
+		hud.PlayerHudSpriteLink = Make.Add<SpriteRenderer>(Make.UI(canvas, "PlayerHudSprite"));
+		hud.OpponentHudSpriteLink = Make.Add<SpriteRenderer>(Make.UI(canvas, "OpponentHudSprite"));
 		hud.BoardBackgroundMeshLink = board.transform.Find("BoardBackground").GetComponent<MeshRenderer>();
-		hud.ExtraPanelLink = Make.Child(hud_root, "ExtraPanel");
-		Make.ButtonUI(hud.ExtraPanelLink, "Abort", hud.OnAbortClic);
-		Make.ButtonUI(hud.ExtraPanelLink, "Option", hud.OnOptionClic);
-		Make.ButtonUI(hud.ExtraPanelLink, "Exit", hud.OnExitClic);
-		hud.AbortConfirmationPanelLink = Make.Child(hud_root, "AbortConfirmationPanel");
-		Make.ButtonUI(hud.AbortConfirmationPanelLink, "Yes", hud.OnConfirmAbortClic);
-		Make.ButtonUI(hud.AbortConfirmationPanelLink, "No", hud.OnCancelClic);
-		hud.QuitConfirmationPanelLink = Make.Child(hud_root, "QuitConfirmationPanel");
-		Make.ButtonUI(hud.QuitConfirmationPanelLink, "Yes", hud.OnConfirmExitClic);
-		Make.ButtonUI(hud.QuitConfirmationPanelLink, "No", hud.OnCancelClic);
-		hud.OptionPanelLink = OptionPanel(hud_root);
-		hud.DialogManagerComponentLink = DialogManager(hud_root);
+		hud.ExtraPanelLink = Make.UI(canvas, "ExtraPanel", 400, 600);
+		Make.ButtonUI(hud.ExtraPanelLink, "Abort", "battle_button_abort", hud.OnAbortClic);
+		Make.ButtonUI(hud.ExtraPanelLink, "Options", "menu_button_options", hud.OnOptionClic);
+		Make.ButtonUI(hud.ExtraPanelLink, "Quit", "menu_button_quit", hud.OnExitClic);
+		hud.AbortConfirmationPanelLink = Question(canvas, "AbortConfirmationPanel", "battle_abort_question", hud.OnConfirmAbortClic, hud.OnCancelClic);
+		hud.QuitConfirmationPanelLink = Question(canvas, "QuitConfirmationPanel", "menu_quit_question", hud.OnConfirmExitClic, hud.OnCancelClic);
+		hud.OptionPanelLink = OptionPanel(canvas);
+		hud.DialogManagerComponentLink = MapScene.Dialog(canvas);
 
-		BattleManager manager = Make.Add<BattleManager>(Root("BattleManager"));
+		BattleManager manager = Make.Add<BattleManager>(Make.SceneRoot("BattleManager"));
 		manager.BattleData = Battles.Default;
 		manager.DefaultPlayerInfosPrefab = Battles.PlayerInfos;
 		manager.DefaultOpponentInfosPrefab = Battles.OpponentInfos;
@@ -88,24 +78,12 @@ public static class IngameScene
 		manager.OpponentDeckGO = opponent.transform.Find("Deck/DeckModel").gameObject;
 		manager.OpponentDeckVisualPart1 = opponent.transform.Find("Deck/DeckVisual1").gameObject;
 		manager.OpponentDeckVisualPart2 = opponent.transform.Find("Deck/DeckVisual2").gameObject;
-		// Show-once battle tutorials, saved as tuto_10 .. tuto_13.
-		manager.TutorialStep1 = Tutorial(10, "dialog_tuto-battle-1");
-		manager.TutorialStep2 = Tutorial(11, "dialog_tuto-battle-2");
-		manager.TutorialStep3 = Tutorial(12, "dialog_tuto-battle-3");
-		manager.TutorialStep4 = Tutorial(13, "dialog_tuto-battle-4");
+		manager.TutorialStep1 = MapScene.Tutorial(TUTORIAL_TYPE.BattleStep1, "dialog_tuto-battle-1");
+		manager.TutorialStep2 = MapScene.Tutorial(TUTORIAL_TYPE.BattleStep2, "dialog_tuto-battle-2");
+		manager.TutorialStep3 = MapScene.Tutorial(TUTORIAL_TYPE.BattleStep3, "dialog_tuto-battle-3");
+		manager.TutorialStep4 = MapScene.Tutorial(TUTORIAL_TYPE.BattleStep4, "dialog_tuto-battle-4");
 
-		foreach (GameObject root in roots)
-		{
-			root.SetActive(true);
-		}
-	}
-
-	static GameObject Root(string name, string tag = null)
-	{
-		GameObject go = Make.Root(name, tag);
-		go.SetActive(false);
-		roots.Add(go);
-		return go;
+		Make.Wake();
 	}
 
 	static GameObject At(GameObject parent, string name, float x, float z)
@@ -173,87 +151,46 @@ public static class IngameScene
 		return playground;
 	}
 
-	static void TextureGeneratorRig()
+	static void HUDManager(GameObject canvas, Button menu_button)
 	{
-		GameObject go = Root("TextureGenerator");
-		go.transform.position = new Vector3(100, 0, 0);
-		TextureGenerator generator = Make.Add<TextureGenerator>(go);
-		generator.RenderTextureHandCard = new RenderTexture(256, 356, 24);
-		generator.RenderTextureBoardCard = new RenderTexture(256, 256, 24);
-		generator.RenderCamera = Make.Add<Camera>(Make.Child(go, "RenderCamera"));
-		generator.DirectionalLight = Make.Add<Light>(Make.Child(go, "DirectionalLight"));
-
-		GameObject hand = Make.Child(Make.Child(go, "CardMeshHandAttach"), "CardMeshHandGenerator");
-		TextureGeneratorCardMeshHand hand_mesh = Make.Add<TextureGeneratorCardMeshHand>(hand);
-		hand_mesh.MinionShaderData = new TextureGeneratorCardMeshHand.ShaderData { Shader = Shader.Find("CardHandMinion") };
-		hand_mesh.EquipmentShaderData = new TextureGeneratorCardMeshHand.ShaderData { Shader = Shader.Find("CardHandEquipment") };
-		GeneratorTexts(hand, "NameText", "TypeText", "DescriptionText");
-
-		GameObject board = Make.Child(Make.Child(go, "CardMeshBoardAttach"), "CardMeshBoardGenerator");
-		Make.Add<TextureGeneratorCardMeshBoard>(board).Shader = Shader.Find("CardBoard");
-		GeneratorTexts(board);
-	}
-
-	// The card face drawn into the card textures: its base mesh and the numbers the cards write.
-	static void GeneratorTexts(GameObject mesh, params string[] more)
-	{
-		Prefabs.Mesh(mesh, "CardBase");
-		foreach (string name in new[] { "AttackText", "HealthText", "ManaText" })
-		{
-			Make.Text3D(mesh, name);
-		}
-		foreach (string name in more)
-		{
-			Make.Text3D(mesh, name);
-		}
-	}
-
-	static void HUDManager(GameObject hud_root, Button menu_button)
-	{
-		GameObject go = Make.Child(hud_root, "HUDManager");
+		GameObject go = Make.UI(canvas, "HUDManager", 1920, 1080);
 		HUDManager manager = Make.Add<HUDManager>(go);
 		manager.ExtraPanelButtonLink = menu_button;
-		Make.TextUI(go, "Loose_popup", "Lose");
-		Make.TextUI(go, "Win_popup", "Win");
-		GameObject unlock = Make.Child(go, "CardUnlock_Popup");
-		Make.Add<HUDCardUnlocked>(unlock).ImageComponentLink = Make.Add<Image>(Make.Child(unlock, "Card"));
+		Make.Label(go, "Loose_popup", "battle_lose");
+		Make.Label(go, "Win_popup", "battle_win");
+		GameObject unlock = Make.UI(go, "CardUnlock_Popup");
+		Make.Add<HUDCardUnlocked>(unlock).ImageComponentLink = Make.Add<Image>(Make.UI(unlock, "Card"));
 		unlock.SetActive(false);
-		Make.TextUI(Make.Child(go, "ErrorMessagePanel"), "Text");
+		Make.TextUI(Make.UI(go, "ErrorMessagePanel", 800, 100), "Text");
 	}
 
-	static void PlayerInfos(GameObject hud_root, string name, PLAYER_TYPE player_type)
+	static void PlayerInfos(GameObject canvas, string name, PLAYER_TYPE player_type)
 	{
-		GameObject go = Make.Child(hud_root, name);
+		GameObject go = Make.UI(canvas, name);
 		Make.Add<HUDPlayerInfos>(go).PlayerType = player_type;
-		Make.Add<Text>(Make.Child(Make.Child(go, "LifePanel"), "Life"));
-		Make.Add<Text>(Make.Child(Make.Child(go, "DeckPanel"), "DeckCardCount"));
+		Make.Add<Text>(Make.UI(Make.UI(go, "LifePanel"), "Life"));
+		Make.Add<Text>(Make.UI(Make.UI(go, "DeckPanel"), "DeckCardCount"));
 	}
 
-	static GameObject OptionPanel(GameObject parent)
+	static GameObject Question(GameObject canvas, string name, string key, UnityEngine.Events.UnityAction yes, UnityEngine.Events.UnityAction no)
 	{
-		GameObject go = Make.Child(parent, "OptionPanel");
-		MenuPanelOption option = Make.Add<MenuPanelOption>(go);
-		option.MusicSliderLink = Make.Add<Slider>(Make.Child(go, "MusicSlider"));
-		option.SoundSliderLink = Make.Add<Slider>(Make.Child(go, "SoundSlider"));
-		Make.ButtonUI(go, "Ok", option.OnDoValidation);
-		Make.ButtonUI(go, "Cancel", option.OnCancel);
+		GameObject go = Make.UI(canvas, name, 600, 300);
+		Make.Label(go, "Question", key);
+		Make.ButtonUI(go, "Yes", "menu_yes", yes);
+		Make.ButtonUI(go, "No", "menu_no", no);
 		return go;
 	}
 
-	static DialogManagerComponent DialogManager(GameObject parent)
+	static GameObject OptionPanel(GameObject canvas)
 	{
-		GameObject go = Make.Child(parent, "DialogManager");
-		DialogManagerComponent dialog = Make.Add<DialogManagerComponent>(go);
-		Button panel = Make.ButtonUI(go, "DialogPanel", dialog.OnDialogClick);
-		dialog.DialogPanelLink = panel.gameObject;
-		dialog.BubbleImageLink = Make.Add<Image>(panel.gameObject);
-		dialog.CharacterNameTextLink = Make.TextUI(panel.gameObject, "Name");
-		dialog.DialogTextLink = Make.TextUI(panel.gameObject, "Text");
-		return dialog;
-	}
-
-	static TutorialData Tutorial(int type, string prefix)
-	{
-		return new TutorialData { Type = (TUTORIAL_TYPE)type, DialogEntryPrefix = prefix };
+		GameObject go = Make.UI(canvas, "OptionPanel", 800, 600);
+		MenuPanelOption option = Make.Add<MenuPanelOption>(go);
+		option.MusicSliderLink = Make.Add<Slider>(Make.UI(go, "MusicSlider"));
+		Make.Label(option.MusicSliderLink.gameObject, "Label", "menu_music");
+		option.SoundSliderLink = Make.Add<Slider>(Make.UI(go, "SoundSlider"));
+		Make.Label(option.SoundSliderLink.gameObject, "Label", "menu_sound");
+		Make.ButtonUI(go, "Ok", "menu_ok", option.OnDoValidation);
+		Make.ButtonUI(go, "Cancel", "menu_button_cancel", option.OnCancel);
+		return go;
 	}
 }

@@ -44,7 +44,7 @@ public static class MapScene
 		}
 
 		Hud(canvas);
-		Dialog(canvas);
+		scene_manager.DialogManagerLink = Dialog(canvas);
 		Make.Wake();
 	}
 
@@ -168,8 +168,8 @@ public static class MapScene
 		return new TutorialData { Type = type, DialogEntryPrefix = prefix };
 	}
 
-	// The card renderer the code panel draws an unlocked card with (as in 03_Ingame).
-	static void TextureGeneratorRig()
+	// The card renderer that draws card pictures (the code panel's, the deck builder's), as in 03_Ingame.
+	public static void TextureGeneratorRig()
 	{
 		GameObject go = Make.SceneRoot("TextureGenerator");
 		go.transform.position = new Vector3(100, 0, 0);

@@ -377,9 +377,8 @@ public class CardInvocationRoutine : Routine
             hoveredFreeSlot = target_card_slot;
             pickedCard = board_card as BoardCard;
 
-            // The full summon only runs once the card has left the hand, which attaching to the
-            // hand spline has already done for the user's dragged card.
-            if (board_card.Location != CARD_LOCATION.Hand)
+            // Only a card played from the hand is summoned.
+            if (board_card.Location == CARD_LOCATION.Hand)
             {
                 invokedCards.Add(board_card);
                 //Add camera shake if mana cost is high enough

@@ -132,6 +132,8 @@ namespace DG.Tweening
 			return count;
 		}
 
+		internal static void Reset() { active.Clear(); }
+
 		internal static void Tick(float dt)
 		{
 			foreach (Tween tween in active.ToArray())

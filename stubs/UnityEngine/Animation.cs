@@ -26,7 +26,7 @@ namespace UnityEngine
 
 		public float speed = 1f;
 		[SerializeField] List<AnimationEvent> events = new List<AnimationEvent>();
-		readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+		[NonSerialized] readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
 		// ★ When SetTrigger(parameter) or SetBool(parameter, true) is called, SendMessage(method) on
 		// this object after delay seconds of frame time (while the animator is active and enabled).
@@ -54,12 +54,14 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { float value; return parameters.TryGetValue(name, out value) ? value : 0f; }
 
+		internal static void Reset() { pending.Clear(); }
+
 		internal static void Tick(float dt)
 		{
 			foreach (PendingEvent e in pending.ToArray())
 			{
 				if (e.Animator == null) { pending.Remove(e); continue; }
-				if (!e.Animator.enabled || !e.Animator.gameObject.activeInHierarchy) { continue; }
+				if (!e.Animator.isActiveAndEnabled) { continue; }
 				e.Remaining -= dt;
 				if (e.Remaining > 0f) { continue; }
 				pending.Remove(e);

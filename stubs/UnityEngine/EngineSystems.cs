@@ -1,5 +1,5 @@
 // Stand-in for the parts of Unity's player loop outside the core: input edges, mouse picking
-// (OnMouseEnter/Exit/Over/Down/Up), animation events, DOTween updates and scene loads.
+// (OnMouseEnter/Exit/Over/Down/Up), animation events, DOTween updates, scene loads, and their reset.
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -46,5 +46,15 @@ namespace UnityEngine
 		static partial void TickTweens(float dt) { DG.Tweening.DOTween.Tick(dt); }
 
 		static partial void TickSceneLoad() { SceneManager.Tick(); }
+
+		// Engine.Reset: forgets the mouse, pending animation events, tweens and a pending scene load.
+		static partial void ResetSystems()
+		{
+			hovered = pressed = null;
+			Input.Reset();
+			Animator.Reset();
+			DG.Tweening.DOTween.Reset();
+			SceneManager.Reset();
+		}
 	}
 }

@@ -24,6 +24,13 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return held[button] && !wasHeld[button]; }
 		public static bool GetMouseButtonUp(int button) { return !held[button] && wasHeld[button]; }
 
+		internal static void Reset()
+		{
+			for (int i = 0; i < held.Length; i++) { held[i] = wasHeld[i] = next[i] = false; }
+			mousePosition = Vector3.zero;
+			inputString = nextString = "";
+		}
+
 		internal static void Tick()
 		{
 			for (int i = 0; i < held.Length; i++) { wasHeld[i] = held[i]; held[i] = next[i]; }

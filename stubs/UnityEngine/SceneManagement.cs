@@ -28,6 +28,8 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return new Scene { name = activeScene }; }
 
+		internal static void Reset() { pendingScene = null; }
+
 		internal static void Tick()
 		{
 			if (pendingScene == null) { return; }

@@ -37,7 +37,7 @@ namespace UnityEngine
 					return;
 				m_Enabled = value;
 				if (owner != null)
-					Engine.Refresh(owner);
+					Engine.Refresh(this as MonoBehaviour);
 			}
 		}
 

@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static List<MonoBehaviour> awakening = new List<MonoBehaviour>();
 
 		static partial void TickInput();
 		static partial void TickPicking();
@@ -152,24 +153,30 @@ namespace UnityEngine
 			if (go.isAsset || go.destroyed)
 				return;
 			foreach (Component c in go.components.ToArray())
-			{
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b == null || b.destroyed)
-					continue;
-				if (!b.awoken && go.activeInHierarchy)
-				{
-					b.awoken = true;
-					Send(b, "Awake");
-				}
-				bool enable = b.awoken && !b.destroyed && b.enabled && go.activeInHierarchy;
-				if (enable != b.enableSent)
-				{
-					b.enableSent = enable;
-					Send(b, enable ? "OnEnable" : "OnDisable");
-				}
-			}
+				Refresh(c as MonoBehaviour);
 			foreach (Transform child in go.transform.children.ToArray())
 				Refresh(child.gameObject);
+		}
+
+		// OnEnable waits for the end of the behaviour's own Awake.
+		internal static void Refresh(MonoBehaviour b)
+		{
+			if (b == null || b.destroyed || b.gameObject.isAsset || awakening.Contains(b))
+				return;
+			bool active = b.gameObject.activeInHierarchy;
+			if (!b.awoken && active)
+			{
+				b.awoken = true;
+				awakening.Add(b);
+				Send(b, "Awake");
+				awakening.Remove(b);
+			}
+			bool enable = b.awoken && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
+			if (enable != b.enableSent)
+			{
+				b.enableSent = enable;
+				Send(b, enable ? "OnEnable" : "OnDisable");
+			}
 		}
 
 		internal static void MarkAsset(GameObject go, bool asset = true)

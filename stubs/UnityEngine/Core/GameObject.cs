@@ -52,7 +52,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
 			components.Add(c);
-			Engine.Refresh(this);
+			Engine.Refresh(c as MonoBehaviour);
 			return c;
 		}
 
