@@ -7,11 +7,11 @@ using Side = CARD_TARGET_BOARD_SIDE;
 using Kind = CARD_TARGET_KIND;
 
 // The card set: damage and handicap types, the card prefabs and one CardData a card, registered
-// under CardData.GetCardResourceName. card_000..card_011 make the starting deck; card_012..card_023
+// under CardData.GetCardResourceName. card_000..card_011 make the starting deck; card_012..card_024
 // come with the reward decks; card_0 is the opponent's placeholder. Between them the cards hold
-// every attack, defense and life keyword, every event behaviour (damage, heal, mana, draw, buff),
-// both equipment kinds, every event, target mode, kind and side. The add-buff cards (card_014,
-// card_016, card_019, card_023) have no BuffCreatorData yet: src has no concrete creator.
+// every attack, defense and life keyword, every event behaviour (damage, heal, mana, draw, buff:
+// stat, handicap, slot freeze), both equipment kinds, a location card, every event, target mode,
+// kind and side.
 public static class Cards
 {
 	public static DamageType Physical, Splash, Pierce, AntiHero, Ripost, Taunted, Magic;
@@ -72,14 +72,17 @@ public static class Cards
 				Ev.CardDie, Who.AnyCards, Mode.Random, Side.Owner, Kind.Hero));
 		anti_hero.AttackData.Data.AntiHeroDamage = true;
 		anti_hero.AttackData.Data.AntiHeroAttackPoints = 2;
+		// Frost trap: paralyzes the minion on the target slot, then freezes the slot.
 		Equipment(14, 5, 2, Kind.MinionAndSlot, Side.Opposite, false,
-			On<CardBehaviourEventAddBuffData, EventAddBuffData>(new EventAddBuffData(),
-				Ev.Instant, Who.OwningCard, Mode.Me, Side.Opposite, Kind.MinionAndSlot)).TempHints = new[] { "Freeze" };
+			AddBuff(Creator<BuffCreatorDataBoardCardHandicap, BuffBoardCardHandicap, BuffDataBoardCardHandicap>(new BuffDataBoardCardHandicap { Handicap = Paralyzed }),
+				Ev.Instant, Who.OwningCard, Mode.Me, Side.Opposite, Kind.MinionAndSlot),
+			AddBuff(SlotFreeze(),
+				Ev.Instant, Who.OwningCard, Mode.Me, Side.Opposite, Kind.MinionAndSlot)).TempHints = new[] { "Parallized", "Freeze" };
 		Minion(15, 1, 3, 3, 2, null,
 			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData { DamageAmount = 1, DamageType = Magic },
 				Ev.BeforeMinionAttack, Who.OwningCard, Mode.Front, Side.Opposite, Kind.Minions));
 		BoardCardData shielded = Minion(16, 2, 3, 1, 5, null,
-			On<CardBehaviourEventAddBuffData, EventAddBuffData>(new EventAddBuffData(),
+			AddBuff(StatBuff(1, 0, 2, Ev.BattlePhaseEnd),
 				Ev.Damaged, Who.OwningCard, Mode.Me, Side.Owner, Kind.Minions));
 		shielded.LifeData.Data.MaxShield = 2;
 		// DamageReduction has only a copy constructor: made blank as a deserializer would.
@@ -94,10 +97,10 @@ public static class Cards
 			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData { DamageAmount = 1, DamageType = Splash },
 				Ev.AfterMinionAttack, Who.OwningCard, Mode.AdjacentToFront, Side.Opposite, Kind.Minions));
 		Minion(19, 5, 4, 3, 3, null,
-			On<CardBehaviourEventAddBuffData, EventAddBuffData>(new EventAddBuffData(),
+			AddBuff(StatBuff(1, 1, 1, Ev.EndPlayerTurn),
 				Ev.AnotherCardIsSummoned, Who.OwningPlayerAnyCards, Mode.Random, Side.Owner, Kind.MinionsExceptMe));
 		Equipment(20, 1, 5, Kind.Minions, Side.All, false,
-			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData { DamageAmount = 1, DamageType = Magic, MustDestroy = true },
+			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData { DamageType = Magic, MustDestroy = true },
 				Ev.Instant, Who.OwningCard, Mode.Me, Side.All, Kind.Minions));
 		Minion(21, 2, 3, 2, 3, null,
 			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData
@@ -112,8 +115,12 @@ public static class Cards
 		Minion(23, 4, 4, 3, 3, null,
 			On<CardBehaviourEventDrawData, EventDrawData>(new EventDrawData { DrawCardCount = 1, DrawSpecificCard = true, SpecificCardName = "card_014" },
 				Ev.EnemyIsFrozen, Who.OpponentAnyCards, Mode.Me, Side.Owner, Kind.Hero),
-			On<CardBehaviourEventAddBuffData, EventAddBuffData>(new EventAddBuffData(),
+			AddBuff(SlotFreeze(),
 				Ev.Battlecry, Who.OwningCard, Mode.Random, Side.Opposite, Kind.EmptySlot));
+		// A location: it stays on the board's location slot and heals its owner's hero each turn.
+		Equipment(24, 3, 2, Kind.Hero, Side.Owner, true,
+			On<CardBehaviourEventHealData, EventHealData>(new EventHealData { HealAmount = 1 },
+				Ev.BeginPlayerTurn, Who.SelfPlayer, Mode.Random, Side.Owner, Kind.Hero)).IsLocation = true;
 	}
 
 	static DamageType Damage(string name, DamageType parent, Color color, bool divine_shield, bool taunt, bool ripost)
@@ -158,6 +165,36 @@ public static class Cards
 		return Behaviour<T, D>(data);
 	}
 
+	static CardBehaviourEventAddBuffData AddBuff(BuffCreatorData creator, Ev event_type, Who instigator, Mode mode, Side side, Kind kind)
+	{
+		CardBehaviourEventAddBuffData behaviour = On<CardBehaviourEventAddBuffData, EventAddBuffData>(new EventAddBuffData(), event_type, instigator, mode, side, kind);
+		behaviour.BuffCreatorData = creator;
+		return behaviour;
+	}
+
+	static C Creator<C, B, D>(D data) where C : BuffCreatorData<B, D> where B : Buff<D> where D : BuffData
+	{
+		C creator = ScriptableObject.CreateInstance<C>();
+		creator.Data = data;
+		return creator;
+	}
+
+	// Attack and health points for some turns of the holder's owner (or battle phases).
+	static BuffCreatorData StatBuff(int attack, int health, int turns, Ev unapply)
+	{
+		return Creator<BuffCreatorDataBoardCardAttribute, BuffBoardCardAttribute, BuffDataBoardCardAttribute>(new BuffDataBoardCardAttribute
+			{
+				Attack = new AttackData { AttackPoints = attack }, Defense = new DefenseData(), Life = new LifeData { MaxHealth = health }, Mana = new ManaData(),
+				TurnCount = turns, UnapplyEvent = unapply
+			});
+	}
+
+	// Until the end of the slot owner's next turn.
+	static BuffCreatorData SlotFreeze()
+	{
+		return Creator<BuffCreatorDataFreezeSlot, BuffFreezeSlot, BuffDataSlot>(new BuffDataSlot { UnapplyEvent = Ev.EndPlayerTurn });
+	}
+
 	static T Card<T>(int id, int sex, int cost, Card prefab) where T : CardData
 	{
 		T card = ScriptableObject.CreateInstance<T>();
@@ -182,17 +219,21 @@ public static class Cards
 		return card;
 	}
 
-	// An equipment card runs its instant behaviour on the target, or (add) gives it to a board card.
-	static EquipmentCardData Equipment(int id, int sex, int cost, Kind kind, Side side, bool add, CardBehaviourData behaviour)
+	// An equipment card runs its instant behaviours on the target one after another, or (add) gives
+	// them to a board card.
+	static EquipmentCardData Equipment(int id, int sex, int cost, Kind kind, Side side, bool add, params CardBehaviourData[] behaviours)
 	{
 		EquipmentCardData card = Card<EquipmentCardData>(id, sex, cost, Prefabs.EquipmentCard);
 		card.TargetKind = kind;
 		card.TargetBoardSide = side;
-		EquipmentCardBehaviourDataWithBehaviour data = add
-			? (EquipmentCardBehaviourDataWithBehaviour)ScriptableObject.CreateInstance<EquipmentCardBehaviourDataAddBehaviour>()
-			: ScriptableObject.CreateInstance<EquipmentCardBehaviourDataExecuteBehaviour>();
-		data.BehaviourData = behaviour;
-		card.BehaviourDataTable.Add(data);
+		foreach (CardBehaviourData behaviour in behaviours)
+		{
+			EquipmentCardBehaviourDataWithBehaviour data = add
+				? (EquipmentCardBehaviourDataWithBehaviour)ScriptableObject.CreateInstance<EquipmentCardBehaviourDataAddBehaviour>()
+				: ScriptableObject.CreateInstance<EquipmentCardBehaviourDataExecuteBehaviour>();
+			data.BehaviourData = behaviour;
+			card.BehaviourDataTable.Add(data);
+		}
 		return card;
 	}
 }

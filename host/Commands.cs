@@ -41,6 +41,13 @@ public class Commands
 				case "hover":
 					Hover(Find(words[1]));
 					break;
+				case "slide":
+					// The slider's handle dragged to that value.
+					GameObject slider = Find(words[1]);
+					Visible(slider);
+					slider.GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
+					Program.Frames(SettleFrames);
+					break;
 				case "type":
 					// "\b" stands for the backspace key.
 					foreach (char c in rest.Replace("\\b", "\b"))

@@ -1,3 +1,4 @@
+using SynoNix;
 using UnityEngine;
 using UnityEngine.UI;
 using Make = Build;
@@ -21,6 +22,8 @@ public static class IngameScene
 
 		Persistent.Bank(Make.Add<IngameAudioBank>(Make.SceneRoot("IngameAudioBank", "AudioBank")).SoundBank);
 		Make.Add<PickingManager>(Make.SceneRoot("PickingManager"));
+		// The battle's routines run on it, so they end with the scene (an abort, the end of the battle).
+		Make.Add<CoroutineHelper>(Make.SceneRoot("CoroutineHelper"));
 		Make.Add<CardHoverManager>(Make.SceneRoot("CardHoverManager")).EffectHintTemplate = Prefabs.EffectHint;
 		MapScene.TextureGeneratorRig();
 

@@ -1,10 +1,9 @@
 using System;
-using SynoNix;
 using UnityEngine;
 using Make = Build;
 
 // The objects that live across scenes, built once at start: the audio manager, the scene loader,
-// the routine runner and the battle's options and cheats.
+// the battle's options and cheats.
 public static class Persistent
 {
 	public static void Build()
@@ -29,7 +28,6 @@ public static class Persistent
 		Make.Add<OnlyOnePersistentInstance>(loader);
 
 		GameObject helpers = Make.Root("GameHelpers");
-		Make.Add<CoroutineHelper>(helpers);
 		Make.Add<CheatManager>(helpers);
 		OptionsManager options = Make.Add<OptionsManager>(helpers);
 		options.AIOptions = new AIOptions();
@@ -38,6 +36,9 @@ public static class Persistent
 		options.EffectOptions = new EffectOptions();
 		options.TimeScaleOptions = new TimeScaleOptions();
 		options.PlayerTurnOptions = new PlayerTurnOptions();
+		// A picked card is carried below the board, so the camera straight above sees the slot
+		// under the pointer rather than the card.
+		options.PickedCardYOffset = -1.0f;
 		UnityEngine.Object.DontDestroyOnLoad(helpers);
 	}
 

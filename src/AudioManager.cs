@@ -185,13 +185,12 @@ public class AudioManager : MonoBehaviour
 		while (current_duration < fade_duration)
 		{
 			audio_source.volume = MusicVolume * (current_duration / fade_duration);
-			// The step is scaled by fade_duration, so the fade takes about one second whatever the
-			// duration: with 1.0 it needs about 1 s, and with 0.66 the ratio still rises by
-			// deltaTime each frame.
-			current_duration += fade_duration * Time.deltaTime;
+			current_duration += Time.deltaTime;
 
 			yield return 0.0f;
 		}
+
+		audio_source.volume = MusicVolume;
 	}
 
 	private IEnumerator StopWithFadeOut(AudioSource audio_source, float fade_duration)
@@ -211,7 +210,7 @@ public class AudioManager : MonoBehaviour
 			}
 
 			audio_source.volume = initial_volume - (initial_volume * duration / fade_duration);
-			duration += fade_duration * Time.deltaTime;
+			duration += Time.deltaTime;
 
 			yield return 0.0f;
 		}

@@ -266,7 +266,7 @@ public class BoardCardBehaviourAttack : CardBehaviour<CardBehaviourAttackData, A
 	{
 		if (card.Attack.AttackCardStartEffect != null)
 		{
-			foreach (Routine routine in CardEffect.InstantiateAndRunEffect(AttackCardStartEffect, card))
+			foreach (Routine routine in CardEffect.InstantiateAndRunEffect(card.Attack.AttackCardStartEffect, card))
 			{
 				yield return routine;
 			}

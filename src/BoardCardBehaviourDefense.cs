@@ -166,7 +166,7 @@ public class BoardCardBehaviourDefense : CardBehaviour<CardBehaviourDefenseData,
 			yield return routine;
 		}
 
-		if (!(ParentBoardCard.Handicap != null && ParentBoardCard.Handicap.CanRipost) &&
+		if ((ParentBoardCard.Handicap == null || ParentBoardCard.Handicap.CanRipost) &&
 			damage_type.CanTriggerRipost &&
 			CurrentBehaviorData.Ripost &&
 			!attacking_card.Life.IsDead &&

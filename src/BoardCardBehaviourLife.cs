@@ -186,22 +186,13 @@ public class BoardCardBehaviourLife : CardBehaviour<CardBehaviourLifeData, LifeD
             }
         }
 
-        // Shield absorbs first. For example, shield 2 and attack 5 leaves shield -3, which then
-        // takes 3 from health and resets shield to 0. Note that the Damaged event is raised only
-        // on the else branch.
-        if (CurrentShield > 0)
+        // Shield absorbs first. For example, shield 2 and attack 5 leaves shield 0 and takes 3
+        // from health; a shield that covers the whole hit leaves health as it is.
+        int absorbed_points = Mathf.Min(CurrentShield, attack_points);
+        CurrentShield -= absorbed_points;
+        attack_points -= absorbed_points;
+        if (attack_points > 0)
         {
-            CurrentShield -= attack_points;
-        }
-        if (CurrentShield < 0)
-        {
-            CurrentHealth += CurrentShield;
-            CurrentShield = 0;
-        }
-        else
-        {
-            // Reached when no shield overflowed; this includes a shield that fully absorbed the
-            // hit, where full attack_points is still taken from health.
             CurrentHealth -= attack_points;
             foreach (Routine routine in Board.Get.PropagateEvent(CardEventBehaviourType.Damaged, ParentBoardCard, true))
             {

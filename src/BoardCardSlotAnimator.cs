@@ -38,11 +38,17 @@ public class BoardCardSlotAnimator : MonoBehaviour
 	public void EndAttack()
 	{
 		// A card must be attached, or AttachedCard is null and this throws.
-		this.parentSlot.AttachedCard.ActiveCardMesh.OnEffectEnded( CardEffectEvent.EndAttack );
+		if( this.parentSlot.AttachedCard.ActiveCardMesh.OnEffectEnded != null )
+		{
+			this.parentSlot.AttachedCard.ActiveCardMesh.OnEffectEnded( CardEffectEvent.EndAttack );
+		}
 	}
 
 	public void StartIdle()
 	{
-		this.parentSlot.AttachedCard.ActiveCardMesh.OnEffectEnded( CardEffectEvent.StartIdle );
+		if( this.parentSlot.AttachedCard.ActiveCardMesh.OnEffectEnded != null )
+		{
+			this.parentSlot.AttachedCard.ActiveCardMesh.OnEffectEnded( CardEffectEvent.StartIdle );
+		}
 	}
 }

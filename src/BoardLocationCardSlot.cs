@@ -60,6 +60,11 @@ public class BoardLocationCardSlot : MonoBehaviour
         // The card's location is set before reloading executors and refreshing, so both see it in
         // play.
         LocationCard.ReloadEventExecutors();
+        // Its behaviours have no board card: they resolve sides from the owner's hero.
+        foreach (ICardEventBehaviour behaviour in LocationCard.EventBehaviours)
+        {
+            behaviour.SetupHeroPlayerType(LocationCard.Owner);
+        }
 
         Board.Get.GetBoardCards(PLAYER_TYPE.User).RefreshCardAttributes();
         Board.Get.GetBoardCards(PLAYER_TYPE.AI).RefreshCardAttributes();

@@ -25,12 +25,18 @@ public class BuffBoardCardAttribute : BuffBoardCard<BuffDataBoardCardAttribute>
             return string.Empty;
         }
 
-        return 
-             CurrentData.Attack.GetDescription(formatter, true) +
-             CurrentData.Defense.GetDescription(formatter, true) +
-             CurrentData.Life.GetDescription (formatter, true)   +
-             CurrentData.Mana.GetDescription (formatter, true)
-            ;
+        // The parts are joined by the delimiter, which the numeric parts already end with.
+        string description = CurrentData.Attack.GetDescription(formatter, true);
+        foreach (CardBehaviourDataType data in new CardBehaviourDataType[] { CurrentData.Defense, CurrentData.Life, CurrentData.Mana })
+        {
+            string part = data.GetDescription(formatter, true);
+            if (part.Length > 0 && description.Length > 0 && !description.EndsWith(formatter.Delimiter))
+            {
+                description += formatter.Delimiter;
+            }
+            description += part;
+        }
+        return description;
     }
 
     protected override void InitializeOnTargetInternal()

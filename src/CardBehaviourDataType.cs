@@ -13,14 +13,14 @@ public abstract class CardBehaviourDataType
 
 	/// <summary>
 	/// Returns only the fragment to append, not the combined string; it returns empty when the
-	/// condition is false.
+	/// condition is false. No delimiter is added after one that ends the description already.
 	/// </summary>
 	protected string AddToDescription(string description, string text, bool condition, CardDescriptionBuilder.Formatter formatter)
 	{
 		string attributes = string.Empty;
 		if (condition)
 		{
-			if (!string.IsNullOrEmpty(description))
+			if (!string.IsNullOrEmpty(description) && !description.EndsWith(formatter.Delimiter))
 			{
 				attributes += formatter.Delimiter;
 			}

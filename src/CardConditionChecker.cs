@@ -110,6 +110,7 @@ public class CardConditionChecker
                     break;
 
                 case PLACEMENT_RULE_TYPE.RandomEmptyUserSlot:
+                    selected_slot_player_type = PLAYER_TYPE.User;
                     for (_card_index = 0; _card_index < UserSlotDataTable.Count; ++_card_index)
                     {
                         if ((_card_index != excluded_slot_index) && UserSlotDataTable[_card_index].IsAvailable())
@@ -140,8 +141,6 @@ public class CardConditionChecker
                     break;
 
                 case PLACEMENT_RULE_TYPE.RandomEmptyUserSlotFrontOfEmptyAISlot:
-                    // Only this random rule reports the User board; the other random rules leave
-                    // the AI default in place.
                     selected_slot_player_type = PLAYER_TYPE.User;
                     for (_card_index = 0; _card_index < UserSlotDataTable.Count; ++_card_index)
                     {

@@ -43,26 +43,18 @@ public abstract class CardEventBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBe
 			    {
 				    bool can_execute = true;
 
-				    if (ParentBoardCard != null && ParentBoardCard.Handicap != null)
+				    if (ParentBoardCard != null && ParentBoardCard.Handicap != null && ParentBoardCard.gameObject == gameObject)
 				    {
-					    // A handicap on the parent card can stop its event effects; cards without
-					    // a handicap always trigger.
+					    // A handicap on the parent card can stop its own event effects; cards
+					    // without a handicap always trigger. An equipment's behaviour, whose parent
+					    // is its target, is not stopped by the target's handicap.
 					    can_execute = ParentBoardCard.Handicap.CanTriggerEventEffects;
 				    }
 
 				    if (can_execute)
 				    {
-                        if (CurrentBehaviorData.Effect != null)
-                        {
-                            // The configured visual effect plays fully before the behaviour's own
-                            // logic runs.
-                            foreach (var routine in CardEffect.InstantiateAndRunEffect(CurrentBehaviorData.Effect, ParentCard, CardEffect.EffectDestructionOverride.UseDefault))
-                            {
-                                yield return routine;
-                            }
-                        }
-
-                        // Without an instigator card, CARD_SEX.None is passed to DoExecute.
+                        // DoExecute plays the configured effect itself. Without an instigator
+                        // card, CARD_SEX.None is passed to DoExecute.
                         foreach (var routine in DoExecute(instigator_card != null ? instigator_card.CardData.Sex : CARD_SEX.None))
                         {
                             yield return routine;
@@ -243,14 +235,15 @@ public abstract class CardEventBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBe
 
 
     /// <summary>
-    /// Adds a behaviour of the same runtime type to the target card, then copies the data, effect
-    /// and event so the clone reacts like the source.
+    /// Adds a behaviour of the same runtime type to the target card (its mesh, or the slot holding
+    /// it, as equipment targets are), then copies the data, effect and event so the clone reacts
+    /// like the source.
     /// </summary>
     public ICardEventBehaviour CloneTo(GameObject target)
     {
         System.Type behaviour_type = this.GetType();
 
-        Card parent_card = target.GetComponent<CardMeshBoard>().ParentCard;
+        Card parent_card = target.GetComponentInChildren<CardMeshBoard>().ParentCard;
 
         var cloned_component = parent_card.gameObject.AddComponent(behaviour_type);
 
@@ -279,6 +272,6 @@ public abstract class CardEventBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBe
 
     public bool CanBeClonedTo(GameObject target)
     {
-        return target != null && target.GetComponent<CardMeshBoard>() != null;
+        return target != null && target.GetComponentInChildren<CardMeshBoard>() != null;
     }
 }

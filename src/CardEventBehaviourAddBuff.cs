@@ -36,6 +36,7 @@ public class CardEventBehaviourAddBuff : CardEventBehaviour<CardBehaviourEventAd
 
 		string target_description = LocalizationManager.GetLocalizedText("UCG_Target" + CurrentBehaviorData.TargetMode.ToString());
 		target_description = StringHelper.SafeFormat(target_description, ally_enemy);
+		builder.AppendLine(target_description);
 
 		return builder.ToString();
 	}

@@ -216,7 +216,9 @@ public class CardHoverManager : MonoBehaviour
                 break;
 
             case State.ShowingWithTimeScale:
+                // Nothing slows time here, so the preview comes at once.
                 hideWithTimeScale = true;
+                InstantiateAfterTimeScaleLerp();
                 break;
 
             case State.HidingWithTimeScale:

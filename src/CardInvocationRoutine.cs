@@ -299,10 +299,18 @@ public class CardInvocationRoutine : Routine
             Board.Get.GetDeck(PlayerType).Hand.RemoveCard(equipment_card);
 
             equipmentAnimationToFinish = 0;
-            // With more than one behaviour they run one after another through
+            // A location card is paid and stays on the board's location slot, where its behaviours
+            // react to events. With more than one behaviour they run one after another through
             // DoNextEquipmentBehaviour. With one behaviour it runs directly. With zero behaviours
             // nothing runs and no completion callback fires.
-            if (equipment_card.BehaviourTable.Count > 1)
+            if (equipmentData.IsLocation)
+            {
+                BattleManager.Get.GetPlayerInfos(PlayerType).UseMana(equipment_card.Mana.CurrentMana);
+                Board.Get.AttachLocationCard(equipment_card);
+                EndSwapOrInvoke();
+                CardHoverManager.Get.CanShowHover = true;
+            }
+            else if (equipment_card.BehaviourTable.Count > 1)
             {
                 HUDAttackButton.Get.OnAttackButtonClicked -= OnAttackButtonClicked;
                 EquipmentCardPlayed = equipment_card;
@@ -439,7 +447,7 @@ public class CardInvocationRoutine : Routine
         }
         else
         {
-            if (board_card.Location == CARD_LOCATION.Hand)
+            if (board_card.Location != CARD_LOCATION.Hand)
             {
                 originalBoardCardSlot.AttachCard(board_card);
             }
@@ -683,15 +691,13 @@ public class CardInvocationRoutine : Routine
         float closest = 10000.0f;
         GameObject closest_go = null;
 
-        // Every event behaviour is treated as IMustTarget here. A behaviour that does not
-        // implement it would throw on the cast inside foreach.
         BoardCard invokedCard = cardNeedingTarget as BoardCard;
 
         foreach (var hit in hits)
         {
-            foreach (IMustTarget behaviour in invokedCard.EventBehaviours)
+            foreach (var behaviour in invokedCard.EventBehaviours)
             {
-                if (behaviour.IsTargetValid(hit.collider.gameObject) == true)
+                if (behaviour is IMustTarget must_target && must_target.IsTargetValid(hit.collider.gameObject) == true)
                 {
                     if (hit.distance < closest)
                     {
@@ -706,20 +712,11 @@ public class CardInvocationRoutine : Routine
     }
 
     /// <summary>
-    /// A card that is still in the hand and has no original slot does not follow the cursor. The
-    /// drop depth comes from the depth recorded at pick time, while the height is fixed by
+    /// The drop depth comes from the depth recorded at pick time, while the height is fixed by
     /// PickedCardYOffset.
     /// </summary>
     private void MovePickedCard()
     {
-        if (originalBoardCardSlot == null)
-        {
-            if (pickedCard == null || pickedCard.Location == CARD_LOCATION.Hand)
-            {
-                return;
-            }
-        }
-
         Vector3 cur_screen_point = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z);
         Vector3 new_position = Camera.main.ScreenToWorldPoint(cur_screen_point);
 
@@ -907,7 +904,8 @@ public class CardInvocationRoutine : Routine
         {
             return false;
         }
-        if (equipment_card.Owner != PlayerType)
+        // A location card in play is not picked again.
+        if (equipment_card.Owner != PlayerType || equipment_card.Location == CARD_LOCATION.Location)
         {
             return false;
         }

@@ -99,6 +99,11 @@ public class EquipmentCard : Card
         {
             var equipment_card_data = this.CardData as EquipmentCardData;
             CARD_TARGET_KIND target_kind = equipment_card_data.TargetKind;
+            // A location card goes to the board's location slot and needs no target.
+            if (equipment_card_data.IsLocation)
+            {
+                return true;
+            }
             // A card is playable as soon as any single behaviour finds a target; the loop returns
             // on the first success.
             bool card_has_target = false;

@@ -65,10 +65,11 @@ public class EventDamageData : BehaviourEventData
 	}
 
 	/// <summary>
-	/// Unlike the validation message, this rejects negative totals as well as zero.
+	/// Unlike the validation message, this rejects negative totals as well as zero, unless the entry
+	/// destroys, which needs no amount.
 	/// </summary>
 	public override bool IsValid()
 	{
-		return DamageAmount > 0;
+		return MustDestroy || DamageAmount > 0;
 	}
 }

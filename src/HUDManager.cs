@@ -65,8 +65,8 @@ public class HUDManager : MonoBehaviour
         ExtraPanelButtonLink.gameObject.SetActive(false);
         CardHoverManager.Get.CanShowHover = false;
 
-        // Only the player has lost
-        if (BattleManager.PlayerInfos.HasLost == true && BattleManager.OpponentInfos.HasLost == false)
+        // A draw counts as a loss, as the battle records it.
+        if (BattleManager.PlayerInfos.HasLost == true)
         {
             BattleManager.IngameAudioBankLink.PlaySound(AUDIO_INGAME_SOUND_TYPE.Lose);
             loosePopup.SetActive(true);

@@ -127,7 +127,7 @@ public class LocalizationManager
 		TextAsset localization_file = Resources.Load(localization_filepath) as TextAsset;
 
 		//Load localization.
-		string xml_string = localization_file.text;
+		string xml_string = localization_file != null ? localization_file.text : null;
 		if (xml_string == null)
 		{
 			ItHasLoadedLocalization = false;

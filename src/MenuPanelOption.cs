@@ -136,8 +136,9 @@ public class MenuPanelOption : MonoBehaviour {
 			Debug.LogWarning("No AudioBank found.");
 		}
 		
-		// Resets progress by unlocking only zone 0.
+		// Resets progress by unlocking only zone 0, then reloads the map so it shows the reset.
 		MapProgression.UnlockNextZone(0);
+		GameObject.FindWithTag("SceneLoader").GetComponent<SceneLoader>().ChangeScene("01_Map");
 	}
 
     public void OnSetLanguage(int language_index)

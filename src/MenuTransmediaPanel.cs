@@ -140,7 +140,7 @@ public class MenuTransmediaPanel : MonoBehaviour
         }
 		else
 		{
-			MenuAudioBankLink.PlaySound(CardUnlockedClip);
+			MenuAudioBankLink.PlaySound(WrongCodeClip);
 			Invoke("Reset", 0.66f);
 		}
     }

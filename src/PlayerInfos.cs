@@ -224,7 +224,7 @@ public class PlayerInfos : MonoBehaviour
 
             TextMeshPro text = mana_effect.GetComponentInChildren<TextMeshPro>();
 
-            text.text = "+" + mana_to_add;
+            text.text = (mana_to_add > 0 ? "+" : "") + mana_to_add;
 
             foreach (Routine routine in CardEffect.RunEffect(mana_effect))
             {
@@ -266,7 +266,7 @@ public class PlayerInfos : MonoBehaviour
 
             TextMeshPro text = mana_effect.GetComponentInChildren<TextMeshPro>();
 
-            text.text = "+" + max_mana_to_add;
+            text.text = (max_mana_to_add > 0 ? "+" : "") + max_mana_to_add;
 
             foreach (Routine routine in CardEffect.RunEffect(mana_effect))
             {

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using SynoNix;
 
 /// <summary>
-/// One full turn: turn start, update player infos, draw, optional invocation, then turn end.
+/// One full turn: turn start, update player infos, draw, optional invocation, the attack phase the
+/// user asks for, then turn end.
 /// </summary>
 public class PlayerTurnRoutine : SequentialRoutine
 {
@@ -45,9 +46,29 @@ public class PlayerTurnRoutine : SequentialRoutine
             yield return draw_card_routine;
         }
 
+        // The user's summon phase ends with the attack button, which starts the attack phase; with
+        // nothing to invoke the user only has the button.
+        bool attack_is_asked = false;
+        if (playerType == PLAYER_TYPE.User)
+        {
+            HUDAttackButton.Get.GoToReadyState("Attack");
+        }
         if (Board.Get.GetDeck(playerType).HasInvokableCard())
         {
-            yield return new CardInvocationRoutine(playerType);
+            BattleManager.Get.CurrentPhase = BattlePhase.PlayerSummon;
+            CardInvocationRoutine invocation_routine = new CardInvocationRoutine(playerType);
+            yield return invocation_routine;
+            attack_is_asked = invocation_routine.HasClickedOnAttackButton;
+        }
+        else if (playerType == PLAYER_TYPE.User)
+        {
+            yield return new WaitClickOnAttackButton();
+            attack_is_asked = true;
+        }
+
+        if (attack_is_asked)
+        {
+            yield return new AttackPhaseRoutine();
         }
 
         yield return new PropagateEventRoutine(CardEventBehaviourType.EndPlayerTurn, null, false);

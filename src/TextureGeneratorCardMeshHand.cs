@@ -53,10 +53,11 @@ public class TextureGeneratorCardMeshHand : TextureGeneratorCardMesh
 		BaseCardMesh.sharedMaterial.SetTexture("_Fixed_RarityMask", shader_data.RarityMask);
 		BaseCardMesh.sharedMaterial.SetTexture("_Fixed_PortraitMask", shader_data.PortraitMask);
 
-		nameText.text = LocalizationManager.GetLocalizedText(string.Format("{0}_name", GetNonDuplicatedCardName(ParentCard.CardData.Name)));
-		// When the localized name comes back empty, the truncated raw card name is shown in its
-		// place.
-		if (string.IsNullOrEmpty(nameText.text))
+		string name_id = string.Format("{0}_name", GetNonDuplicatedCardName(ParentCard.CardData.Name));
+		nameText.text = LocalizationManager.GetLocalizedText(name_id);
+		// When the name has no translation (the id comes back, or an empty text), the truncated
+		// raw card name is shown in its place.
+		if (string.IsNullOrEmpty(nameText.text) || nameText.text == name_id)
 		{
 			nameText.text = GetNonDuplicatedCardName(ParentCard.CardData.Name);
 		}

@@ -8,12 +8,20 @@ public class WaitCardEffectEventRoutine : Routine
 {
     private readonly CardEffectEvent effectEvent;
 
+    private readonly CardMeshFlat cardMesh;
+
     public WaitCardEffectEventRoutine(Card card, CardEffectEvent effect_event)
     {
         effectEvent = effect_event;
+        cardMesh = card.ActiveCardMesh;
         // Subscribes at construction, so an end event fired before the routine runs still
         // completes it.
-        card.ActiveCardMesh.OnEffectEnded += OnCardEffectEnded;
+        cardMesh.OnEffectEnded += OnCardEffectEnded;
+    }
+
+    public override void Dispose()
+    {
+        cardMesh.OnEffectEnded -= OnCardEffectEnded;
     }
 
     private void OnCardEffectEnded(CardEffectEvent effect_event)

@@ -11,14 +11,10 @@ public class StartTests
 	[Fact]
 	public void ANewGameStartsOnTheMapWithItsFiveZones()
 	{
-		string data_folder = Path.Combine(Path.GetTempPath(), "game-start-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data_folder);
-		Engine.Reset();
-
-		Program.Boot();
+		HostRun.Boot();
 
 		Assert.Equal("01_Map", SceneManager.GetActiveScene().name);
-		Assert.True(File.Exists(Path.Combine(data_folder, "fc_data.dat")));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "fc_data.dat")));
 		Assert.Equal(new[] { 0, 1, 2, 3, 4 }, GameObject.FindGameObjectsWithTag("MAP_ZONE_BUTTON").Select(zone => zone.GetComponent<MapZone>().ZoneIndex).OrderBy(index => index));
 		Assert.Equal("Green Valley", Commands.Find("Canvas/Map/Content/Zone_0/Name").GetComponent<TMP_Text>().text);
 	}

@@ -3,7 +3,7 @@ using SynoNix;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
+
 public class SynoNixTests
 {
 	// Logs its start and end; ends in Execute when frames is 0, else after that many updates.

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds attack, defense, life and mana values to a board card until the buff ends.
+/// </summary>
+public class BuffCreatorDataBoardCardAttribute : BuffCreatorData<BuffBoardCardAttribute, BuffDataBoardCardAttribute>
+{
+}
