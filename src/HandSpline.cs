@@ -164,7 +164,7 @@ public class HandSpline : MonoBehaviour
             float new_spacing = full_tf / 10.0f;
             // Cards are spaced one tenth of the full span apart, centred on its middle: 3 cards
             // over a span of 0.6 sit at centre -0.06, centre, centre +0.06.
-            tf = entry_tf + (full_tf / 2.0f) - ((card_count - 1) * new_spacing / 2.0f) + (float)i * new_spacing;
+            tf = (entry_tf + exit_tf) / 2.0f - ((card_count - 1) * new_spacing / 2.0f) + (float)i * new_spacing;
 
             // Only cards before the last one tween; the last card (the newest when appended) is
             // snapped into place. FastDraft disables all tweens.
