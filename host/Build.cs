@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -44,12 +42,10 @@ public static class Build
 		return go;
 	}
 
-	public static GameObject Child(GameObject parent, string name, string tag = null)
+	public static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
-		if (tag != null)
-			go.tag = tag;
 		return go;
 	}
 
@@ -70,25 +66,9 @@ public static class Build
 		return component != null ? component : go.AddComponent<T>();
 	}
 
-	public static void Set(object target, string field, object value)
+	public static TextMeshPro Text3D(GameObject parent, string name)
 	{
-		for (Type type = target.GetType(); type != null; type = type.BaseType)
-		{
-			FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (info != null)
-			{
-				info.SetValue(target, value);
-				return;
-			}
-		}
-		throw new ArgumentException("No field " + field + " in " + target.GetType().Name);
-	}
-
-	public static TextMeshPro Text3D(GameObject parent, string name, string text = "")
-	{
-		TextMeshPro tmp = Add<TextMeshPro>(Child(parent, name));
-		tmp.text = text;
-		return tmp;
+		return Add<TextMeshPro>(Child(parent, name));
 	}
 
 	public static TextMeshProUGUI TextUI(GameObject parent, string name, string text = "")
@@ -116,8 +96,7 @@ public static class Build
 	public static Button ButtonUI(GameObject parent, string name, UnityEngine.Events.UnityAction onClick)
 	{
 		Button button = Add<Button>(UI(parent, name));
-		if (onClick != null)
-			button.onClick.AddListener(onClick);
+		button.onClick.AddListener(onClick);
 		return button;
 	}
 

@@ -158,7 +158,7 @@ public class Commands
 		}
 		else
 		{
-			PointerInput.BeginDrag(from, start);
+			PointerInput.BeginDrag(from);
 		}
 		Program.Frames(1);
 		for (int i = 1; i <= DragSteps; i++)
@@ -167,7 +167,7 @@ public class Commands
 			Input.SetMousePosition(position);
 			if (!physics)
 			{
-				PointerInput.Drag(from, position);
+				PointerInput.Drag(from);
 			}
 			Program.Frames(1);
 		}
@@ -177,8 +177,8 @@ public class Commands
 		}
 		else
 		{
-			PointerInput.Drop(to, from, end);
-			PointerInput.EndDrag(from, end);
+			PointerInput.Drop(to);
+			PointerInput.EndDrag(from);
 		}
 		Program.Frames(SettleFrames);
 	}

@@ -192,6 +192,8 @@ public static class IngameScene
 		Make.Label(option.MusicSliderLink.gameObject, "Label", "menu_music");
 		option.SoundSliderLink = Make.Add<Slider>(Make.UI(go, "SoundSlider"));
 		Make.Label(option.SoundSliderLink.gameObject, "Label", "menu_sound");
+		option.MuteToggleLink = Make.Add<Toggle>(Make.UI(go, "Mute"));
+		Make.Label(option.MuteToggleLink.gameObject, "Label", "menu_mute");
 		Make.ButtonUI(go, "Ok", "menu_ok", option.OnDoValidation);
 		Make.ButtonUI(go, "Cancel", "menu_button_cancel", option.OnCancel);
 		return go;

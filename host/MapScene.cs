@@ -52,7 +52,6 @@ public static class MapScene
 	{
 		GameObject button = Make.UI(content, "Zone_" + z, 300, 200, x, y);
 		button.tag = "MAP_ZONE_BUTTON";
-		Make.Add<Image>(button);
 		MapZone zone = Make.Add<MapZone>(button);
 		zone.ZoneIndex = z;
 		zone.MapRectTransformLink = (RectTransform)content.transform;
@@ -128,12 +127,8 @@ public static class MapScene
 		Make.Label(option.MusicSliderLink.gameObject, "Label", "menu_music");
 		option.SoundSliderLink = Make.Add<Slider>(Make.UI(hud.OptionPanelLink, "SoundSlider"));
 		Make.Label(option.SoundSliderLink.gameObject, "Label", "menu_sound");
-		// Mute: no script has a method for it, so the toggle sets the manager's flag itself, saved by Ok.
-		AudioManager audio = GameObject.FindWithTag("AudioManager").GetComponent<AudioManager>();
-		Toggle mute = Make.Add<Toggle>(Make.UI(hud.OptionPanelLink, "Mute"));
-		Make.Label(mute.gameObject, "Label", "menu_mute");
-		mute.isOn = audio.AudioIsMuted;
-		mute.onValueChanged.AddListener(muted => { audio.AudioIsMuted = muted; if (muted) audio.StopAllMusic(); else audio.RestartMusic(); });
+		option.MuteToggleLink = Make.Add<Toggle>(Make.UI(hud.OptionPanelLink, "Mute"));
+		Make.Label(option.MuteToggleLink.gameObject, "Label", "menu_mute");
 		option.LanguagePanelLink = Make.UI(hud.OptionPanelLink, "LanguagePanel");
 		option.EnglishButtonLink = Make.ButtonUI(option.LanguagePanelLink, "English", "menu_language_english", () => option.OnSetLanguage((int)LANGUAGE_TYPE.English));
 		option.FrenchButtonLink = Make.ButtonUI(option.LanguagePanelLink, "French", "menu_language_french", () => option.OnSetLanguage((int)LANGUAGE_TYPE.French));

@@ -34,8 +34,6 @@ public static class Persistent
 		options.CameraOptions = new CameraOptions();
 		options.AnimationOptions = new AnimationOptions();
 		options.EffectOptions = new EffectOptions();
-		options.TimeScaleOptions = new TimeScaleOptions();
-		options.PlayerTurnOptions = new PlayerTurnOptions();
 		// A picked card is carried below the board, so the camera straight above sees the slot
 		// under the pointer rather than the card.
 		options.PickedCardYOffset = -1.0f;

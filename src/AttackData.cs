@@ -142,7 +142,7 @@ public class AttackData : CardBehaviourDataType
 
 	/// <summary>
 	/// The DMG line only appears in the full description. Each keyword is appended only if its flag
-	/// is set, prefixed by the delimiter when the text so far is non-empty.
+	/// is set, prefixed by the delimiter when the text so far is non-empty and does not end with it.
 	/// </summary>
 	public override string GetDescription(CardDescriptionBuilder.Formatter formatter, bool full_description)
 	{

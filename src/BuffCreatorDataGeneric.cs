@@ -33,7 +33,6 @@ public abstract class BuffCreatorData<_BUFF_TYPE_, _DATA_TYPE_> : BuffCreatorDat
 	{
 		_BUFF_TYPE_ buff = target.AddComponent<_BUFF_TYPE_>();
 		buff.CurrentData = Data;
-		buff.UnApplyEvent = Data.UnapplyEvent;
 		return buff;
 	}
 }

@@ -6,8 +6,7 @@ using UnityEngine;
 /// board meets its conditions (CardConditionChecker values must be up to date), its cards cost no
 /// more than the local mana value and the hand holds a placeholder for each of them. Among those,
 /// the one whose cards the AI played least this battle (CardConditionChecker.CardUsage) wins,
-/// ties going to the first in the file, so the AI goes through its patterns like a deck. The
-/// forced-pattern cheat chooses its pattern whatever its conditions.
+/// ties going to the first in the file, so the AI goes through its patterns like a deck.
 /// </summary>
 public class CardPatternSelector
 {
@@ -17,7 +16,6 @@ public class CardPatternSelector
 
 	public CardPatternDeck.Pattern SelectPattern(CardPatternDeck pattern_deck, List<CardPatternDeck.Pattern> excluded_pattern_table, int hand_card_count)
 	{
-		int forced_pattern_id = SaveManager.Instance.GetSavedCheatInteger(SaveManager.CheatForcedPatternId);
 		CardPatternDeck.Pattern selected_pattern = null;
 		int selected_pattern_usage = 0;
 
@@ -26,12 +24,6 @@ public class CardPatternSelector
 			if (excluded_pattern_table.Contains(pattern) || pattern.CardTable.Count > hand_card_count || pattern.GetManaCost() > LocalManaValue)
 			{
 				continue;
-			}
-
-			if (pattern.Id == forced_pattern_id)
-			{
-				selected_pattern = pattern;
-				break;
 			}
 
 			if (CardConditionChecker.IsConditionTableMatched(pattern.ConditionTable) == false)

@@ -9,6 +9,7 @@ public class MenuPanelOption : MonoBehaviour {
 
 	public Slider MusicSliderLink;
 	public Slider SoundSliderLink;
+	public Toggle MuteToggleLink;
     public GameObject LanguagePanelLink;
     public Button FrenchButtonLink;
     public Button EnglishButtonLink;
@@ -33,6 +34,8 @@ public class MenuPanelOption : MonoBehaviour {
 		SoundSliderLink.value = AudioManagerLink.SoundVolume;
 		MusicSliderLink.onValueChanged.AddListener( delegate { OnVolumeChange(); } );
 		SoundSliderLink.onValueChanged.AddListener( delegate { OnVolumeChange(); } );
+		MuteToggleLink.isOn = AudioManagerLink.AudioIsMuted;
+		MuteToggleLink.onValueChanged.AddListener(OnMuteChange);
 
         if (LanguagePanelLink != null)
         {
@@ -62,6 +65,19 @@ public class MenuPanelOption : MonoBehaviour {
 		}
 	}
 
+	public void OnMuteChange(bool is_muted)
+	{
+		AudioManagerLink.AudioIsMuted = is_muted;
+		if (is_muted)
+		{
+			AudioManagerLink.StopAllMusic();
+		}
+		else
+		{
+			AudioManagerLink.RestartMusic();
+		}
+	}
+
 	public void OnCancel()
 	{
 		gameObject.SetActive(false);
@@ -81,6 +97,7 @@ public class MenuPanelOption : MonoBehaviour {
 
 		// Cancel reloads saved volumes, discarding slider changes applied live.
 		AudioManagerLink.LoadAndApplySettings();
+		MuteToggleLink.isOn = AudioManagerLink.AudioIsMuted;
         if (CardHoverManager.Get != null)
         {
             CardHoverManager.Get.RestoreBackupedState();

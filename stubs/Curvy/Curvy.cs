@@ -116,7 +116,7 @@ namespace FluffyUnderware.Curvy.Controllers
 		public float Position;
 		// World units per second.
 		public float Speed = 1f;
-		// ★ Raised once the controller reaches the end of the spline, where it stops.
+		// Raised once the controller reaches the end of the spline, where it stops.
 		public UnityEvent OnEndReached = new UnityEvent();
 		bool playing;
 

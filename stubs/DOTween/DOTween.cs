@@ -1,7 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): tweens and sequences advanced by the frame time in
-// Engine.Step; start values are read on the first update; eases are approximated by the Linear,
-// Sine, Quad and Cubic curves; OnComplete runs once at the end; a killed tween or one whose target
-// was destroyed stops silently.
+// Engine.Step; start values are read on the first update; eases are Linear and OutQuad (the only
+// ones set); OnComplete runs once at the end; a killed tween or one whose target was destroyed
+// stops silently.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,13 +12,8 @@ namespace DG.Tweening
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	public enum Ease
-	{
-		Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-		InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc,
-		InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce,
-		Flash, InFlash, OutFlash, InOutFlash
-	}
+	// Unset means DOTween's default, OutQuad.
+	public enum Ease { Unset, Linear, OutQuad }
 
 	public abstract class Tween
 	{
@@ -55,13 +50,7 @@ namespace DG.Tweening
 		internal float Eased(float time)
 		{
 			float t = duration > 0f ? Math.Min(time / duration, 1f) : 1f;
-			string name = (ease == Ease.Unset ? Ease.OutQuad : ease).ToString();
-			if (ease == Ease.Linear || name.EndsWith("Flash")) { return t; }
-			Func<float, float> ease_in = name.EndsWith("Sine") ? (Func<float, float>)(x => 1f - (float)Math.Cos(x * Math.PI / 2.0))
-				: name.EndsWith("Quad") ? (Func<float, float>)(x => x * x) : (x => x * x * x);
-			if (name.StartsWith("InOut")) { return t < 0.5f ? ease_in(t * 2f) / 2f : 1f - ease_in((1f - t) * 2f) / 2f; }
-			if (name.StartsWith("Out")) { return 1f - ease_in(1f - t); }
-			return ease_in(t);
+			return ease == Ease.Linear ? t : 1f - (1f - t) * (1f - t);
 		}
 	}
 

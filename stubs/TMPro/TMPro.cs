@@ -3,10 +3,9 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-	public abstract class TMP_Text : MaskableGraphic
+	public abstract class TMP_Text : Graphic
 	{
 		public string text = "";
-		public float fontSize = 36f;
 
 		public void SetCharArray(char[] sourceText) { text = new string(sourceText); }
 	}

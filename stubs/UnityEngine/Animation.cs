@@ -1,5 +1,6 @@
-// Stand-in for Unity's Animator, AnimationCurve and Keyframe. There are no clips: the Animator keeps
-// its parameters, and the animation events the clips would raise are declared with ★ AddEvent.
+// Stand-in for Unity's Animator, AnimationCurve and Keyframe. There are no clips: the animation
+// events the clips would raise are declared with AddEvent (stand-in only) and follow SetTrigger
+// and SetBool.
 using System;
 using System.Collections.Generic;
 
@@ -26,21 +27,19 @@ namespace UnityEngine
 
 		public float speed = 1f;
 		[SerializeField] List<AnimationEvent> events = new List<AnimationEvent>();
-		[NonSerialized] readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
-		// ★ When SetTrigger(parameter) or SetBool(parameter, true) is called, SendMessage(method) on
-		// this object after delay seconds of frame time (while the animator is active and enabled).
+		// When SetTrigger(parameter) or SetBool(parameter, true) is called, SendMessage(method) on
+		// this object after delay seconds of clip time, which runs at speed times the frame time
+		// while the animator is active and enabled.
 		public void AddEvent(string parameter, float delay, string method)
 		{
 			events.Add(new AnimationEvent { Parameter = parameter, Delay = delay, Method = method });
 		}
 
 		public void SetTrigger(string name) { SetBool(name, true); }
-		public void ResetTrigger(string name) { parameters[name] = 0f; }
 
 		public void SetBool(string name, bool value)
 		{
-			parameters[name] = value ? 1f : 0f;
 			if (!value) { return; }
 			foreach (AnimationEvent e in events)
 			{
@@ -48,11 +47,8 @@ namespace UnityEngine
 			}
 		}
 
-		public bool GetBool(string name) { return GetFloat(name) != 0f; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return (int)GetFloat(name); }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetFloat(string name) { float value; return parameters.TryGetValue(name, out value) ? value : 0f; }
+		// No event follows an integer parameter.
+		public void SetInteger(string name, int value) { }
 
 		internal static void Reset() { pending.Clear(); }
 
@@ -62,7 +58,7 @@ namespace UnityEngine
 			{
 				if (e.Animator == null) { pending.Remove(e); continue; }
 				if (!e.Animator.isActiveAndEnabled) { continue; }
-				e.Remaining -= dt;
+				e.Remaining -= dt * e.Animator.speed;
 				if (e.Remaining > 0f) { continue; }
 				pending.Remove(e);
 				e.Animator.gameObject.SendMessage(e.Method);

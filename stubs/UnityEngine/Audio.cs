@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop;
-		public bool mute;
 
 		public bool isPlaying { get; private set; }
 

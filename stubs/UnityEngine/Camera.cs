@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
+	public enum TransparencySortMode { Default, Orthographic }
 
 	public class Camera : Behaviour
 	{

@@ -1,6 +1,6 @@
-// Stand-in for Unity's Input, Screen, Cursor and GUI: the mouse and typed text are set by the host
-// (★ setters) and seen by the game from the next frame; there is no display, so the cursor and GUI
-// drawing only keep what is set on them.
+// Stand-in for Unity's Input, Screen, Cursor and GUI: the host sets the mouse and typed text
+// (setters, stand-in only), the position at once, buttons and text from the next frame. There is
+// no display, so the cursor and GUI drawing show nothing.
 namespace UnityEngine
 {
 	public static class Input
@@ -13,14 +13,13 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; private set; }
 		public static string inputString { get; private set; } = "";
 
-		// ★ Mouse position in screen pixels.
+		// Mouse position in screen pixels.
 		public static void SetMousePosition(Vector3 screenPixels) { mousePosition = screenPixels; }
-		// ★ The change becomes GetMouseButtonDown/Up in the next frame.
+		// The change becomes GetMouseButtonDown/Up in the next frame.
 		public static void SetMouseButton(int button, bool pressed) { next[button] = pressed; }
-		// ★ Typed characters ('\b' = backspace), seen as inputString during the next frame only.
+		// Typed characters ('\b' = backspace), seen as inputString during the next frame only.
 		public static void SetInputString(string s) { nextString = s; }
 
-		public static bool GetMouseButton(int button) { return held[button]; }
 		public static bool GetMouseButtonDown(int button) { return held[button] && !wasHeld[button]; }
 		public static bool GetMouseButtonUp(int button) { return !held[button] && wasHeld[button]; }
 
@@ -45,7 +44,7 @@ namespace UnityEngine
 		public static int height { get { return 1080; } }
 	}
 
-	public enum CursorMode { Auto, ForceSoftware }
+	public enum CursorMode { Auto }
 
 	public static class Cursor
 	{

@@ -10,17 +10,12 @@ namespace UnityEngine
 		public Vector3 direction;
 
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
 		public float distance;
-		public Vector3 point;
-
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public abstract class Collider : Component
@@ -67,7 +62,7 @@ namespace UnityEngine
 					}
 					if (enter <= exit && enter >= 0f && enter <= maxDistance)
 					{
-						hits.Add(new RaycastHit { collider = box, distance = enter, point = ray.GetPoint(enter) });
+						hits.Add(new RaycastHit { collider = box, distance = enter });
 					}
 				}
 			}

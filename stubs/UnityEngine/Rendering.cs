@@ -1,11 +1,11 @@
 // Stand-in for Unity's rendering holders (Renderer, Material, Shader, textures, Sprite, Light,
-// ParticleSystem): there is no GPU, so they keep what is set on them and draw nothing.
+// ParticleSystem): there is no GPU, so they keep what is read back and draw nothing.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
@@ -45,8 +45,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Shader shader;
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public Material(Shader shader) { this.shader = shader; }
@@ -55,26 +53,19 @@ namespace UnityEngine
 		{
 			name = source.name;
 			shader = source.shader;
-			textures = new Dictionary<string, Texture>(source.textures);
-			colors = new Dictionary<string, Color>(source.colors);
 			floats = new Dictionary<string, float>(source.floats);
 		}
 
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
-		public void SetTexture(string name, Texture value) { textures[name] = value; }
-		public Texture GetTexture(string name) { Texture value; return textures.TryGetValue(name, out value) ? value : null; }
-		public void SetColor(string name, Color value) { colors[name] = value; }
-		public Color GetColor(string name) { Color value; return colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f); }
+		// Textures and colours only feed the drawing, so nothing keeps them; floats are tweened (DOFloat).
+		public void SetTexture(string name, Texture value) { }
+		public void SetColor(string name, Color value) { }
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float value; return floats.TryGetValue(name, out value) ? value : 0f; }
 		// Unity keeps integers as floats too.
 		public void SetInt(string name, int value) { SetFloat(name, value); }
-		public int GetInt(string name) { return (int)GetFloat(name); }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32, ARGB32 }
 
 	public class Texture : Object
 	{
@@ -100,11 +91,6 @@ namespace UnityEngine
 			x = Math.Max(0, Math.Min(width - 1, x));
 			y = Math.Max(0, Math.Min(height - 1, y));
 			return pixels[y * width + x];
-		}
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < width && y < height) { pixels[y * width + x] = color; }
 		}
 
 		// Reads RenderTexture.active; nothing is ever drawn into it, so the pixels are left as they are.
@@ -137,14 +123,12 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture;
-		public Rect rect;
 		public Rect textureRect;
-		public Vector2 pivot;
 		public Vector4 border;
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, textureRect = rect, pivot = pivot };
+			return new Sprite { texture = texture, textureRect = rect };
 		}
 	}
 

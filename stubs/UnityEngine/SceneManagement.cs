@@ -1,6 +1,6 @@
 // Stand-in for Unity's SceneManager: scenes are built in code by builders the host registers
-// (★ RegisterScene); LoadScene takes effect at the end of the frame, destroying every object that
-// is not DontDestroyOnLoad before the builder runs.
+// (RegisterScene, stand-in only); LoadScene takes effect at the end of the frame, destroying every
+// object that is not DontDestroyOnLoad before the builder runs.
 using System;
 using System.Collections.Generic;
 
@@ -17,7 +17,7 @@ namespace UnityEngine.SceneManagement
 		static string activeScene = "";
 		static string pendingScene;
 
-		// ★
+		// Stand-in only.
 		public static void RegisterScene(string name, Action build) { builders[name] = build; }
 
 		public static void LoadScene(string sceneName)

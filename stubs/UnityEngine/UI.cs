@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI: graphics, selectables, scroll rect, canvas group) and
 // RectTransformUtility for a screen-space-overlay canvas, where world units are screen pixels.
-// Nothing is drawn; Button and Toggle answer clicks delivered by ★ PointerInput.
+// Nothing is drawn; Button and Toggle answer clicks delivered by PointerInput (stand-in only).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -32,8 +32,6 @@ namespace UnityEngine
 
 	public class CanvasGroup : Behaviour
 	{
-		public float alpha = 1f;
-		public bool interactable = true;
 		public bool blocksRaycasts = true;
 	}
 }
@@ -44,42 +42,31 @@ namespace UnityEngine.UI
 	public abstract class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 	}
 
-	public abstract class MaskableGraphic : Graphic { }
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum Type { Simple, Sliced, Filled }
 
 		public Sprite sprite;
 		public Type type;
 		public float fillAmount = 1f;
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
 	}
 
 	public struct ColorBlock
 	{
-		public Color normalColor;
 		public Color highlightedColor;
-		public Color pressedColor;
-		public Color disabledColor;
 	}
 
 	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
-		public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, disabledColor = Color.white };
-
-		protected bool CanBeClicked(PointerEventData eventData)
-		{
-			return interactable && eventData.button == PointerEventData.InputButton.Left;
-		}
+		public ColorBlock colors = new ColorBlock { highlightedColor = Color.white };
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -88,7 +75,7 @@ namespace UnityEngine.UI
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (CanBeClicked(eventData)) { onClick.Invoke(); }
+			if (interactable) { onClick.Invoke(); }
 		}
 	}
 
@@ -106,7 +93,7 @@ namespace UnityEngine.UI
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (CanBeClicked(eventData)) { isOn = !isOn; }
+			if (interactable) { isOn = !isOn; }
 		}
 	}
 

@@ -65,7 +65,7 @@ namespace UnityEngine
 			TickSceneLoad();
 		}
 
-		public static void DestroyAllExceptDontDestroyOnLoad()
+		internal static void DestroyAllExceptDontDestroyOnLoad()
 		{
 			foreach (GameObject go in roots.ToArray())
 				if (!go.dontDestroyOnLoad)
@@ -331,13 +331,7 @@ namespace UnityEngine
 		// serialized fields; references into the original hierarchy point at the copies.
 		internal static Object Instantiate(Object original, Transform parent, bool withParent)
 		{
-			GameObject source = original is Component ? ((Component)original).gameObject : original as GameObject;
-			if (source == null)
-			{
-				Object copy = original.MemberwiseCopy();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject root = CloneObjects(source, null, map);
 			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
@@ -428,15 +422,8 @@ namespace UnityEngine
 			if (map.TryGetValue(value, out copy))
 				return copy;
 			Type t = value.GetType();
-			if (value is Object || value is string || t.IsValueType)
+			if (value is Object || value is Delegate || value is string || t.IsValueType)
 				return value;
-			if (value is Delegate)
-			{
-				Delegate result = null;
-				foreach (Delegate part in ((Delegate)value).GetInvocationList())
-					result = Delegate.Combine(result, part.Target != null && map.TryGetValue(part.Target, out copy) ? Delegate.CreateDelegate(t, copy, part.Method) : part);
-				return result;
-			}
 			if (value is Array)
 			{
 				Array source = (Array)value, array = Array.CreateInstance(t.GetElementType(), source.Length);

@@ -66,15 +66,15 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>() { return Collect<T>(this, false, false).ToArray(); }
+		public T[] GetComponents<T>() { return Collect<T>(this, false).ToArray(); }
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
-			List<T> found = Collect<T>(this, true, includeInactive);
+			List<T> found = Collect<T>(this, true);
 			return found.Count > 0 ? found[0] : default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Collect<T>(this, true, includeInactive).ToArray(); }
+		public T[] GetComponentsInChildren<T>() { return Collect<T>(this, true).ToArray(); }
 
 		public T GetComponentInParent<T>()
 		{
@@ -86,17 +86,18 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		static List<T> Collect<T>(GameObject go, bool children, bool includeInactive, List<T> found = null)
+		// Children: active objects only.
+		static List<T> Collect<T>(GameObject go, bool children, List<T> found = null)
 		{
 			found = found ?? new List<T>();
-			if (children && !includeInactive && !go.activeInHierarchy)
+			if (children && !go.activeInHierarchy)
 				return found;
 			foreach (Component c in go.components)
 				if (c is T && !c.destroyed)
 					found.Add((T)(object)c);
 			if (children)
 				foreach (Transform child in go.transform.children)
-					Collect(child.gameObject, true, includeInactive, found);
+					Collect(child.gameObject, true, found);
 			return found;
 		}
 

@@ -35,7 +35,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, false); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Instantiate(original, parent, true); }
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, false); }
 
 		// Takes effect at the end of the frame (after t seconds of frame time).
 		public static void Destroy(Object obj, float t = 0f) { Engine.ScheduleDestroy(obj, t); }
@@ -57,8 +56,6 @@ namespace UnityEngine
 						return (T)(object)c;
 			return null;
 		}
-
-		internal Object MemberwiseCopy() { Object copy = (Object)MemberwiseClone(); copy.instanceID = ++nextInstanceID; return copy; }
 	}
 
 	public class ScriptableObject : Object
@@ -72,14 +69,9 @@ namespace UnityEngine
 		public TextAsset(string text) { this.text = text; }
 
 		public string text { get; private set; }
-
-		public override string ToString() { return text; }
 	}
 
-	public class UnityException : Exception
-	{
-		public UnityException(string message) : base(message) { }
-	}
+	public class UnityException : Exception { }
 
 	public abstract class PropertyAttribute : Attribute { }
 

@@ -37,6 +37,7 @@ namespace UnityEngine
 	{
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
+		// The machine's language is not read, so that runs do not depend on its locale.
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 
@@ -108,8 +109,7 @@ namespace UnityEngine
 	// Serialized fields as Engine sees them for Instantiate; enums as ints, object references as instance ids.
 	public static class JsonUtility
 	{
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-		public static string ToJson(object obj, bool prettyPrint) { return Write(obj).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint }); }
+		public static string ToJson(object obj) { return Write(obj).ToJsonString(); }
 
 		public static void FromJsonOverwrite(string json, object objectToOverwrite) { Read(JsonNode.Parse(json) as JsonObject, objectToOverwrite); }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal Transform m_Parent;
 		internal List<Transform> children = new List<Transform>();
 
-		public virtual Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
@@ -29,7 +29,6 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
@@ -111,70 +110,29 @@ namespace UnityEngine
 
 		internal virtual void CopyFrom(Transform t)
 		{
-			localPosition = t.localPosition;
+			m_LocalPosition = t.m_LocalPosition;
 			m_LocalRotation = t.m_LocalRotation;
 			m_LocalScale = t.m_LocalScale;
 		}
 	}
 
+	// Anchors and pivot stay at the centre, as Unity creates them: anchoredPosition is then the
+	// local position, and the rect is centred on it.
 	public sealed class RectTransform : Transform
 	{
-		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_SizeDelta = new Vector2(100f, 100f), m_Pivot = new Vector2(0.5f, 0.5f);
-		Vector2 m_AnchoredPosition;
-		float m_PositionZ;
+		Vector2 m_SizeDelta = new Vector2(100f, 100f);
 
-		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
+		public Vector2 pivot { get { return new Vector2(0.5f, 0.5f); } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
-		public Vector3 anchoredPosition3D { get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_PositionZ); } set { m_AnchoredPosition = value; m_PositionZ = value.z; } }
-
-		// The parent's rectangle in its local space (none under a plain Transform).
-		Rect ParentRect { get { RectTransform p = parent as RectTransform; return p == null ? new Rect() : p.rect; } }
-
-		public Rect rect
-		{
-			get
-			{
-				Rect pr = ParentRect;
-				Vector2 size = new Vector2(m_SizeDelta.x + (m_AnchorMax.x - m_AnchorMin.x) * pr.width, m_SizeDelta.y + (m_AnchorMax.y - m_AnchorMin.y) * pr.height);
-				return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
-			}
-		}
-
-		// Where the pivot sits when anchoredPosition is zero, in the parent's local space.
-		Vector2 AnchorReference
-		{
-			get
-			{
-				Rect pr = ParentRect;
-				return new Vector2(pr.x + Mathf.Lerp(m_AnchorMin.x, m_AnchorMax.x, m_Pivot.x) * pr.width, pr.y + Mathf.Lerp(m_AnchorMin.y, m_AnchorMax.y, m_Pivot.y) * pr.height);
-			}
-		}
-
-		public override Vector3 localPosition
-		{
-			get { Vector2 p = AnchorReference + m_AnchoredPosition; return new Vector3(p.x, p.y, m_PositionZ); }
-			set { m_AnchoredPosition = (Vector2)value - AnchorReference; m_PositionZ = value.z; }
-		}
+		public Vector2 anchoredPosition { get { return m_LocalPosition; } set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); } }
+		public Vector3 anchoredPosition3D { set { m_LocalPosition = value; } }
+		public Rect rect { get { return new Rect(-m_SizeDelta.x / 2f, -m_SizeDelta.y / 2f, m_SizeDelta.x, m_SizeDelta.y); } }
 
 		internal override void CopyFrom(Transform t)
 		{
-			RectTransform r = t as RectTransform;
-			if (r == null)
-			{
-				base.CopyFrom(t);
-				return;
-			}
-			m_AnchorMin = r.m_AnchorMin;
-			m_AnchorMax = r.m_AnchorMax;
-			m_SizeDelta = r.m_SizeDelta;
-			m_Pivot = r.m_Pivot;
-			m_AnchoredPosition = r.m_AnchoredPosition;
-			m_PositionZ = r.m_PositionZ;
-			m_LocalRotation = r.m_LocalRotation;
-			m_LocalScale = r.m_LocalScale;
+			base.CopyFrom(t);
+			if (t is RectTransform)
+				m_SizeDelta = ((RectTransform)t).m_SizeDelta;
 		}
 	}
 }
