@@ -72,12 +72,13 @@ public static class Cards
 				Ev.CardDie, Who.AnyCards, Mode.Random, Side.Owner, Kind.Hero));
 		anti_hero.AttackData.Data.AntiHeroDamage = true;
 		anti_hero.AttackData.Data.AntiHeroAttackPoints = 2;
-		// Frost trap: paralyzes the minion on the target slot, then freezes the slot.
+		// Frost trap: paralyzes the minion on the target slot, then freezes the slot (a Me behaviour
+		// sees its sides from its target, which is on its own Owner side).
 		Equipment(14, 5, 2, Kind.MinionAndSlot, Side.Opposite, false,
 			AddBuff(Creator<BuffCreatorDataBoardCardHandicap, BuffBoardCardHandicap, BuffDataBoardCardHandicap>(new BuffDataBoardCardHandicap { Handicap = Paralyzed }),
-				Ev.Instant, Who.OwningCard, Mode.Me, Side.Opposite, Kind.MinionAndSlot),
+				Ev.Instant, Who.OwningCard, Mode.Me, Side.Owner, Kind.MinionAndSlot),
 			AddBuff(SlotFreeze(),
-				Ev.Instant, Who.OwningCard, Mode.Me, Side.Opposite, Kind.MinionAndSlot)).TempHints = new[] { "Parallized", "Freeze" };
+				Ev.Instant, Who.OwningCard, Mode.Me, Side.Owner, Kind.MinionAndSlot)).TempHints = new[] { "Parallized", "Freeze" };
 		Minion(15, 1, 3, 3, 2, null,
 			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData { DamageAmount = 1, DamageType = Magic },
 				Ev.BeforeMinionAttack, Who.OwningCard, Mode.Front, Side.Opposite, Kind.Minions));

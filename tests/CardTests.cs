@@ -174,16 +174,15 @@ public class CardTests
 	}
 
 	[Fact]
-	public void AFrostTrapParalyzesAnEnemyForTheAttackPhaseFreezesItsSlotAndDrawsAnother()
+	public void AFrostTrapParalyzesAnEnemyForTheAttackPhaseAndFreezesItsSlot()
 	{
-		Commands commands = Battle(6);
-		Play(commands, "card_023", Slot("Player", 2));
+		// The user has no minion on the board: the trap's target is the enemy minion itself.
+		Commands commands = Battle(2);
 		BoardCard enemy = OnBoard(PLAYER_TYPE.AI, 1);
 
 		Play(commands, "card_014", Slot("Opponent", 1), 2);
 		Assert.Same(Cards.Paralyzed, enemy.Handicap);
 		Assert.True(Commands.Find(Slot("Opponent", 1)).GetComponent<BoardCardSlot>().IsLocked);
-		Assert.Contains(Board.Get.GetHand(PLAYER_TYPE.User).Cards, card => card.CardData.Name == "card_014");
 
 		// The paralyzed minion does not strike the user's hero in the attack phase; then it recovers.
 		commands.Play("click HUDAttackButton\nwait 8");
@@ -192,14 +191,18 @@ public class CardTests
 	}
 
 	[Fact]
-	public void ABattlecryFreezesAnEnemySlotUntilTheEndOfTheEnemysTurn()
+	public void ABattlecryFreezesAnEnemySlotUntilTheEndOfTheEnemysTurnAndAFrozenEnemyDrawsANamedCard()
 	{
-		Commands commands = Battle(4);
-		Play(commands, "card_023", Slot("Player", 1));
+		Commands commands = Battle(6);
+		Play(commands, "card_023", Slot("Player", 2));
 		BoardCardSlot[] frozen = Board.Get.GetBoardCards(PLAYER_TYPE.AI).LockedSlots.ToArray();
 		Assert.Single(frozen);
 		Assert.True(frozen[0].IsFree);
 		Assert.Empty(Board.Get.GetBoardCards(PLAYER_TYPE.User).LockedSlots);
+
+		// A trap paralyzing the enemy minion makes card_023 draw a Frost trap.
+		Play(commands, "card_014", Slot("Opponent", 1), 2);
+		Assert.Contains(Board.Get.GetHand(PLAYER_TYPE.User).Cards, card => card.CardData.Name == "card_014");
 
 		// The user's turn end does not count; the enemy's does.
 		Run(Board.Get.PropagateEvent(CardEventBehaviourType.EndPlayerTurn, null, false));
