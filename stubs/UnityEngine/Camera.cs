@@ -25,7 +25,7 @@ namespace UnityEngine
 				{
 					foreach (Camera camera in root.GetComponentsInChildren<Camera>())
 					{
-						if (camera.enabled && camera.gameObject.activeInHierarchy && camera.gameObject.tag == "MainCamera") { return camera; }
+						if (camera.enabled && camera.gameObject.tag == "MainCamera") { return camera; }
 					}
 				}
 				return null;

@@ -39,7 +39,7 @@ namespace UnityEngine
 			{
 				foreach (BoxCollider box in root.GetComponentsInChildren<BoxCollider>())
 				{
-					if (!box.enabled || !box.gameObject.activeInHierarchy) { continue; }
+					if (!box.enabled) { continue; }
 					// Intersects in the box's local space; the ray parameter stays in world units.
 					Vector3 local_origin = box.transform.InverseTransformPoint(ray.origin);
 					Vector3 local_direction = box.transform.InverseTransformPoint(ray.origin + ray.direction) - local_origin;

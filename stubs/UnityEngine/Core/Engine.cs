@@ -17,7 +17,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static List<MonoBehaviour> awakening = new List<MonoBehaviour>();
 
 		static partial void TickInput();
@@ -123,13 +123,12 @@ namespace UnityEngine
 		// The most derived parameterless method of that name, whatever its access.
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name;
 			MethodInfo found;
-			if (methods.TryGetValue(key, out found))
+			if (methods.TryGetValue((type, name), out found))
 				return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
 				found = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			return methods[key] = found;
+			return methods[(type, name)] = found;
 		}
 
 		// Calls a message; an exception is logged and the frame goes on, as in Unity.
@@ -171,7 +170,7 @@ namespace UnityEngine
 				Send(b, "Awake");
 				awakening.Remove(b);
 			}
-			bool enable = b.awoken && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
+			bool enable = b.awoken && !b.destroyed && b.isActiveAndEnabled;
 			if (enable != b.enableSent)
 			{
 				b.enableSent = enable;
@@ -340,11 +339,8 @@ namespace UnityEngine
 				else if (pair.Key is Component)
 					CopyFields(pair.Key, pair.Value, map);
 			root.name = source.name + "(Clone)";
-			if (!(withParent && parent != null && parent.gameObject.isAsset))
-			{
-				MarkAsset(root, false);
-				roots.Add(root);
-			}
+			MarkAsset(root, false);
+			roots.Add(root);
 			if (withParent)
 				root.transform.SetParent(parent, false);
 			else
