@@ -63,9 +63,12 @@ public static class IngameScene
 		Make.ButtonUI(hud.ExtraPanelLink, "Abort", "battle_button_abort", hud.OnAbortClic);
 		Make.ButtonUI(hud.ExtraPanelLink, "Options", "menu_button_options", hud.OnOptionClic);
 		Make.ButtonUI(hud.ExtraPanelLink, "Quit", "menu_button_quit", hud.OnExitClic);
-		hud.AbortConfirmationPanelLink = Question(canvas, "AbortConfirmationPanel", "battle_abort_question", hud.OnConfirmAbortClic, hud.OnCancelClic);
-		hud.QuitConfirmationPanelLink = Question(canvas, "QuitConfirmationPanel", "menu_quit_question", hud.OnConfirmExitClic, hud.OnCancelClic);
-		hud.OptionPanelLink = OptionPanel(canvas);
+		hud.AbortConfirmationPanelLink = MapScene.Question(canvas, "AbortConfirmationPanel", "battle_abort_question", hud.OnConfirmAbortClic, hud.OnCancelClic);
+		hud.QuitConfirmationPanelLink = MapScene.Question(canvas, "QuitConfirmationPanel", "menu_quit_question", hud.OnConfirmExitClic, hud.OnCancelClic);
+		MenuPanelOption option = MapScene.OptionPanel(canvas);
+		hud.OptionPanelLink = option.gameObject;
+		Make.ButtonUI(hud.OptionPanelLink, "Ok", "menu_ok", option.OnDoValidation);
+		Make.ButtonUI(hud.OptionPanelLink, "Cancel", "menu_button_cancel", option.OnCancel);
 		hud.DialogManagerComponentLink = MapScene.Dialog(canvas);
 
 		BattleManager manager = Make.Add<BattleManager>(Make.SceneRoot("BattleManager"));
@@ -173,29 +176,5 @@ public static class IngameScene
 		Make.Add<HUDPlayerInfos>(go).PlayerType = player_type;
 		Make.Add<Text>(Make.UI(Make.UI(go, "LifePanel"), "Life"));
 		Make.Add<Text>(Make.UI(Make.UI(go, "DeckPanel"), "DeckCardCount"));
-	}
-
-	static GameObject Question(GameObject canvas, string name, string key, UnityEngine.Events.UnityAction yes, UnityEngine.Events.UnityAction no)
-	{
-		GameObject go = Make.UI(canvas, name, 600, 300);
-		Make.Label(go, "Question", key);
-		Make.ButtonUI(go, "Yes", "menu_yes", yes);
-		Make.ButtonUI(go, "No", "menu_no", no);
-		return go;
-	}
-
-	static GameObject OptionPanel(GameObject canvas)
-	{
-		GameObject go = Make.UI(canvas, "OptionPanel", 800, 600);
-		MenuPanelOption option = Make.Add<MenuPanelOption>(go);
-		option.MusicSliderLink = Make.Add<Slider>(Make.UI(go, "MusicSlider"));
-		Make.Label(option.MusicSliderLink.gameObject, "Label", "menu_music");
-		option.SoundSliderLink = Make.Add<Slider>(Make.UI(go, "SoundSlider"));
-		Make.Label(option.SoundSliderLink.gameObject, "Label", "menu_sound");
-		option.MuteToggleLink = Make.Add<Toggle>(Make.UI(go, "Mute"));
-		Make.Label(option.MuteToggleLink.gameObject, "Label", "menu_mute");
-		Make.ButtonUI(go, "Ok", "menu_ok", option.OnDoValidation);
-		Make.ButtonUI(go, "Cancel", "menu_button_cancel", option.OnCancel);
-		return go;
 	}
 }

@@ -116,19 +116,10 @@ public static class MapScene
 		Make.ButtonUI(hud.MainMenuPanelLink, "Credits", "menu_button_credits", hud.OnCreditClic);
 		Make.ButtonUI(hud.MainMenuPanelLink, "Quit", "menu_button_quit", hud.OnExitClic);
 
-		hud.QuitConfirmationPanelLink = Make.UI(go, "QuitConfirmationPanel", 600, 300);
-		Make.Label(hud.QuitConfirmationPanelLink, "Question", "menu_quit_question");
-		Make.ButtonUI(hud.QuitConfirmationPanelLink, "Yes", "menu_yes", hud.OnConfirmExitClic);
-		Make.ButtonUI(hud.QuitConfirmationPanelLink, "No", "menu_no", hud.OnCancelExitClic);
+		hud.QuitConfirmationPanelLink = Question(go, "QuitConfirmationPanel", "menu_quit_question", hud.OnConfirmExitClic, hud.OnCancelExitClic);
 
-		hud.OptionPanelLink = Make.UI(go, "OptionPanel", 800, 600);
-		MenuPanelOption option = Make.Add<MenuPanelOption>(hud.OptionPanelLink);
-		option.MusicSliderLink = Make.Add<Slider>(Make.UI(hud.OptionPanelLink, "MusicSlider"));
-		Make.Label(option.MusicSliderLink.gameObject, "Label", "menu_music");
-		option.SoundSliderLink = Make.Add<Slider>(Make.UI(hud.OptionPanelLink, "SoundSlider"));
-		Make.Label(option.SoundSliderLink.gameObject, "Label", "menu_sound");
-		option.MuteToggleLink = Make.Add<Toggle>(Make.UI(hud.OptionPanelLink, "Mute"));
-		Make.Label(option.MuteToggleLink.gameObject, "Label", "menu_mute");
+		MenuPanelOption option = OptionPanel(go);
+		hud.OptionPanelLink = option.gameObject;
 		option.LanguagePanelLink = Make.UI(hud.OptionPanelLink, "LanguagePanel");
 		option.EnglishButtonLink = Make.ButtonUI(option.LanguagePanelLink, "English", "menu_language_english", () => option.OnSetLanguage((int)LANGUAGE_TYPE.English));
 		option.FrenchButtonLink = Make.ButtonUI(option.LanguagePanelLink, "French", "menu_language_french", () => option.OnSetLanguage((int)LANGUAGE_TYPE.French));
@@ -162,6 +153,29 @@ public static class MapScene
 		dialog.CharacterNameTextLink = Make.TextUI(panel.gameObject, "Name");
 		dialog.DialogTextLink = Make.TextUI(panel.gameObject, "Text");
 		return dialog;
+	}
+
+	public static GameObject Question(GameObject parent, string name, string key, UnityEngine.Events.UnityAction yes, UnityEngine.Events.UnityAction no)
+	{
+		GameObject go = Make.UI(parent, name, 600, 300);
+		Make.Label(go, "Question", key);
+		Make.ButtonUI(go, "Yes", "menu_yes", yes);
+		Make.ButtonUI(go, "No", "menu_no", no);
+		return go;
+	}
+
+	// The options panel's volume sliders and mute toggle; each scene adds its buttons.
+	public static MenuPanelOption OptionPanel(GameObject parent)
+	{
+		GameObject go = Make.UI(parent, "OptionPanel", 800, 600);
+		MenuPanelOption option = Make.Add<MenuPanelOption>(go);
+		option.MusicSliderLink = Make.Add<Slider>(Make.UI(go, "MusicSlider"));
+		Make.Label(option.MusicSliderLink.gameObject, "Label", "menu_music");
+		option.SoundSliderLink = Make.Add<Slider>(Make.UI(go, "SoundSlider"));
+		Make.Label(option.SoundSliderLink.gameObject, "Label", "menu_sound");
+		option.MuteToggleLink = Make.Add<Toggle>(Make.UI(go, "Mute"));
+		Make.Label(option.MuteToggleLink.gameObject, "Label", "menu_mute");
+		return option;
 	}
 
 	public static TutorialData Tutorial(TUTORIAL_TYPE type, string prefix)
