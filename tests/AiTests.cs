@@ -8,12 +8,10 @@ using Xunit;
 public class AiTests
 {
 	// Zone 0's first battle from the map; the game loop then waits on the opponent's intro dialog.
-	const string StartBattle = "seed 1\nclick Canvas/Map/Content/Zone_0\nwait 1\nclick Canvas/Map/Content/ZoneView_0/Event_0\nclick Canvas/EventPanel/Root/RegularBattle\nwait 2";
-
 	static Commands BootInBattle()
 	{
 		Commands commands = HostRun.Boot();
-		commands.Play(StartBattle);
+		commands.Play("seed 1\n" + HostRun.StartFirstBattle + "\nwait 2");
 		return commands;
 	}
 

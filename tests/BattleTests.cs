@@ -55,7 +55,7 @@ public class BattleTests
 	static Commands FromTheMapToTheUsersPhase()
 	{
 		Commands commands = HostRun.Boot();
-		commands.Play("seed 1\nclick Canvas/Map/Content/Zone_0\nwait 1\nclick Canvas/Map/Content/ZoneView_0/Event_0\nclick Canvas/EventPanel/Root/RegularBattle");
+		commands.Play("seed 1\n" + HostRun.StartFirstBattle);
 		Until(() => UserSummons);
 		return commands;
 	}
@@ -76,23 +76,11 @@ public class BattleTests
 		int mana = User.CurrentMana;
 		BoardCard minion = Board.Get.GetHand(PLAYER_TYPE.User).Cards.OfType<BoardCard>().First(card => card.Mana.CurrentMana <= mana && !card.EventBehaviours.Any());
 		int slot = Enumerable.Range(0, 5).First(index => Board.Get.GetBoardCards(PLAYER_TYPE.AI).GetCardAtIndex(index) == null);
-		commands.Play("drag " + HandPath(minion) + " " + SlotPath("Player", slot) + "\nwait 1");
+		commands.Play("drag " + HostRun.PathOf(minion.ActiveCardMesh.gameObject) + " " + HostRun.Slot("Player", slot + 1) + "\nwait 1");
 
 		Assert.Same(minion, Board.Get.GetBoardCards(PLAYER_TYPE.User).GetCardAtIndex(slot));
 		Assert.Equal(mana - minion.Mana.CurrentMana, User.CurrentMana);
 		return minion;
-	}
-
-	static string SlotPath(string side, int index)
-	{
-		return "Board/" + side + "/BoardCards/SlotHolder/BoardCardSlot(Clone)" + (index > 0 ? "#" + (index + 1) : "");
-	}
-
-	static string HandPath(Card card)
-	{
-		HandSplineFollower follower = card.GetComponentInParent<HandSplineFollower>();
-		int rank = follower.transform.parent.GetComponentsInChildren<HandSplineFollower>().ToList().IndexOf(follower);
-		return "Board/Player/HandSplineTransform/HandSpline(Clone)/HandSplineFollower(Clone)" + (rank > 0 ? "#" + (rank + 1) : "") + "/" + card.name + "/" + card.ActiveCardMesh.name;
 	}
 
 	[Fact]
@@ -222,7 +210,7 @@ public class BattleTests
 		Until(() => SceneManager.GetActiveScene().name == "01_Map");
 		Assert.Equal(MAP_ELEMENT_STATE.Unlocked, MapProgression.GetEventState(0, 0));
 
-		commands.Play("click Canvas/Map/Content/Zone_0\nwait 1\nclick Canvas/Map/Content/ZoneView_0/Event_0\nclick Canvas/EventPanel/Root/RegularBattle");
+		commands.Play(HostRun.StartFirstBattle);
 		Until(() => SceneManager.GetActiveScene().name == "03_Ingame" && UserSummons);
 		Summon(commands);
 	}

@@ -34,7 +34,7 @@ public class CardTests
 	{
 		Run(new Routine[] { new SpawnSpecificCardRoutine(Board.Get.GetDeck(PLAYER_TYPE.User), card_name) });
 		Card card = Board.Get.GetHand(PLAYER_TYPE.User).Cards.Last(c => c.CardData.Name == card_name);
-		commands.Play("drag " + PathOf(card.ActiveCardMesh.gameObject) + " " + target + "\nwait " + wait);
+		commands.Play("drag " + HostRun.PathOf(card.ActiveCardMesh.gameObject) + " " + target + "\nwait " + wait);
 	}
 
 	// Runs routines as the game does and lets frames pass until they end.
@@ -49,23 +49,9 @@ public class CardTests
 		Assert.True(done);
 	}
 
-	static string Slot(string side, int index)
-	{
-		return "Board/" + side + "/BoardCards/SlotHolder/BoardCardSlot(Clone)" + (index > 1 ? "#" + index : "");
-	}
-
 	static BoardCard OnBoard(PLAYER_TYPE player, int index)
 	{
 		return Board.Get.GetBoardCards(player).GetCardAtIndex(index - 1);
-	}
-
-	static string PathOf(GameObject go)
-	{
-		Transform parent = go.transform.parent;
-		IEnumerable<GameObject> siblings = parent == null ? Engine.RootObjects : Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).gameObject);
-		List<GameObject> same = siblings.Where(sibling => sibling.name == go.name).ToList();
-		string name = same.Count > 1 && same.IndexOf(go) > 0 ? go.name + "#" + (same.IndexOf(go) + 1) : go.name;
-		return parent == null ? name : PathOf(parent.gameObject) + "/" + name;
 	}
 
 	[Fact]
@@ -75,8 +61,8 @@ public class CardTests
 		BoardCard enemy = OnBoard(PLAYER_TYPE.AI, 1);
 		int health = enemy.Life.CurrentHealth;
 
-		Play(commands, "card_003", Slot("Player", 2));
-		commands.Play("click " + Slot("Opponent", 1) + "\nwait 1");
+		Play(commands, "card_003", HostRun.Slot("Player", 2));
+		commands.Play("click " + HostRun.Slot("Opponent", 1) + "\nwait 1");
 
 		Assert.Equal("card_003", OnBoard(PLAYER_TYPE.User, 2).CardData.Name);
 		Assert.Equal(health - 1, enemy.Life.CurrentHealth);
@@ -89,8 +75,8 @@ public class CardTests
 	{
 		Commands commands = Battle(6);
 
-		Play(commands, "card_005", Slot("Player", 2));
-		Play(commands, "card_020", Slot("Player", 2), 2);
+		Play(commands, "card_005", HostRun.Slot("Player", 2));
+		Play(commands, "card_020", HostRun.Slot("Player", 2), 2);
 
 		Assert.Null(OnBoard(PLAYER_TYPE.User, 2));
 		Assert.Equal(6, Board.Get.GetHand(PLAYER_TYPE.User).CardsInHand);
@@ -102,7 +88,7 @@ public class CardTests
 		Commands commands = Battle(3);
 		Run(User.TakeDamage(5, Cards.Physical));
 
-		Play(commands, "card_004", Slot("Player", 1), 2);
+		Play(commands, "card_004", HostRun.Slot("Player", 1), 2);
 
 		Assert.Equal(18, User.CurrentHealth);
 	}
@@ -125,8 +111,8 @@ public class CardTests
 		Commands commands = Battle(6);
 
 		Play(commands, "card_011", "Board/Opponent/Hero", 2);
-		Play(commands, "card_000", Slot("Player", 1));
-		Play(commands, "card_022", Slot("Player", 1));
+		Play(commands, "card_000", HostRun.Slot("Player", 1));
+		Play(commands, "card_022", HostRun.Slot("Player", 1));
 
 		Assert.Equal(17, Opponent.CurrentHealth);
 		CardEventBehaviourDamage given = OnBoard(PLAYER_TYPE.User, 1).GetComponent<CardEventBehaviourDamage>();
@@ -144,7 +130,7 @@ public class CardTests
 		Play(commands, "card_024", "Board/Player/Hero");
 		Assert.Equal("card_024", Board.Get.LocationCardSlot.LocationCard.CardData.Name);
 		// A click on it does not pick it up again.
-		commands.Play("click " + PathOf(Board.Get.LocationCardSlot.LocationCard.ActiveCardMesh.gameObject) + "\nwait 0.5");
+		commands.Play("click " + HostRun.PathOf(Board.Get.LocationCardSlot.LocationCard.ActiveCardMesh.gameObject) + "\nwait 0.5");
 		Assert.Equal(Vector3.zero, Board.Get.LocationCardSlot.LocationCard.transform.localPosition);
 		Assert.Equal(2, User.CurrentMana);
 		Run(Board.Get.PropagateEvent(CardEventBehaviourType.BeginPlayerTurn, null, false));
@@ -156,12 +142,12 @@ public class CardTests
 	public void AStatBuffGoesToAnotherMinionAndEndsAfterItsTurn()
 	{
 		Commands commands = Battle(7);
-		Play(commands, "card_000", Slot("Player", 1));
-		Play(commands, "card_019", Slot("Player", 2));
+		Play(commands, "card_000", HostRun.Slot("Player", 1));
+		Play(commands, "card_019", HostRun.Slot("Player", 2));
 		BoardCard knight = OnBoard(PLAYER_TYPE.User, 2);
 
 		// Summoning another minion buffs one of the knight's allies, never the knight.
-		Play(commands, "card_001", Slot("Player", 3), 2);
+		Play(commands, "card_001", HostRun.Slot("Player", 3), 2);
 		BoardCard[] allies = { OnBoard(PLAYER_TYPE.User, 1), OnBoard(PLAYER_TYPE.User, 3) };
 		Assert.Equal(2 + 3 + 1, allies.Sum(card => card.Attack.CurrentBehaviorData.AttackPoints));
 		Assert.Equal(2 + 1 + 1, allies.Sum(card => card.Life.CurrentHealth));
@@ -180,9 +166,9 @@ public class CardTests
 		Commands commands = Battle(2);
 		BoardCard enemy = OnBoard(PLAYER_TYPE.AI, 1);
 
-		Play(commands, "card_014", Slot("Opponent", 1), 2);
+		Play(commands, "card_014", HostRun.Slot("Opponent", 1), 2);
 		Assert.Same(Cards.Paralyzed, enemy.Handicap);
-		Assert.True(Commands.Find(Slot("Opponent", 1)).GetComponent<BoardCardSlot>().IsLocked);
+		Assert.True(Commands.Find(HostRun.Slot("Opponent", 1)).GetComponent<BoardCardSlot>().IsLocked);
 
 		// The paralyzed minion does not strike the user's hero in the attack phase; then it recovers.
 		commands.Play("click HUDAttackButton\nwait 8");
@@ -194,14 +180,14 @@ public class CardTests
 	public void ABattlecryFreezesAnEnemySlotUntilTheEndOfTheEnemysTurnAndAFrozenEnemyDrawsANamedCard()
 	{
 		Commands commands = Battle(6);
-		Play(commands, "card_023", Slot("Player", 2));
+		Play(commands, "card_023", HostRun.Slot("Player", 2));
 		BoardCardSlot[] frozen = Board.Get.GetBoardCards(PLAYER_TYPE.AI).LockedSlots.ToArray();
 		Assert.Single(frozen);
 		Assert.True(frozen[0].IsFree);
 		Assert.Empty(Board.Get.GetBoardCards(PLAYER_TYPE.User).LockedSlots);
 
 		// A trap paralyzing the enemy minion makes card_023 draw a Frost trap.
-		Play(commands, "card_014", Slot("Opponent", 1), 2);
+		Play(commands, "card_014", HostRun.Slot("Opponent", 1), 2);
 		Assert.Contains(Board.Get.GetHand(PLAYER_TYPE.User).Cards, card => card.CardData.Name == "card_014");
 
 		// The user's turn end does not count; the enemy's does.
@@ -247,13 +233,13 @@ public class CardTests
 	public void HoveringACardShowsItsPreviewAtOnceInTheHandAndTheAttackPhaseAndAfterADelayOnTheBoard()
 	{
 		Commands commands = Battle(1);
-		Play(commands, "card_000", Slot("Player", 1));
+		Play(commands, "card_000", HostRun.Slot("Player", 1));
 		Card hand_card = Board.Get.GetHand(PLAYER_TYPE.User).Cards.First();
 		Func<int> previews = () => Camera.main.GetComponentsInChildren<CardMeshHand>().Length;
 
-		commands.Play("hover " + PathOf(hand_card.ActiveCardMesh.gameObject));
+		commands.Play("hover " + HostRun.PathOf(hand_card.ActiveCardMesh.gameObject));
 		Assert.Equal(1, previews());
-		commands.Play("hover " + PathOf(OnBoard(PLAYER_TYPE.User, 1).ActiveCardMesh.gameObject));
+		commands.Play("hover " + HostRun.PathOf(OnBoard(PLAYER_TYPE.User, 1).ActiveCardMesh.gameObject));
 		Assert.Equal(0, previews());
 		commands.Play("wait 1");
 		Assert.Equal(1, previews());
@@ -261,7 +247,7 @@ public class CardTests
 		commands.Play("hover Board/Opponent/Hero\nclick HUDAttackButton");
 		Assert.Equal(BattlePhase.Attack, BattleManager.Get.CurrentPhase);
 		Assert.Equal(0, previews());
-		commands.Play("hover " + PathOf(OnBoard(PLAYER_TYPE.User, 1).ActiveCardMesh.gameObject));
+		commands.Play("hover " + HostRun.PathOf(OnBoard(PLAYER_TYPE.User, 1).ActiveCardMesh.gameObject));
 		Assert.Equal(1, previews());
 	}
 }

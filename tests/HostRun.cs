@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -22,6 +24,9 @@ public static class HostRun
 		return new Commands();
 	}
 
+	// From the map: zone 0, its first event, the regular battle.
+	public const string StartFirstBattle = "click Canvas/Map/Content/Zone_0\nwait 1\nclick Canvas/Map/Content/ZoneView_0/Event_0\nclick Canvas/EventPanel/Root/RegularBattle";
+
 	// Runs command lines, one a line, as the start reads them.
 	public static void Play(this Commands commands, string lines)
 	{
@@ -29,5 +34,21 @@ public static class HostRun
 		{
 			commands.Run(line);
 		}
+	}
+
+	// The PATH of a board slot (from 1) on that side, "Player" or "Opponent".
+	public static string Slot(string side, int index)
+	{
+		return "Board/" + side + "/BoardCards/SlotHolder/BoardCardSlot(Clone)" + (index > 1 ? "#" + index : "");
+	}
+
+	// The PATH Commands.Find takes back to that object.
+	public static string PathOf(GameObject go)
+	{
+		Transform parent = go.transform.parent;
+		IEnumerable<GameObject> siblings = parent == null ? Engine.RootObjects : Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).gameObject);
+		List<GameObject> same = siblings.Where(sibling => sibling.name == go.name).ToList();
+		string name = same.Count > 1 && same.IndexOf(go) > 0 ? go.name + "#" + (same.IndexOf(go) + 1) : go.name;
+		return parent == null ? name : PathOf(parent.gameObject) + "/" + name;
 	}
 }

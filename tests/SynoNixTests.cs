@@ -56,14 +56,6 @@ public class SynoNixTests
 		}
 	}
 
-	private static void Run(int frames)
-	{
-		for (int i = 0; i < frames; ++i)
-		{
-			Engine.Step(1 / 30f);
-		}
-	}
-
 	[Fact]
 	public void SequenceRunsEachRoutineToItsEndInOrderAndCallsTheHandlerOnce()
 	{
@@ -74,9 +66,9 @@ public class SynoNixTests
 		int handler_calls = 0;
 
 		helper.BeginExecute(Sequence(new StepRoutine("A", 2, log), null, instant, new StepRoutine("C", 1, log)), (sender, e) => { log.Add("handler"); ++handler_calls; });
-		Run(3);
+		Program.Frames(3);
 		Assert.Equal(0, handler_calls);
-		Run(7);
+		Program.Frames(7);
 
 		Assert.Equal(new[] { "start A", "end A", "start B", "end B", "start C", "end C", "handler" }, log);
 		Assert.Equal(1, handler_calls);
@@ -97,17 +89,17 @@ public class SynoNixTests
 		bool ended = false;
 
 		helper.BeginExecute(Sequence(new ParallelizedMultiRoutines(lists)), (sender, e) => ended = true);
-		Run(3);
+		Program.Frames(3);
 		Assert.False(ended);
 		Assert.Contains("end C", log);
-		Run(1);
+		Program.Frames(1);
 
 		Assert.True(ended);
 		Assert.Equal("end A", log[log.Count - 1]);
 
 		bool empty_ended = false;
 		helper.BeginExecute(Sequence(new ParallelizedMultiRoutines(new List<IEnumerable<Routine>>())), (sender, e) => empty_ended = true);
-		Run(1);
+		Program.Frames(1);
 		Assert.True(empty_ended);
 		Object.DestroyImmediate(go);
 	}
