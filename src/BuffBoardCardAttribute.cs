@@ -26,8 +26,8 @@ public class BuffBoardCardAttribute : BuffBoardCard<BuffDataBoardCardAttribute>
         }
 
         // The parts are joined by the delimiter, which the numeric parts already end with.
-        string description = CurrentData.Attack.GetDescription(formatter, true);
-        foreach (CardBehaviourDataType data in new CardBehaviourDataType[] { CurrentData.Defense, CurrentData.Life, CurrentData.Mana })
+        string description = string.Empty;
+        foreach (CardBehaviourDataType data in new CardBehaviourDataType[] { CurrentData.Attack, CurrentData.Defense, CurrentData.Life, CurrentData.Mana })
         {
             string part = data.GetDescription(formatter, true);
             if (part.Length > 0 && description.Length > 0 && !description.EndsWith(formatter.Delimiter))

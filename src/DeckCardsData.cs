@@ -20,10 +20,11 @@ public class DeckCardsData : ScriptableObject
 		deck_cards_data = CreateInstance<DeckCardsData>();
 
 		string deck_text = null;
+		string deck_file_path = GetPlayerDeckFilePath(slot);
 
-		if (File.Exists(GetPlayerDeckFilePath(slot)))
+		if (File.Exists(deck_file_path))
 		{
-			deck_text = File.ReadAllText(GetPlayerDeckFilePath(slot));
+			deck_text = File.ReadAllText(deck_file_path);
 		}
 		else
 		{
