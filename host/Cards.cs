@@ -72,12 +72,13 @@ public static class Cards
 				Ev.CardDie, Who.AnyCards, Mode.Random, Side.Owner, Kind.Hero));
 		anti_hero.AttackData.Data.AntiHeroDamage = true;
 		anti_hero.AttackData.Data.AntiHeroAttackPoints = 2;
-		// Frost trap: paralyzes the minion on the target slot, then freezes the slot (a Me behaviour
-		// sees its sides from its target, which is on its own Owner side).
+		// Frost trap: freezes the target slot, then paralyzes the minion on it (a Me behaviour sees
+		// its sides from its target, which is on its own Owner side). The freeze comes first, since
+		// a handicapped target stops the behaviours after it.
 		Equipment(14, 5, 2, Kind.MinionAndSlot, Side.Opposite, false,
-			AddBuff(Creator<BuffCreatorDataBoardCardHandicap, BuffBoardCardHandicap, BuffDataBoardCardHandicap>(new BuffDataBoardCardHandicap { Handicap = Paralyzed }),
-				Ev.Instant, Who.OwningCard, Mode.Me, Side.Owner, Kind.MinionAndSlot),
 			AddBuff(SlotFreeze(),
+				Ev.Instant, Who.OwningCard, Mode.Me, Side.Owner, Kind.MinionAndSlot),
+			AddBuff(Creator<BuffCreatorDataBoardCardHandicap, BuffBoardCardHandicap, BuffDataBoardCardHandicap>(new BuffDataBoardCardHandicap { Handicap = Paralyzed }),
 				Ev.Instant, Who.OwningCard, Mode.Me, Side.Owner, Kind.MinionAndSlot)).TempHints = new[] { "Parallized", "Freeze" };
 		Minion(15, 1, 3, 3, 2, null,
 			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData { DamageAmount = 1, DamageType = Magic },
@@ -101,7 +102,7 @@ public static class Cards
 			AddBuff(StatBuff(1, 1, 1, Ev.EndPlayerTurn),
 				Ev.AnotherCardIsSummoned, Who.OwningPlayerAnyCards, Mode.Random, Side.Owner, Kind.MinionsExceptMe));
 		Equipment(20, 1, 5, Kind.Minions, Side.All, false,
-			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData { DamageType = Magic, MustDestroy = true },
+			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData { DamageAmount = 1, DamageType = Magic, MustDestroy = true },
 				Ev.Instant, Who.OwningCard, Mode.Me, Side.All, Kind.Minions));
 		Minion(21, 2, 3, 2, 3, null,
 			On<CardBehaviourEventDamageData, EventDamageData>(new EventDamageData

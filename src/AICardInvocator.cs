@@ -52,6 +52,8 @@ public class AICardInvocator
 
 	public bool CanSelectAnotherPattern()
 	{
+		// A card played this turn may have given or cost mana: the budget is read again.
+		UpdatePatternSelectorLocalManaValue();
 		return BattleManager.Get.PatternSelector.LocalManaValue > 0 && Board.Get.GetHand(PLAYER_TYPE.AI).IsEmpty == false && BattleManager.Get.GameIsOver == false;
 	}
 

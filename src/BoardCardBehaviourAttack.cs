@@ -485,9 +485,9 @@ public class BoardCardBehaviourAttack : CardBehaviour<CardBehaviourAttackData, A
 		{
 			if (card != null)
 			{
-				// Each neighbour takes the striker's full AttackPoints, not a fraction. It goes
-				// through DefendDamage, so taunt, shield and ripost apply per neighbour.
-				routine_list.Add(card.Defense.DefendDamage(CurrentBehaviorData.AttackPoints, AttackSplashDamageType, ParentBoardCard));
+				// Each neighbour takes the striker's SplashAttackPoints. It goes through
+				// DefendDamage, so taunt, shield and ripost apply per neighbour.
+				routine_list.Add(card.Defense.DefendDamage(CurrentBehaviorData.SplashAttackPoints, AttackSplashDamageType, ParentBoardCard));
 			}
 		}
 

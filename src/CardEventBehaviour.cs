@@ -43,11 +43,10 @@ public abstract class CardEventBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBe
 			    {
 				    bool can_execute = true;
 
-				    if (ParentBoardCard != null && ParentBoardCard.Handicap != null && ParentBoardCard.gameObject == gameObject)
+				    if (ParentBoardCard != null && ParentBoardCard.Handicap != null)
 				    {
-					    // A handicap on the parent card can stop its own event effects; cards
-					    // without a handicap always trigger. An equipment's behaviour, whose parent
-					    // is its target, is not stopped by the target's handicap.
+					    // A handicap on the parent card can stop its event effects; cards without
+					    // a handicap always trigger.
 					    can_execute = ParentBoardCard.Handicap.CanTriggerEventEffects;
 				    }
 

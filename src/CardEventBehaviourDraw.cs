@@ -2,7 +2,7 @@ using SynoNix;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Draw cards from the deck of the player whose turn it is.
+// Draw cards from the deck of the card's owner.
 public class CardEventBehaviourDraw : CardEventBehaviour<CardBehaviourEventDrawData, EventDrawData>
 {
     public CardEventBehaviourDraw()
@@ -67,8 +67,8 @@ public class CardEventBehaviourDraw : CardEventBehaviour<CardBehaviourEventDrawD
         }
 
         Deck deck = null;
-        // The deck is that of the player whose turn it is, not necessarily the owner of the card.
-        deck = Board.Get.GetDeck(BattleManager.TurnPlayerType);
+        // The deck is that of the card's owner, whoever's turn it is.
+        deck = Board.Get.GetDeck(OwnerInfos.Type);
 
         if (CurrentBehaviorData.DrawSpecificCard)
         {

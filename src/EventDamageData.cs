@@ -65,11 +65,10 @@ public class EventDamageData : BehaviourEventData
 	}
 
 	/// <summary>
-	/// Unlike the validation message, this rejects negative totals as well as zero, unless the entry
-	/// destroys, which needs no amount.
+	/// Unlike the validation message, this rejects negative totals as well as zero.
 	/// </summary>
 	public override bool IsValid()
 	{
-		return MustDestroy || DamageAmount > 0;
+		return DamageAmount > 0;
 	}
 }

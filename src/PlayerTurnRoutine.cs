@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using SynoNix;
 
 /// <summary>
-/// One full turn: turn start, update player infos, draw, optional invocation, the attack phase the
+/// One full turn: update player infos, turn start, draw, optional invocation, the attack phase the
 /// user asks for, then turn end.
 /// </summary>
 public class PlayerTurnRoutine : SequentialRoutine
@@ -28,12 +28,14 @@ public class PlayerTurnRoutine : SequentialRoutine
         // Resets the deck's per-turn invocation count and makes this player the owner of events
         // sent without an instigator, like the turn events.
         Board.Get.BeginTurn(playerType);
-        yield return new PropagateEventRoutine(CardEventBehaviourType.BeginPlayerTurn, null, false);
 
         foreach (Routine increment_and_refill_routine in BattleManager.Get.GetPlayerInfos(playerType).IncrementAndRegenMana())
         {
             yield return increment_and_refill_routine;
         }
+
+        // Sent after the refill, so that mana gained at the start of the turn is kept.
+        yield return new PropagateEventRoutine(CardEventBehaviourType.BeginPlayerTurn, null, false);
 
         // Updating player infos can end the game; nothing else runs after that.
         if (BattleManager.Get.GameIsOver)

@@ -23,20 +23,14 @@ public class AiTests
 		return card;
 	}
 
-	[Fact]
-	public void OnItsFirstTurnTheAiPlaysItsPatternCardOnTheRuleSlotHitsTheRuleTargetAndPaysItsMana()
+	// Through the dialogs, until the AI's first turn is over and the user's begins; returns the log.
+	static string PlayTheAisFirstTurn(Commands commands)
 	{
-		Commands commands = BootInBattle();
-		BoardCard user_minion = PutMinion(PLAYER_TYPE.User, "card_001", 2);
-		List<int> mana_values = new List<int>();
-		BattleManager.OpponentInfos.OnCurrentManaChanged += () => mana_values.Add(BattleManager.OpponentInfos.CurrentMana);
-
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);
 		try
 		{
-			// Through the dialogs, until the AI's first turn is over and the user's begins.
 			bool ai_turn_is_seen = false;
 			for (int step = 0; step < 60 && !(ai_turn_is_seen && BattleManager.TurnPlayerType == PLAYER_TYPE.User); step++)
 			{
@@ -48,6 +42,18 @@ public class AiTests
 		{
 			Console.SetOut(console);
 		}
+		return log.ToString();
+	}
+
+	[Fact]
+	public void OnItsFirstTurnTheAiPlaysItsPatternCardOnTheRuleSlotHitsTheRuleTargetAndPaysItsMana()
+	{
+		Commands commands = BootInBattle();
+		BoardCard user_minion = PutMinion(PLAYER_TYPE.User, "card_001", 2);
+		List<int> mana_values = new List<int>();
+		BattleManager.OpponentInfos.OnCurrentManaChanged += () => mana_values.Add(BattleManager.OpponentInfos.CurrentMana);
+
+		string log = PlayTheAisFirstTurn(commands);
 
 		// Pattern 1 of pattern_deck_0 (a user minion with 1 life is on the board): card_003, placed
 		// LeftMostEmptyAISlot, its battlecry aimed by "target UserMinionLife <= 1".
@@ -56,9 +62,23 @@ public class AiTests
 		Assert.Equal(1, ai_board.CardCount);
 		Assert.True(user_minion == null && Board.Get.GetBoardCards(PLAYER_TYPE.User).GetSlotAtIndex(2).IsFree);
 		Assert.Equal(mana_values[mana_values.Count - 2] - ai_board.GetCardAtIndex(0).CardData.ManaData.Data.ManaCost, BattleManager.OpponentInfos.CurrentMana);
-		Assert.Contains("AI pattern #1 selected (UserMinionLife <= 1)", log.ToString());
-		Assert.Contains("Placement rule used : AI LeftMostEmptyAISlot.", log.ToString());
-		Assert.Contains("Target rule used : AttributeFilter on User slot #2 - (UserMinionLife <= 1).", log.ToString());
+		Assert.Contains("AI pattern #1 selected (UserMinionLife <= 1)", log);
+		Assert.Contains("Placement rule used : AI LeftMostEmptyAISlot.", log);
+		Assert.Contains("Target rule used : AttributeFilter on User slot #2 - (UserMinionLife <= 1).", log);
+	}
+
+	[Fact]
+	public void TheAiSpendsTheManaACardGaveItOnAFurtherPattern()
+	{
+		Commands commands = BootInBattle();
+		Resources.Register("PatternDecks/mana_test", new TextAsset("pattern\ncard card_010\ntarget Hero\npattern\ncard card_001\nplace LeftMostEmptyAISlot"));
+		CardPatternDeck.LoadCardPatternDeckFromFile("PatternDecks/mana_test", false, out BattleManager.Get.BattleData.OpponentCardPatternDeck);
+
+		string log = PlayTheAisFirstTurn(commands);
+
+		// Mana Crystal leaves 1 + 2 mana: enough for the 2 of card_001.
+		Assert.Contains("AI pattern #2 selected (), mana left 1.", log);
+		Assert.Equal("card_001", Board.Get.GetBoardCards(PLAYER_TYPE.AI).GetCardAtIndex(0).CardData.name);
 	}
 
 	[Fact]

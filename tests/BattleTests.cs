@@ -158,6 +158,7 @@ public class BattleTests
 	public void TheAttackPhasePairsFacingSlotsWithInitiativeFirstAndHitsTheHeroWithWindfuryAndPierce()
 	{
 		Commands commands = Battle();
+		int mana = User.CurrentMana;
 		BoardCard pierce = Put(PLAYER_TYPE.User, 1, "card_009");
 		BoardCard first = Put(PLAYER_TYPE.User, 2, "card_001");
 		BoardCard second = Put(PLAYER_TYPE.User, 3, "card_000");
@@ -178,6 +179,24 @@ public class BattleTests
 		// A windfury 2 hits the hero facing it twice; a pierce 3 hits it through the minion it kills.
 		Assert.False(pierce.Life.IsDead);
 		Assert.Equal(opponent_health - 2 * 2 - 3, Opponent.CurrentHealth);
+
+		// The windfury's mana gain at the start of the user's next turn comes on top of the refill.
+		Until(() => UserSummons);
+		Assert.Equal(mana + User.LevelData.ManaStep + 1, User.CurrentMana);
+	}
+
+	[Fact]
+	public void ASplashHitsTheNeighboursOfItsTargetWithItsSplashValue()
+	{
+		Commands commands = Battle();
+		Put(PLAYER_TYPE.User, 3, "card_008");
+		Put(PLAYER_TYPE.AI, 3, "card_000");
+		BoardCard neighbour = Put(PLAYER_TYPE.AI, 4, "card_000");
+
+		commands.Play("click HUDAttackButton");
+		Until(() => BattleManager.TurnPlayerType == PLAYER_TYPE.AI);
+
+		Assert.Equal(2 - 1, neighbour.Life.CurrentHealth);
 	}
 
 	[Fact]

@@ -71,7 +71,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void ADestroyedMinionsDeathrattleDrawsACard()
+	public void ADestroyedMinionsDeathrattleDrawsACardForItsOwner()
 	{
 		Commands commands = Battle(6);
 
@@ -79,6 +79,16 @@ public class CardTests
 		Play(commands, "card_020", HostRun.Slot("Player", 2), 2);
 
 		Assert.Null(OnBoard(PLAYER_TYPE.User, 2));
+		Assert.Equal(6, Board.Get.GetHand(PLAYER_TYPE.User).CardsInHand);
+
+		// An enemy's deathrattle in the user's turn draws for the enemy.
+		Board.Get.GetBoardCards(PLAYER_TYPE.AI).GetSlotAtIndex(2).AttachCard((BoardCard)Board.Get.GetDeck(PLAYER_TYPE.AI).SpawnSpecificCard("card_005"));
+		int enemy_hand = Board.Get.GetHand(PLAYER_TYPE.AI).CardsInHand;
+		Run(User.AddMana(5));
+		Play(commands, "card_020", HostRun.Slot("Opponent", 3), 2);
+
+		Assert.Null(OnBoard(PLAYER_TYPE.AI, 3));
+		Assert.Equal(enemy_hand + 1, Board.Get.GetHand(PLAYER_TYPE.AI).CardsInHand);
 		Assert.Equal(6, Board.Get.GetHand(PLAYER_TYPE.User).CardsInHand);
 	}
 
