@@ -35,6 +35,11 @@ public static class MapScene
 		event_content.NameTextLink = Make.TextUI(event_content.RootObjectLink, "Name");
 		event_content.DesciptionTextLink = Make.TextUI(event_content.RootObjectLink, "Description");
 		event_content.BossImageLink = Make.Add<Image>(Make.UI(event_content.RootObjectLink, "Boss"));
+		// Blank placeholder art for the event states and, below, the boss of each zone's last event.
+		event_content.LockSprite = new Sprite();
+		event_content.UnlockSprite = new Sprite();
+		event_content.CompletedSprite = new Sprite();
+		event_content.FullyCompletedSprite = new Sprite();
 		Make.ButtonUI(event_content.RootObjectLink, "RegularBattle", "menu_button_regular_battle", event_content.OnStartRegularBattle);
 		event_content.ExpertButtonLink = Make.ButtonUI(event_content.RootObjectLink, "ExpertBattle", "menu_button_expert_battle", event_content.OnStartHardBattle);
 
@@ -88,6 +93,7 @@ public static class MapScene
 			map_event.EventIndex = e;
 			map_event.RegularBattleDataName = new FilePath("prefab", "Battles") { Filepath = string.Format("Battles/battle_{0}_{1}.prefab", z, e) };
 			map_event.ExpertBattleDataName = new FilePath("prefab", "Battles") { Filepath = string.Format("Battles/battle_{0}_{1}_expert.prefab", z, e) };
+			map_event.BossSprite = e == 3 ? new Sprite() : null;
 			map_event.EventContentDisplayerLink = event_content;
 			Make.Add<Button>(event_object).onClick.AddListener(map_event.OnClic);
 		}

@@ -66,6 +66,7 @@ public class DraggableLibraryCard : DraggableCardInterface
             NewlyImageLink.enabled = LinkedCardData.IsNewlyUnlocked();
             // The count text shows only when more than one copy remains.
             CountTextLink.enabled = LinkedCardData.AvailableCount > 1;
+            CountTextLink.text = LinkedCardData.AvailableCount.ToString();
         }
         // The base call runs last so the pending pulse also plays on a greyed card.
         base.RefreshDisplay();

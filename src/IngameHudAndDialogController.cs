@@ -257,7 +257,9 @@ public class IngameHudAndDialogController : MonoBehaviour
 		// A missing saved battle key falls back to the inspector filter, "a0-f0" by default.
 		string selected_battle_filter = SaveManager.Instance.GetSavedString(SaveManager.SelectedBattleKey);
 		if (selected_battle_filter == string.Empty)
+		{
 			selected_battle_filter = BattleDialogFilter;
+		}
 		DialogManagerComponent.LoadLocalizationData(out loca_entries);
 		BattleDialogEntryTable.Clear();
 		foreach (string loca_text in loca_entries)

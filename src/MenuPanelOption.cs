@@ -95,9 +95,19 @@ public class MenuPanelOption : MonoBehaviour {
 			Debug.LogWarning("No AudioBank found.");
 		}
 
-		// Cancel reloads saved volumes, discarding slider changes applied live.
+		// Cancel reloads saved volumes, discarding slider changes applied live, and puts the sliders
+		// and the language choice back. A slider move applies both sliders, so the saved sound
+		// volume is kept before the music slider moves.
 		AudioManagerLink.LoadAndApplySettings();
+		float sound_volume = AudioManagerLink.SoundVolume;
+		MusicSliderLink.value = AudioManagerLink.MusicVolume;
+		SoundSliderLink.value = sound_volume;
 		MuteToggleLink.isOn = AudioManagerLink.AudioIsMuted;
+        if (LanguagePanelLink != null)
+        {
+            CurrentLanguageIndex = InitialLanguageIndex;
+            SetLanguageButton();
+        }
         if (CardHoverManager.Get != null)
         {
             CardHoverManager.Get.RestoreBackupedState();

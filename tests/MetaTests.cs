@@ -77,7 +77,9 @@ public class MetaTests
 		Assert.Equal(saved, File.ReadAllLines(Path.Combine(Application.persistentDataPath, "deck_1.txt")));
 
 		string library_card = "Canvas/Library/Slot#" + (DeckBuilderCardDataLibrary.CardDataTable.IndexOf(card) + 1) + "/LibraryCard(Clone)";
-		c.Play("click " + library_card + " 2\ndrag " + library_card + " Canvas/Deck\nclick Canvas/Save");
+		c.Play("click " + library_card + " 2");
+		Assert.Equal("1", Text(library_card + "/Count"));
+		c.Play("drag " + library_card + " Canvas/Deck\nclick Canvas/Save");
 		Assert.Equal("30 / 30", Text("Canvas/DeckCardCount"));
 		Assert.Equal(1, SaveManager.Instance.GetSavedInt(SaveManager.SelectedDeckKey));
 		DeckCardsData selected;
@@ -101,8 +103,10 @@ public class MetaTests
 		Assert.Equal((int)LANGUAGE_TYPE.French, PlayerPrefs.GetInt("LocalizationLanguage", -1));
 		Assert.Equal("Quitter", Text("Canvas/MenuHud/MainMenuPanel/Quit/Label"));
 
-		c.Play(options + "slide Canvas/MenuHud/OptionPanel/MusicSlider 0.9\nclick Canvas/MenuHud/OptionPanel/Cancel");
+		c.Play(options + "slide Canvas/MenuHud/OptionPanel/MusicSlider 0.9\nclick Canvas/MenuHud/OptionPanel/LanguagePanel/English\nclick Canvas/MenuHud/OptionPanel/Cancel");
 		Assert.Equal(0.25f, audio.MusicVolume);
+		c.Play(options + "click Canvas/MenuHud/OptionPanel/Ok\nwait 1");
+		Assert.Equal((int)LANGUAGE_TYPE.French, PlayerPrefs.GetInt("LocalizationLanguage", -1));
 
 		MapProgression.SetEventCompleted(0, 0, false);
 		c.Play("load 01_Map\nclick Canvas/Map/Content/Zone_0");
@@ -197,8 +201,10 @@ public class MetaTests
 		Assert.NotEmpty(shown);
 		Assert.StartsWith(shown, LocalizationManager.GetLocalizedText("dialog_tuto-map-newcards_01_L_Guide-happy_none_none"));
 
-		// A won event opens its expert battle.
-		c.Play("click Canvas/Map/Content/Zone_0\nwait 1\nclick Canvas/Map/Content/ZoneView_0/Event_2\nclick Canvas/EventPanel/Root/ExpertBattle\nwait 1");
+		// The zone's last event shows its boss; a won event opens its expert battle.
+		c.Play("click Canvas/Map/Content/Zone_0\nwait 1\nclick Canvas/Map/Content/ZoneView_0/Event_3");
+		Assert.True(Active("Canvas/EventPanel/Root/Boss"));
+		c.Play("click Canvas/Map/Content/ZoneView_0/Event_2\nclick Canvas/EventPanel/Root/ExpertBattle\nwait 1");
 		Assert.Same(Resources.Load<GameObject>("Battles/battle_0_2_expert").GetComponent<BattleDataController>().BattleDataInstance, GameManager.BattleData);
 		Assert.True(SaveManager.Instance.GetSavedBool(SaveManager.IsInExpertModeKey));
 	}
