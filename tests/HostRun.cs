@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,6 +21,8 @@ public static class HostRun
 		LocalizationManager.ItIsInitialized = false;
 		LocalizationManager.ItHasLoadedLocalization = false;
 		GameManager.BattleData = null;
+		// The tests read English texts and numbers: they play on an English machine, whatever this one is.
+		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.GetCultureInfo("en-US");
 		Program.Boot();
 		return new Commands();
 	}

@@ -1,11 +1,11 @@
 // Stand-in for Curvy splines (FluffyUnderware.Curvy): a spline is a Catmull-Rom curve through its
 // child CurvySplineSegment objects (the control points, in child order), computed from their
 // current local positions on each query, in the spline's local space. TF runs 0..1 with an equal
-// share per segment, as Curvy's. SplineController moves its transform along a spline.
+// share per segment, as Curvy's. SplineController only has Play, which moves nothing: no object
+// built here has a controller.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace FluffyUnderware.Curvy
 {
@@ -89,21 +89,6 @@ namespace FluffyUnderware.Curvy
 			Vector3 up = Vector3.Lerp(points[i].transform.localRotation * Vector3.up, points[i + 1].transform.localRotation * Vector3.up, t);
 			return up.normalized;
 		}
-
-		// World length, from a polyline of a few samples per segment.
-		internal float Length()
-		{
-			int samples = Math.Max(1, (ControlPoints.Count - 1) * 10);
-			float length = 0f;
-			Vector3 previous = transform.TransformPoint(Interpolate(0f));
-			for (int i = 1; i <= samples; i++)
-			{
-				Vector3 next = transform.TransformPoint(Interpolate((float)i / samples));
-				length += (next - previous).magnitude;
-				previous = next;
-			}
-			return length;
-		}
 	}
 }
 
@@ -111,28 +96,6 @@ namespace FluffyUnderware.Curvy.Controllers
 {
 	public class SplineController : MonoBehaviour
 	{
-		public CurvySpline Spline;
-		// Relative position 0..1 (TF).
-		public float Position;
-		// World units per second.
-		public float Speed = 1f;
-		// Raised once the controller reaches the end of the spline, where it stops.
-		public UnityEvent OnEndReached = new UnityEvent();
-		bool playing;
-
-		public void Play() { playing = true; }
-
-		void Update()
-		{
-			if (!playing || Spline == null) { return; }
-			float length = Spline.Length();
-			Position = length > 0f ? Mathf.Clamp(Position + Speed * Time.deltaTime / length, 0f, 1f) : 1f;
-			transform.position = Spline.transform.TransformPoint(Spline.Interpolate(Position));
-			transform.rotation = Quaternion.LookRotation(Spline.transform.TransformDirection(Spline.GetTangent(Position, Vector3.zero)),
-			                                             Spline.transform.TransformDirection(Spline.GetOrientationUpFast(Position)));
-			if (Position < 1f) { return; }
-			playing = false;
-			OnEndReached.Invoke();
-		}
+		public void Play() { }
 	}
 }

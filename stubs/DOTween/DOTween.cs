@@ -142,14 +142,11 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
+		// No snapping: every caller passes false.
 		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
 			Vector3 start = Vector3.zero;
-			return DOTween.Play(new Tweener(target, duration, () => start = target.position, t =>
-			{
-				Vector3 p = start + (endValue - start) * t;
-				target.position = snapping ? new Vector3((float)Math.Round(p.x), (float)Math.Round(p.y), (float)Math.Round(p.z)) : p;
-			}));
+			return DOTween.Play(new Tweener(target, duration, () => start = target.position, t => target.position = start + (endValue - start) * t));
 		}
 
 		public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)

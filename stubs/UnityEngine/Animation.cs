@@ -81,7 +81,6 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 
-		public AnimationCurve() : this(new Keyframe[0]) { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		public int length { get { return keys.Length; } }

@@ -100,17 +100,16 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		public UnityEvent<float> onValueChanged = new UnityEvent<float>();
-		public float minValue = 0f;
 		public float maxValue = 1f;
 		[SerializeField] float m_Value;
 
-		// Clamped to [minValue, maxValue]; a new value raises onValueChanged.
+		// Clamped to [0, maxValue]; a new value raises onValueChanged.
 		public float value
 		{
 			get { return m_Value; }
 			set
 			{
-				float clamped = Mathf.Clamp(value, minValue, maxValue);
+				float clamped = Mathf.Clamp(value, 0f, maxValue);
 				if (m_Value == clamped) { return; }
 				m_Value = clamped;
 				onValueChanged.Invoke(clamped);

@@ -37,8 +37,9 @@ namespace UnityEngine
 	{
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		// The machine's language is not read, so that runs do not depend on its locale.
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		// The machine's language: that of its current UI culture (on Linux from LC_ALL or LANG), English
+		// for a language the enum does not hold.
+		public static SystemLanguage systemLanguage { get { return CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "fr" ? SystemLanguage.French : SystemLanguage.English; } }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 
 		public static string persistentDataPath
@@ -192,7 +193,8 @@ namespace UnityEngine
 			return asset as T;
 		}
 
-		// A file of the Resources folder whose name without extension is the path's last part.
+		// A file of the Resources folder whose name without extension is the path's last part, as a
+		// TextAsset: the folder holds text only.
 		static Object LoadFile(string path)
 		{
 			string folder = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
@@ -202,24 +204,11 @@ namespace UnityEngine
 			{
 				if (Path.GetFileNameWithoutExtension(file) != Path.GetFileName(path))
 					continue;
-				string extension = Path.GetExtension(file).ToLowerInvariant();
-				Object asset;
-				if (extension == ".png" || extension == ".jpg")
-				{
-					byte[] png = File.ReadAllBytes(file);
-					bool header = extension == ".png" && png.Length >= 24;
-					asset = new Texture2D(header ? ReadBigEndian(png, 16) : 1, header ? ReadBigEndian(png, 20) : 1);
-				}
-				else if (extension != ".meta")
-					asset = new TextAsset(File.ReadAllText(file));
-				else
-					continue;
+				Object asset = new TextAsset(File.ReadAllText(file));
 				asset.name = Path.GetFileName(path);
 				return asset;
 			}
 			return null;
 		}
-
-		static int ReadBigEndian(byte[] bytes, int offset) { return bytes[offset] << 24 | bytes[offset + 1] << 16 | bytes[offset + 2] << 8 | bytes[offset + 3]; }
 	}
 }
