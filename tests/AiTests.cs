@@ -15,14 +15,6 @@ public class AiTests
 		return commands;
 	}
 
-	// A minion put on the board as a card of its owner's deck.
-	static BoardCard PutMinion(PLAYER_TYPE owner, string card_name, int slot_index)
-	{
-		BoardCard card = (BoardCard)Board.Get.GetDeck(owner).SpawnSpecificCard(card_name);
-		Board.Get.GetBoardCards(owner).GetSlotAtIndex(slot_index).AttachCard(card);
-		return card;
-	}
-
 	// Through the dialogs, until the AI's first turn is over and the user's begins; returns the log.
 	static string PlayTheAisFirstTurn(Commands commands)
 	{
@@ -49,7 +41,7 @@ public class AiTests
 	public void OnItsFirstTurnTheAiPlaysItsPatternCardOnTheRuleSlotHitsTheRuleTargetAndPaysItsMana()
 	{
 		Commands commands = BootInBattle();
-		BoardCard user_minion = PutMinion(PLAYER_TYPE.User, "card_001", 2);
+		BoardCard user_minion = HostRun.PutMinion(PLAYER_TYPE.User, "card_001", 2);
 		List<int> mana_values = new List<int>();
 		BattleManager.OpponentInfos.OnCurrentManaChanged += () => mana_values.Add(BattleManager.OpponentInfos.CurrentMana);
 
@@ -85,9 +77,9 @@ public class AiTests
 	public void AConditionTablePassesWhenAllItsEntriesMatchAndOtherwiseNamesTheFirstFailingEntry()
 	{
 		BootInBattle();
-		PutMinion(PLAYER_TYPE.User, "card_001", 0);
-		PutMinion(PLAYER_TYPE.User, "card_002", 2);
-		PutMinion(PLAYER_TYPE.AI, "card_000", 0);
+		HostRun.PutMinion(PLAYER_TYPE.User, "card_001", 0);
+		HostRun.PutMinion(PLAYER_TYPE.User, "card_002", 2);
+		HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 0);
 		CardConditionChecker.UpdateValues();
 		List<CardConditionInterface> table;
 
@@ -112,11 +104,11 @@ public class AiTests
 	public void EachPlacementAndTargetRuleGivesItsSlotsAndSide()
 	{
 		BootInBattle();
-		PutMinion(PLAYER_TYPE.User, "card_001", 0);
-		PutMinion(PLAYER_TYPE.User, "card_002", 2);
+		HostRun.PutMinion(PLAYER_TYPE.User, "card_001", 0);
+		HostRun.PutMinion(PLAYER_TYPE.User, "card_002", 2);
 		Board.Get.GetBoardCards(PLAYER_TYPE.User).GetSlotAtIndex(3).LockSlotState(true);
-		PutMinion(PLAYER_TYPE.AI, "card_000", 0);
-		PutMinion(PLAYER_TYPE.AI, "card_002", 4);
+		HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 0);
+		HostRun.PutMinion(PLAYER_TYPE.AI, "card_002", 4);
 		CardConditionChecker.UpdateValues();
 
 		string[] expected =

@@ -82,7 +82,7 @@ public class CardTests
 		Assert.Equal(6, Board.Get.GetHand(PLAYER_TYPE.User).CardsInHand);
 
 		// An enemy's deathrattle in the user's turn draws for the enemy.
-		Board.Get.GetBoardCards(PLAYER_TYPE.AI).GetSlotAtIndex(2).AttachCard((BoardCard)Board.Get.GetDeck(PLAYER_TYPE.AI).SpawnSpecificCard("card_005"));
+		HostRun.PutMinion(PLAYER_TYPE.AI, "card_005", 2);
 		int enemy_hand = Board.Get.GetHand(PLAYER_TYPE.AI).CardsInHand;
 		Run(User.AddMana(5));
 		Play(commands, "card_020", HostRun.Slot("Opponent", 3), 2);

@@ -45,6 +45,14 @@ public static class HostRun
 		return "Board/" + side + "/BoardCards/SlotHolder/BoardCardSlot(Clone)" + (index > 1 ? "#" + index : "");
 	}
 
+	// A minion put on the board as a card of its owner's deck.
+	public static BoardCard PutMinion(PLAYER_TYPE owner, string card_name, int slot_index)
+	{
+		BoardCard card = (BoardCard)Board.Get.GetDeck(owner).SpawnSpecificCard(card_name);
+		Board.Get.GetBoardCards(owner).GetSlotAtIndex(slot_index).AttachCard(card);
+		return card;
+	}
+
 	// The PATH Commands.Find takes back to that object.
 	public static string PathOf(GameObject go)
 	{
