@@ -208,7 +208,7 @@ public class BoardCardBehaviourAttack : CardBehaviour<CardBehaviourAttackData, A
 						after_attack_routine_list.Add(Board.Get.PropagateEvent(CardEventBehaviourType.AfterMinionAttack, opposing_card, true));
 
 						damage_routine_list.Add(BoardCardEffectsOnHit(opposing_card, ParentBoardCard));
-						damage_routine_list.Add(CardEffect.InstantiateAndRunEffect(AttackCardEndEffect, opposing_card));
+						damage_routine_list.Add(CardEffect.InstantiateAndRunEffect(opposing_card.Attack.AttackCardEndEffect, opposing_card));
 					}
 				}
 				else

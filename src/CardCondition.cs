@@ -136,6 +136,11 @@ public class PlacementRuleCondition : CardConditionInterface
         LiteralCondition = LiteralCondition.Replace("(", " ");
         LiteralCondition = LiteralCondition.Replace(")", " ");
         _splited_text = LiteralCondition.Split(new string[] { " " }, System.StringSplitOptions.RemoveEmptyEntries);
+        if (_splited_text.Length == 0)
+        {
+            UnityEngine.Debug.LogWarning(string.Format("Invalid placement rule : {0}", LiteralCondition));
+            return false;
+        }
         
         ItMustSelectAdjacentSlot = false;
         if (_splited_text[_index].Contains("Hero"))

@@ -70,7 +70,12 @@ public class CardDescriptionBuilder
 
         foreach (var descriptor in behaviours)
         {
-            AppendWithDelimiter(descriptor.GetDescription(formatter));
+            string behaviour_description = descriptor.GetDescription(formatter);
+
+            if (!string.IsNullOrEmpty(behaviour_description))
+            {
+                AppendWithDelimiter(behaviour_description);
+            }
         }
 
         mustEndLine = true;

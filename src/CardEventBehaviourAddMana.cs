@@ -22,9 +22,9 @@ public class CardEventBehaviourAddMana : CardEventBehaviour<CardBehaviourEventAd
         // wording follows the target kind.
         target_label = StringHelper.SafeFormat(target_label, friendly_label);
 
-        // The mana text is built from the "UCG_Heal" entry, with the target label and the mana
+        // The mana text is built from the "UCG_AddMana" entry, with the target label and the mana
         // amount as its arguments.
-        string str = StringHelper.SafeFormat(LocalizationManager.GetLocalizedText("UCG_Heal"), target_label, CurrentBehaviorData.ManaAmount);
+        string str = StringHelper.SafeFormat(LocalizationManager.GetLocalizedText("UCG_AddMana"), target_label, CurrentBehaviorData.ManaAmount);
         built_str.AppendLine(str);
 
         return built_str.ToString();

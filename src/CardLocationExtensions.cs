@@ -4,10 +4,10 @@ public static class CardLocationExtensions
     { return location == CARD_LOCATION.Deck; }
 
     /// <summary>
-    /// This is true only for Hand itself.
+    /// True from Hand to PlayHand2, the play-hand locations included.
     /// </summary>
     public static bool InHand(this CARD_LOCATION location)
     {
-        return location == CARD_LOCATION.Hand && location <= CARD_LOCATION.PlayHand2;
+        return location >= CARD_LOCATION.Hand && location <= CARD_LOCATION.PlayHand2;
     }
 }

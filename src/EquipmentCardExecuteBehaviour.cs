@@ -16,9 +16,8 @@ public class EquipmentCardExecuteBehaviour : EquipmentCardBehaviour
 
         ICardEventBehaviour[] event_behaviours = GetComponents<ICardEventBehaviour>();
 
-        // The last ICardEventBehaviour on the object is used. If there are none this index throws
-        // before the null check below.
-        eventBehaviour = event_behaviours[event_behaviours.Length - 1];
+        // The last ICardEventBehaviour on the object is used; with none it stays null.
+        eventBehaviour = event_behaviours.Length > 0 ? event_behaviours[event_behaviours.Length - 1] : null;
 
         if (Application.isEditor)
             return;

@@ -52,13 +52,14 @@ public class Fader : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the state for black without starting a fade. The input blocker stays enabled until a
+    /// Turns the screen black without starting a fade. The input blocker stays enabled until a
     /// later fade ends.
     /// </summary>
     public void ForceBlack()
     {
         FadeColor = Color.black;
         CurrentAlphaValue = 1f;
+        CurrentColor = new Color(FadeColor.r, FadeColor.g, FadeColor.b, CurrentAlphaValue);
         Direction = 1f;
         SpeedToUse = Speed;
         InputBlockerImageComponent.enabled = true;

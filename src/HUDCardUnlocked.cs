@@ -9,10 +9,9 @@ public class HUDCardUnlocked : MonoBehaviour {
 	public string CardToUnlockName = "card_1001";
 
 	/// <summary>
-	/// Runs once when the popup is first enabled, so CardToUnlockName must be set before
-	/// activation; a second unlock reuses the popup without Start running again.
+	/// Runs each time the popup is enabled, so CardToUnlockName must be set before activation.
 	/// </summary>
-	void Start () {
+	void OnEnable () {
         // Generate Card Texture
         Texture2D generated_texture;
         Sprite generated_sprite;

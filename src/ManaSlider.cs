@@ -29,6 +29,6 @@ public class ManaSlider : MonoBehaviour
     private void Setup(int new_value)
     {
         SliderControl.value = new_value;
-        ValueText.text = new_value.ToString();
+        ValueText.text = ((int)SliderControl.value).ToString();
     }
 }

@@ -145,5 +145,8 @@ public class AiTests
 			}
 			Assert.Equal(line, string.Format("{0} {1} : {2} {3}", mode_and_rules[0], mode_and_rules[1], string.Join(",", sides), string.Join(",", slots)));
 		}
+		// A rule with no words in it is invalid.
+		List<PlacementRuleCondition> no_rule_table;
+		Assert.False(CardConditionChecker.ComputePlacementRuleTable(new List<string> { "( )" }, out no_rule_table));
 	}
 }

@@ -91,6 +91,17 @@ public class BattleTests
 
 		BoardCards user_board = Board.Get.GetBoardCards(PLAYER_TYPE.User);
 		BoardCards opponent_board = Board.Get.GetBoardCards(PLAYER_TYPE.AI);
+
+		// A card dropped on a locked slot goes back to the hand, unpaid.
+		int mana = User.CurrentMana;
+		BoardCard held = Board.Get.GetHand(PLAYER_TYPE.User).Cards.OfType<BoardCard>().First();
+		user_board.GetSlotAtIndex(4).LockSlotState(true);
+		commands.Play("drag " + HostRun.PathOf(held.ActiveCardMesh.gameObject) + " " + HostRun.Slot("Player", 5) + "\nwait 1");
+		Assert.NotNull(held.transform.parent.GetComponent<HandSplineFollower>());
+		Assert.Null(user_board.GetCardAtIndex(4));
+		Assert.Equal(mana, User.CurrentMana);
+		user_board.GetSlotAtIndex(4).LockSlotState(false);
+
 		BoardCard minion = Summon(commands);
 
 		// Each AI minion facing an empty user slot hits the user's hero.
@@ -166,6 +177,11 @@ public class BattleTests
 		Put(PLAYER_TYPE.AI, 1, "card_0");
 		BoardCard slow = Put(PLAYER_TYPE.AI, 2, "card_000");
 		BoardCard fast = Put(PLAYER_TYPE.AI, 3, "card_001");
+		CardEffect start_effect = new GameObject("StartEffect").AddComponent<CardEffect>();
+		CardEffect end_effect = new GameObject("EndEffect").AddComponent<CardEffect>();
+		start_effect.DestroyGameObjectAfterRoutine = end_effect.DestroyGameObjectAfterRoutine = false;
+		fast.Attack.AttackCardStartEffect = start_effect;
+		fast.Attack.AttackCardEndEffect = end_effect;
 		int opponent_health = Opponent.CurrentHealth;
 
 		commands.Play("click HUDAttackButton");
@@ -176,6 +192,9 @@ public class BattleTests
 		Assert.True(slow.Life.IsDead);
 		Assert.True(second.Life.IsDead);
 		Assert.False(fast.Life.IsDead);
+		// A striker plays its own start and end effects, on either side.
+		Assert.NotNull(fast.transform.Find("StartEffect(Clone)"));
+		Assert.NotNull(fast.transform.Find("EndEffect(Clone)"));
 		// A windfury 2 hits the hero facing it twice; a pierce 3 hits it through the minion it kills.
 		Assert.False(pierce.Life.IsDead);
 		Assert.Equal(opponent_health - 2 * 2 - 3, Opponent.CurrentHealth);
