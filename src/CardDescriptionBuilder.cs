@@ -70,12 +70,7 @@ public class CardDescriptionBuilder
 
         foreach (var descriptor in behaviours)
         {
-            string behaviour_description = descriptor.GetDescription(formatter);
-
-            if (!string.IsNullOrEmpty(behaviour_description))
-            {
-                AppendWithDelimiter(behaviour_description);
-            }
+            AppendWithDelimiter(descriptor.GetDescription(formatter));
         }
 
         mustEndLine = true;
@@ -83,6 +78,12 @@ public class CardDescriptionBuilder
 
     private void AppendWithDelimiter(string text)
     {
+        // An empty text adds nothing, not even a delimiter.
+        if (string.IsNullOrEmpty(text))
+        {
+            return;
+        }
+
         if (mustAddDelimiter)
         {
             stringBuilder.Append(formatter.Delimiter);

@@ -95,12 +95,13 @@ public class BattleTests
 		// A card dropped on a locked slot goes back to the hand, unpaid.
 		int mana = User.CurrentMana;
 		BoardCard held = Board.Get.GetHand(PLAYER_TYPE.User).Cards.OfType<BoardCard>().First();
-		user_board.GetSlotAtIndex(4).LockSlotState(true);
+		BoardCardSlot locked = user_board.GetSlotAtIndex(4);
+		locked.LockSlotState(true);
 		commands.Play("drag " + HostRun.PathOf(held.ActiveCardMesh.gameObject) + " " + HostRun.Slot("Player", 5) + "\nwait 1");
 		Assert.NotNull(held.transform.parent.GetComponent<HandSplineFollower>());
 		Assert.Null(user_board.GetCardAtIndex(4));
 		Assert.Equal(mana, User.CurrentMana);
-		user_board.GetSlotAtIndex(4).LockSlotState(false);
+		locked.LockSlotState(false);
 
 		BoardCard minion = Summon(commands);
 
