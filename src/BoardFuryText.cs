@@ -16,8 +16,9 @@ public class BoardFuryText : MonoBehaviour
 	{
 		PlayerInfos player	= BattleManager.Get.GetPlayerInfos( player_type );
 
-		// The text stays unset until the first fury change. Each call adds another handler.
+		// Each call adds another handler; the current fury is shown at once.
 		player.OnFuryValueChanged	+= this.OnPlayerFuryValueChanged;
+		this.OnPlayerFuryValueChanged( player.Fury );
 	}
 
 	void OnPlayerFuryValueChanged( int fury )

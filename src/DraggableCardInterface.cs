@@ -19,6 +19,7 @@ public class DraggableCardInterface : MonoBehaviour, IBeginDragHandler, IDragHan
     private Transform InitialParent;
     private RectTransform RectTransformComponent;
     private Coroutine ZoomRoutine;
+    private Coroutine QuickZoomRoutineLink;
 
     /// <summary>
     /// Static, so the controller lookup by tag runs only for the first card; every later card
@@ -120,7 +121,12 @@ public class DraggableCardInterface : MonoBehaviour, IBeginDragHandler, IDragHan
         // refreshed repeatedly.
         if (LinkedCardData.ItMustQuickZoom) {
             LinkedCardData.ItMustQuickZoom = false;
-            StartCoroutine(QuickZoomRoutine());
+            // A pulse still running is stopped at its base size, which the new pulse then reads.
+            if (QuickZoomRoutineLink != null) {
+                StopCoroutine(QuickZoomRoutineLink);
+                RectTransformComponent.sizeDelta = InitialScale;
+            }
+            QuickZoomRoutineLink = StartCoroutine(QuickZoomRoutine());
         }
     }        
     public virtual void OnDoubleClic()

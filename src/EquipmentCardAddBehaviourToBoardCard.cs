@@ -16,8 +16,9 @@ public class EquipmentCardAddBehaviourToBoardCard : EquipmentCardBehaviour
 
         eventBehaviour = GetComponent<ICardEventBehaviour>();
 
-        // Checks are skipped in the editor so that prefabs being edited do not throw.
-        if (Application.isEditor)
+        // Checks are skipped in the editor out of play mode, so that prefabs being edited do not
+        // throw.
+        if (Application.isEditor && !Application.isPlaying)
             return;
 
         if (eventBehaviour == null)
@@ -29,8 +30,8 @@ public class EquipmentCardAddBehaviourToBoardCard : EquipmentCardBehaviour
 
     public override bool CanBeExecutedOn(GameObject target)
     {
-        // Throws if eventBehaviour is missing; the Awake check that would catch this is skipped in
-        // the editor.
+        // Throws if eventBehaviour is missing; the Awake check that would catch this is skipped
+        // outside play mode.
         return eventBehaviour.CanBeClonedTo(target);
     }
 

@@ -19,7 +19,7 @@ public class EquipmentCardExecuteBehaviour : EquipmentCardBehaviour
         // The last ICardEventBehaviour on the object is used; with none it stays null.
         eventBehaviour = event_behaviours.Length > 0 ? event_behaviours[event_behaviours.Length - 1] : null;
 
-        if (Application.isEditor)
+        if (Application.isEditor && !Application.isPlaying)
             return;
 
         if (eventBehaviour == null)

@@ -31,7 +31,8 @@ public class Fader : MonoBehaviour
 
     public void OnGUI()
     {
-        if (ItIsFading)
+        // OnGUI runs for several events a frame; the fade advances once, on the repaint.
+        if (ItIsFading && Event.current.type == EventType.Repaint)
         {
             CurrentAlphaValue += Direction * SpeedToUse * Time.deltaTime;
             CurrentAlphaValue = Mathf.Clamp(CurrentAlphaValue, 0f, 1f);

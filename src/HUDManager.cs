@@ -18,6 +18,7 @@ public class HUDManager : MonoBehaviour
 
 	private GameObject errorMessagePanel;
 	private TextMeshProUGUI errorMessageText;
+	private Coroutine hideErrorMessageRoutine;
 
 	public float ErrorMessageDisplayTime = 2.0f;
 
@@ -97,15 +98,18 @@ public class HUDManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// Each call starts its own hide timer, so an earlier timer can close a newer message before
-	/// its full display time.
+	/// Each call restarts the hide timer, so every message stays its full display time.
 	/// </summary>
 	public void DisplayErrorMessage(string error_message_loca_key)
 	{
 		errorMessagePanel.SetActive(true);
 		errorMessageText.text = LocalizationManager.GetLocalizedText(error_message_loca_key);
 
-		StartCoroutine(HideErrorMessagePanelRoutine());
+		if (hideErrorMessageRoutine != null)
+		{
+			StopCoroutine(hideErrorMessageRoutine);
+		}
+		hideErrorMessageRoutine = StartCoroutine(HideErrorMessagePanelRoutine());
 	}
 
 	private IEnumerator HideErrorMessagePanelRoutine()

@@ -30,6 +30,8 @@ public class MapZoneEventContentDisplayer : MonoBehaviour
     private MapZoneEvent SelectedZoneEventLink;
     private SceneLoader SceneLoaderLink;
     private MenuAudioBank MenuAudioBankLink;
+    private Vector2 PanelSizeDelta;
+    private Coroutine DisplayRoutineLink;
     #endregion
 
     #region MONOBEHAVIOURS
@@ -37,6 +39,7 @@ public class MapZoneEventContentDisplayer : MonoBehaviour
     {
         // Hidden on Awake so the panel never shows before an event is clicked.
         Hide();
+        PanelSizeDelta = GetComponent<RectTransform>().sizeDelta;
     }
 
     private void Start()
@@ -92,7 +95,11 @@ public class MapZoneEventContentDisplayer : MonoBehaviour
         ExpertButtonLink.interactable = it_must_enable_expert_button;
 
         //Shape animation.
-        StartCoroutine(DisplayRoutine());
+        if (DisplayRoutineLink != null)
+        {
+            StopCoroutine(DisplayRoutineLink);
+        }
+        DisplayRoutineLink = StartCoroutine(DisplayRoutine());
     }
 
     /// <summary>
@@ -126,13 +133,13 @@ public class MapZoneEventContentDisplayer : MonoBehaviour
 
     #region COROUTINES
     /// <summary>
-    /// Reads the current size as the target, so a second call during a running animation takes a
-    /// partial size as its target.
+    /// Grows the panel to the size it had on Awake, so a run restarted midway keeps the full size
+    /// as its target.
     /// </summary>
     IEnumerator DisplayRoutine()
     {
         RectTransform panel_rect_transform_link = GetComponent<RectTransform>();
-        Vector2 wanted_size_delta = panel_rect_transform_link.sizeDelta;
+        Vector2 wanted_size_delta = PanelSizeDelta;
         float lerp_percent = 0.0f;
 
         panel_rect_transform_link.sizeDelta = Vector2.zero;

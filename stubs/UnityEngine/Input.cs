@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input, Screen, Cursor and GUI: the host sets the mouse and typed text
+// Stand-in for Unity's Input, Screen, Cursor, GUI and Event: the host sets the mouse and typed text
 // (setters, stand-in only), the position at once, buttons and text from the next frame. There is
 // no display, so the cursor and GUI drawing show nothing.
 namespace UnityEngine
@@ -56,5 +56,14 @@ namespace UnityEngine
 		public static Color color = Color.white;
 		public static int depth;
 		public static void DrawTexture(Rect position, Texture image) { }
+	}
+
+	public enum EventType { Repaint }
+
+	// The stand-in sends OnGUI once a frame, for its repaint.
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
 	}
 }
