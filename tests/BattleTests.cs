@@ -60,15 +60,6 @@ public class BattleTests
 		return commands;
 	}
 
-	// A card put straight on a slot of the board (0-based), as a summon attaches it.
-	static BoardCard Put(PLAYER_TYPE side, int index, string card_name)
-	{
-		CardData data = Resources.Load<CardData>(CardData.GetCardResourceName(card_name));
-		BoardCard card = (BoardCard)Deck.CreateCard(data, CARD_LOCATION.Hand, side, Vector3.zero, Quaternion.identity);
-		Board.Get.GetBoardCards(side).GetSlotAtIndex(index).AttachCard(card);
-		return card;
-	}
-
 	// The user drags an affordable minion with no effect from the hand to a slot facing an empty
 	// one; it is summoned there and paid.
 	static BoardCard Summon(Commands commands)
@@ -119,12 +110,12 @@ public class BattleTests
 	public void ARipostStrikesBackOnlyWhereTheHandicapAllowsIt()
 	{
 		Battle();
-		BoardCard free = Put(PLAYER_TYPE.User, 2, "card_006");
-		BoardCard paralyzed = Put(PLAYER_TYPE.User, 3, "card_006");
+		BoardCard free = HostRun.PutMinion(PLAYER_TYPE.User, "card_006", 2);
+		BoardCard paralyzed = HostRun.PutMinion(PLAYER_TYPE.User, "card_006", 3);
 		paralyzed.Handicap = Cards.Paralyzed;
-		BoardCard frozen = Put(PLAYER_TYPE.User, 4, "card_006");
+		BoardCard frozen = HostRun.PutMinion(PLAYER_TYPE.User, "card_006", 4);
 		frozen.Handicap = Cards.Frozen;
-		BoardCard[] attackers = { Put(PLAYER_TYPE.AI, 2, "card_000"), Put(PLAYER_TYPE.AI, 3, "card_000"), Put(PLAYER_TYPE.AI, 4, "card_000") };
+		BoardCard[] attackers = { HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 2), HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 3), HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 4) };
 
 		Run(free.Defense.DefendDamage(1, Cards.Physical, attackers[0]));
 		Run(paralyzed.Defense.DefendDamage(1, Cards.Physical, attackers[1]));
@@ -140,11 +131,11 @@ public class BattleTests
 	public void TauntDivineShieldAndShieldTakeTheHitsTheirWay()
 	{
 		Battle();
-		BoardCard taunt = Put(PLAYER_TYPE.User, 0, "card_002");
-		BoardCard covered = Put(PLAYER_TYPE.User, 1, "card_000");
-		BoardCard divine = Put(PLAYER_TYPE.User, 3, "card_007");
-		BoardCard shielded = Put(PLAYER_TYPE.User, 4, "card_016");
-		BoardCard attacker = Put(PLAYER_TYPE.AI, 2, "card_000");
+		BoardCard taunt = HostRun.PutMinion(PLAYER_TYPE.User, "card_002", 0);
+		BoardCard covered = HostRun.PutMinion(PLAYER_TYPE.User, "card_000", 1);
+		BoardCard divine = HostRun.PutMinion(PLAYER_TYPE.User, "card_007", 3);
+		BoardCard shielded = HostRun.PutMinion(PLAYER_TYPE.User, "card_016", 4);
+		BoardCard attacker = HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 2);
 
 		// A taunt 1/4 takes the hit meant for its neighbour.
 		Run(covered.Defense.DefendDamage(2, Cards.Physical, attacker));
@@ -171,13 +162,13 @@ public class BattleTests
 	{
 		Commands commands = Battle();
 		int mana = User.CurrentMana;
-		BoardCard pierce = Put(PLAYER_TYPE.User, 1, "card_009");
-		BoardCard first = Put(PLAYER_TYPE.User, 2, "card_001");
-		BoardCard second = Put(PLAYER_TYPE.User, 3, "card_000");
-		Put(PLAYER_TYPE.User, 4, "card_012");
-		Put(PLAYER_TYPE.AI, 1, "card_0");
-		BoardCard slow = Put(PLAYER_TYPE.AI, 2, "card_000");
-		BoardCard fast = Put(PLAYER_TYPE.AI, 3, "card_001");
+		BoardCard pierce = HostRun.PutMinion(PLAYER_TYPE.User, "card_009", 1);
+		BoardCard first = HostRun.PutMinion(PLAYER_TYPE.User, "card_001", 2);
+		BoardCard second = HostRun.PutMinion(PLAYER_TYPE.User, "card_000", 3);
+		HostRun.PutMinion(PLAYER_TYPE.User, "card_012", 4);
+		HostRun.PutMinion(PLAYER_TYPE.AI, "card_0", 1);
+		BoardCard slow = HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 2);
+		BoardCard fast = HostRun.PutMinion(PLAYER_TYPE.AI, "card_001", 3);
 		CardEffect start_effect = new GameObject("StartEffect").AddComponent<CardEffect>();
 		CardEffect end_effect = new GameObject("EndEffect").AddComponent<CardEffect>();
 		start_effect.DestroyGameObjectAfterRoutine = end_effect.DestroyGameObjectAfterRoutine = false;
@@ -209,9 +200,9 @@ public class BattleTests
 	public void ASplashHitsTheNeighboursOfItsTargetWithItsSplashValue()
 	{
 		Commands commands = Battle();
-		Put(PLAYER_TYPE.User, 3, "card_008");
-		Put(PLAYER_TYPE.AI, 3, "card_000");
-		BoardCard neighbour = Put(PLAYER_TYPE.AI, 4, "card_000");
+		HostRun.PutMinion(PLAYER_TYPE.User, "card_008", 3);
+		HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 3);
+		BoardCard neighbour = HostRun.PutMinion(PLAYER_TYPE.AI, "card_000", 4);
 
 		commands.Play("click HUDAttackButton");
 		Until(() => BattleManager.TurnPlayerType == PLAYER_TYPE.AI);
