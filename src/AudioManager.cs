@@ -98,7 +98,7 @@ public class AudioManager : MonoBehaviour
 			// Flips between source 0 and 1; the source just told to fade out keeps playing until
 			// its fade ends.
 			MusicSourceIndex = 1 - MusicSourceIndex;
-			MusicAudioSourceTable[MusicSourceIndex].clip = MusicBank[((int)(object)(music_to_play))];
+			MusicAudioSourceTable[MusicSourceIndex].clip = MusicBank[(int)music_to_play];
 			RestartMusic();
 		}
 	}

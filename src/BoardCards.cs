@@ -188,7 +188,7 @@ public class BoardCards : MonoBehaviour
 
 		if( Owner == PLAYER_TYPE.AI )
 		{
-			(transform as Transform).SetLocalZ( OpponentZOffset );
+			transform.SetLocalZ( OpponentZOffset );
 
 			foreach( BoardCardSlot slot in this.slotTable )
 			{

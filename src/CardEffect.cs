@@ -24,7 +24,7 @@ public class CardEffect : MonoBehaviour
   /// </summary>
   public IEnumerable<Routine> EffectRoutine()
   {
-    if ((UnityEngine.Object) this.ParentCard == (UnityEngine.Object) null && (UnityEngine.Object) this.ParentHero == (UnityEngine.Object) null)
+    if (this.ParentCard == null && this.ParentHero == null)
     {
       yield break;
     }
@@ -36,7 +36,7 @@ public class CardEffect : MonoBehaviour
         Routine current = enumerator.Current;
         yield return current;
       }
-      enumerator = (IEnumerator<Routine>) null;
+      enumerator = null;
     }
     // Destruction comes after the last yielded routine, so an effect is never removed while its
     // own steps are still waiting.
@@ -72,7 +72,7 @@ public class CardEffect : MonoBehaviour
     Card parent_card,
     CardEffect.EffectDestructionOverride destruction_override = CardEffect.EffectDestructionOverride.UseDefault)
   {
-    if (!(Singleton<CheatManager>.Instance.NoEffect || (Object) effect_template == (Object) null || (Object) parent_card == (Object) null))
+    if (!(Singleton<CheatManager>.Instance.NoEffect || effect_template == null || parent_card == null))
     {
       CardEffect effect = CardEffect.InstantiateEffect(effect_template, parent_card, destruction_override);
       IEnumerator<Routine> enumerator = CardEffect.RunEffect(effect).GetEnumerator();
@@ -121,7 +121,7 @@ public class CardEffect : MonoBehaviour
     BoardHeroPickingInfos parent_hero,
     CardEffect.EffectDestructionOverride destruction_override = CardEffect.EffectDestructionOverride.UseDefault)
   {
-      if (!(Singleton<CheatManager>.Instance.NoEffect || (Object)effect_template == (Object)null || (Object)parent_hero == (Object)null))
+      if (!(Singleton<CheatManager>.Instance.NoEffect || effect_template == null || parent_hero == null))
       {
           var instance = CardEffect.InstantiateEffectHero(effect_template, parent_hero, false, destruction_override);
           var enumerator = CardEffect.RunEffect(instance).GetEnumerator();
@@ -191,8 +191,8 @@ public class CardEffect : MonoBehaviour
   /// </summary>
   public static IEnumerable<Routine> DestroyEffect(CardEffect effect)
   {
-    if ((Object) effect != (Object) null && (Object) effect.gameObject != (Object) null)
-      Object.Destroy((Object) effect.gameObject);
+    if (effect != null && effect.gameObject != null)
+      Object.Destroy(effect.gameObject);
     yield break;
   }
 

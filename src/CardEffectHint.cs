@@ -19,6 +19,6 @@ using UnityEngine;
     {
       // Builds two localization keys from the hint id, one for the bold title and one for the
       // description.
-      this.TextMesh.text = StringHelper.SafeFormat("<b>{0}</b> : {1}", (object) LocalizationManager.GetLocalizedText("UCG_Hint" + hint.ToString() + "Title"), (object) LocalizationManager.GetLocalizedText("UCG_Hint" + hint.ToString() + "Desc"));
+      this.TextMesh.text = StringHelper.SafeFormat("<b>{0}</b> : {1}", LocalizationManager.GetLocalizedText("UCG_Hint" + hint.ToString() + "Title"), LocalizationManager.GetLocalizedText("UCG_Hint" + hint.ToString() + "Desc"));
     }
   }

@@ -22,9 +22,9 @@ public class CardEffectInstantiate : CardEffect
     /// </summary>
     protected override IEnumerable<Routine> EffectRoutineInternal()
     {
-        yield return (Routine)new WaitRoutine(this.DelayBeforeInstantiation);
+        yield return new WaitRoutine(this.DelayBeforeInstantiation);
         this.instance = UnityEngine.Object.Instantiate<GameObject>(this.Template);
-        Transform parent = (Transform)null;
+        Transform parent = null;
         switch (this.Attachment.Target)
         {
             case CardEffectInstantiate.AttachmentTarget.Card:
@@ -64,11 +64,11 @@ public class CardEffectInstantiate : CardEffect
         this.InstanceCreated();
         // AfterDuration destroys the instance independently of the effect's own lifetime.
         if (this.InstanceDestructionTime == CardEffectInstantiate.DestructionTime.AfterDuration)
-            UnityEngine.Object.Destroy((UnityEngine.Object)instance, this.EffectDuration);
+            UnityEngine.Object.Destroy(instance, this.EffectDuration);
         // When this is false the effect can finish, and be destroyed, while the instance is still
         // playing.
         if (this.WaitForEffectDuration)
-            yield return (Routine)new WaitRoutine(this.EffectDuration);
+            yield return new WaitRoutine(this.EffectDuration);
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class CardEffectInstantiate : CardEffect
     {
       if (this.InstanceDestructionTime != CardEffectInstantiate.DestructionTime.OnEffectDestroy)
         return;
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.instance);
+      UnityEngine.Object.Destroy(this.instance);
     }
 
   protected virtual void InstanceCreated()

@@ -16,7 +16,7 @@ public class CardEffectInstantiateTextMeshPro : CardEffectInstantiate
   protected override void InstanceCreated()
   {
     TextMeshPro componentInChildren = this.instance.GetComponentInChildren<TextMeshPro>();
-    if (!((UnityEngine.Object) componentInChildren != (UnityEngine.Object) null))
+    if (componentInChildren == null)
       return;
     componentInChildren.text = this.text;
   }

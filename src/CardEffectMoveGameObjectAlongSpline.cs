@@ -34,6 +34,6 @@ public class CardEffectMoveGameObjectAlongSpline : CardEffect
     this.GameObjectToMove.SetParent(this.controller.transform, true, true);
     this.controller.Play();
     if (this.WaitControllerReachesSplineEnd)
-      yield return (Routine) this.routine;
+      yield return this.routine;
   }
 }

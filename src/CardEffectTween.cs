@@ -13,10 +13,10 @@ public abstract class CardEffectTween : CardEffect
 
   protected override IEnumerable<Routine> EffectRoutineInternal()
   {
-    yield return (Routine) new WaitRoutine(this.TweenDelay);
+    yield return new WaitRoutine(this.TweenDelay);
     this.StartTween();
     if (this.WaitTweenEnds)
-      yield return (Routine) new WaitRoutine(this.TweenDuration);
+      yield return new WaitRoutine(this.TweenDuration);
   }
 
   protected abstract void StartTween();

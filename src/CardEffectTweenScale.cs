@@ -10,7 +10,7 @@ public class CardEffectTweenScale : CardEffectTween
   protected override void StartTween()
   {
     // A missing target skips the tween, but the delay and duration waits still run.
-    if (!((Object) this.Target != (Object) null))
+    if (this.Target == null)
       return;
     this.Target.localScale = this.StartScale;
     this.Target.DOScale(this.EndScale, this.TweenDuration);

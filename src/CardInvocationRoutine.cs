@@ -383,7 +383,7 @@ public class CardInvocationRoutine : Routine
         {
             canPickCard = false;
             hoveredFreeSlot = target_card_slot;
-            pickedCard = board_card as BoardCard;
+            pickedCard = board_card;
 
             // Only a card played from the hand is summoned.
             if (board_card.Location == CARD_LOCATION.Hand)

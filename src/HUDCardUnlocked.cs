@@ -15,7 +15,7 @@ public class HUDCardUnlocked : MonoBehaviour {
         // Generate Card Texture
         Texture2D generated_texture;
         Sprite generated_sprite;
-        CardData card_to_unlock = Resources.Load<CardData>(CardData.GetCardResourceName(CardToUnlockName)) as CardData;
+        CardData card_to_unlock = Resources.Load<CardData>(CardData.GetCardResourceName(CardToUnlockName));
         generated_texture = TextureGenerator.Get.GenerateHandCardTexture(card_to_unlock);
         generated_sprite = Sprite.Create(generated_texture, new Rect(0, 0, generated_texture.width, generated_texture.height), Vector2.zero);
         ImageComponentLink.sprite = generated_sprite;
