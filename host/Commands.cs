@@ -163,8 +163,7 @@ public class Commands
 		Program.Frames(1);
 		for (int i = 1; i <= DragSteps; i++)
 		{
-			Vector3 position = Vector3.Lerp(start, end, (float)i / DragSteps);
-			Input.SetMousePosition(position);
+			Input.SetMousePosition(Vector3.Lerp(start, end, (float)i / DragSteps));
 			if (!physics)
 			{
 				PointerInput.Drag(from);

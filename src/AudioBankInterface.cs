@@ -22,8 +22,7 @@ public abstract class AudioBankInterface<TEnum, TDictionary> : MonoBehaviour whe
 
 	void Awake()
 	{
-		GameObject audio_manager_gameobject = GameObject.FindWithTag("AudioManager");
-		AudioManagerLink = audio_manager_gameobject.GetComponent<AudioManager>();
+		AudioManagerLink = GameObject.FindWithTag("AudioManager").GetComponent<AudioManager>();
 	}
 
 	#endregion

@@ -77,8 +77,7 @@ public abstract class Buff< _DATA_TYPE_ > : Buff where _DATA_TYPE_ : BuffData
     {
         get
         {
-            _DATA_TYPE_ current_data = this.CurrentData;
-            return current_data.GetHint();
+            return this.CurrentData.GetHint();
         }
     }
 

@@ -20,8 +20,7 @@ public class CameraShake : MonoBehaviour
     public void Awake()
     {
         Get = this;
-        var ca = GetComponent<Camera>();
-        ca.transparencySortMode = TransparencySortMode.Orthographic;
+        GetComponent<Camera>().transparencySortMode = TransparencySortMode.Orthographic;
     }
 
     public void Shake()

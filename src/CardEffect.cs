@@ -33,8 +33,7 @@ public class CardEffect : MonoBehaviour
     {
       while (enumerator.MoveNext())
       {
-        Routine current = enumerator.Current;
-        yield return current;
+        yield return enumerator.Current;
       }
       enumerator = null;
     }
@@ -47,8 +46,7 @@ public class CardEffect : MonoBehaviour
       {
         while (enumerator2.MoveNext())
         {
-          Routine current = enumerator2.Current;
-          yield return current;
+          yield return enumerator2.Current;
         }
       }
     }
@@ -80,8 +78,7 @@ public class CardEffect : MonoBehaviour
       {
         while (enumerator.MoveNext())
         {
-          Routine current = enumerator.Current;
-          yield return current;
+          yield return enumerator.Current;
         }
       }
     }
@@ -129,8 +126,7 @@ public class CardEffect : MonoBehaviour
           {
               while (enumerator.MoveNext())
               {
-                  var current = enumerator.Current;
-                  yield return current;
+                  yield return enumerator.Current;
               }
           }
       }
@@ -179,8 +175,7 @@ public class CardEffect : MonoBehaviour
     {
       while (enumerator.MoveNext())
       {
-        Routine current = enumerator.Current;
-        yield return current;
+        yield return enumerator.Current;
       }
     }
   }

@@ -15,7 +15,6 @@ public class CardEffectInstantiateParticles : CardEffectInstantiate
   {
     if (!this.CardOwnerMatchesCondition(this.RotationCondition))
       return;
-    ParticleSystem component = this.instance.GetComponent<ParticleSystem>();
-    component.startRotation = this.ParticlesRotation * ((float) Math.PI / 180f);
+    this.instance.GetComponent<ParticleSystem>().startRotation = this.ParticlesRotation * ((float) Math.PI / 180f);
   }
 }

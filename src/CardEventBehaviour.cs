@@ -38,8 +38,7 @@ public abstract class CardEventBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBe
 		{
 			if (game_event == CurrentBehaviorData.Event && CurrentBehaviorData.TargetMode != CARD_TARGET_MODE.Manual)
             {
-                var behaviour_data_item = CurrentBehaviorData;
-                if (behaviour_data_item.IsValid())
+                if (CurrentBehaviorData.IsValid())
 			    {
 				    bool can_execute = true;
 

@@ -553,9 +553,7 @@ public class CardInvocationRoutine : Routine
 
     private bool CanPickBoardCard()
     {
-        BattlePhase currentPhase = BattleManager.Get.CurrentPhase;
-
-        switch (currentPhase)
+        switch (BattleManager.Get.CurrentPhase)
         {
             case BattlePhase.PlayerSummon:
                 return true;
@@ -824,8 +822,7 @@ public class CardInvocationRoutine : Routine
 
         Board.Get.UpdatePlayableEffects();
 
-        var deck = Board.Get.GetDeck(PlayerType);
-        deck.Hand.IsVisible = false;
+        Board.Get.GetDeck(PlayerType).Hand.IsVisible = false;
         if (PlayerType == PLAYER_TYPE.AI == true)
         {
             if (effectAIFinished)

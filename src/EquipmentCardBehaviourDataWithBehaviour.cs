@@ -24,8 +24,7 @@ public abstract class EquipmentCardBehaviourDataWithBehaviour : EquipmentCardBeh
 			BehaviourData.AddComponentToCard(card);
 		}
 
-		EquipmentCardBehaviour behaviour = AddComponentToCard(card);
-		return behaviour;
+		return AddComponentToCard(card);
 	}
 
 	protected abstract EquipmentCardBehaviour AddComponentToCard(EquipmentCard card);

@@ -85,10 +85,8 @@ public class HandSpline : MonoBehaviour
         {
             cardMap.Insert(card_index, spline_follower);
         }
-        ControlPoints cards_control_points = CardsControlPoints;
-
         // Every card in the hand is placed again so the spread stays centred after the addition.
-        UpdateCardsPosition(cards_control_points, cardMap.Count, use_tweening);
+        UpdateCardsPosition(CardsControlPoints, cardMap.Count, use_tweening);
 
         return (spline_follower);
     }
@@ -105,7 +103,6 @@ public class HandSpline : MonoBehaviour
         if (card == null) { return -1; }
 
         List<HandSplineFollower> spline_followers = cardMap;
-        ControlPoints cards_control_points = CardsControlPoints;
 
         for (int i = 0; i < spline_followers.Count; ++i)
         {
@@ -121,7 +118,7 @@ public class HandSpline : MonoBehaviour
                 Destroy(spline_follower.gameObject);
                  spline_followers.RemoveAt(i);
 
-                UpdateCardsPosition(cards_control_points, cardMap.Count);
+                UpdateCardsPosition(CardsControlPoints, cardMap.Count);
 
                 // Returns the slot the card had, so a caller can insert a replacement at the same
                 // index.

@@ -160,8 +160,7 @@ public class MenuTransmediaPanel : MonoBehaviour
 
         CardData data = Resources.Load<CardData>(CardData.GetCardResourceName(cardName));
         Texture2D cardTexture = TextureGenerator.Get.GenerateHandCardTexture(data);
-        Sprite card = Sprite.Create(cardTexture, new Rect(0.0f, 0.0f, cardTexture.width, cardTexture.height), Vector2.zero);
-        CardImageLink.sprite = card;
+        CardImageLink.sprite = Sprite.Create(cardTexture, new Rect(0.0f, 0.0f, cardTexture.width, cardTexture.height), Vector2.zero);
         PanelLink.SetActive(false);
         WinFxLink.SetActive(true);
         CardImageLink.gameObject.SetActive(true);

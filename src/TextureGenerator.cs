@@ -58,9 +58,7 @@ public class TextureGenerator : MonoBehaviour
 		Card card_instance = card_data.InstantiateCard(1);
 
 		GenerateCardTextures(card_instance);
-		Texture2D texture2d = card_instance.GeneratedTextures.HandCardTexture;
-
-		return texture2d;
+		return card_instance.GeneratedTextures.HandCardTexture;
 	}
 
 	public void GenerateCardTextures(Card card, Action<Card> callback = null)

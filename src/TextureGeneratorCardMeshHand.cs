@@ -44,10 +44,8 @@ public class TextureGeneratorCardMeshHand : TextureGeneratorCardMesh
 	{
 		ShaderData shader_data = GetShaderData();
 
-		Texture texture_sex = TextureSexNone;
-
 		// The sex texture is always the none texture, whatever the card's Sex value is.
-		BaseCardMesh.sharedMaterial.SetTexture("_ToUpdate_Sex", texture_sex);
+		BaseCardMesh.sharedMaterial.SetTexture("_ToUpdate_Sex", TextureSexNone);
 		BaseCardMesh.sharedMaterial.SetTexture("_Fixed_CardBackground", shader_data.CardBackground);
 		BaseCardMesh.sharedMaterial.SetTexture("_Fixed_BackgroundColorOverlayMask", shader_data.CardBackgroundColorOverlayMask);
 		BaseCardMesh.sharedMaterial.SetTexture("_Fixed_RarityMask", shader_data.RarityMask);

@@ -86,8 +86,7 @@ namespace FluffyUnderware.Curvy
 			if (points.Count < 2) { return Vector3.up; }
 			float t;
 			int i = Segment(points, tf, out t);
-			Vector3 up = Vector3.Lerp(points[i].transform.localRotation * Vector3.up, points[i + 1].transform.localRotation * Vector3.up, t);
-			return up.normalized;
+			return Vector3.Lerp(points[i].transform.localRotation * Vector3.up, points[i + 1].transform.localRotation * Vector3.up, t).normalized;
 		}
 	}
 }
