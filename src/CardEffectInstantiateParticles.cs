@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class CardEffectInstantiateParticles : CardEffectInstantiate
@@ -15,6 +14,6 @@ public class CardEffectInstantiateParticles : CardEffectInstantiate
   {
     if (!this.CardOwnerMatchesCondition(this.RotationCondition))
       return;
-    this.instance.GetComponent<ParticleSystem>().startRotation = this.ParticlesRotation * ((float) Math.PI / 180f);
+    this.instance.GetComponent<ParticleSystem>().startRotation = this.ParticlesRotation * Mathf.Deg2Rad;
   }
 }

@@ -84,7 +84,7 @@ public abstract class CardEventBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBe
     public bool SexEqualSpecificType( CARD_SEX sex, CARD_TARGET_TYPE target_type)
 	{
 		// if target type is none
-		if (target_type <= 0)
+		if (target_type <= CARD_TARGET_TYPE.NONE)
 		{
 			return true;
 		}
