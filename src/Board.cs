@@ -60,26 +60,26 @@ public class Board : MonoBehaviour
     /// </summary>
     public string AddToString(string string_value, int value, bool is_positive)
     {
-        string temp_string = string_value; 
+        string number_text = string_value; 
         if (is_positive)
         {
-            temp_string = temp_string.Replace("+", string.Empty);
+            number_text = number_text.Replace("+", string.Empty);
         }
         else
         {
-            temp_string = temp_string.Replace("-", string.Empty);
+            number_text = number_text.Replace("-", string.Empty);
         }
-        int num = System.Int32.Parse(temp_string);
-        num += value;
+        int number = System.Int32.Parse(number_text);
+        number += value;
         if (is_positive)
         {
-            temp_string = "+" + num.ToString();
+            number_text = "+" + number.ToString();
         }
         else
         {
-            temp_string = "-" + num.ToString();
+            number_text = "-" + number.ToString();
         }
-        return temp_string;
+        return number_text;
     }
 	public void BeginTurn(PLAYER_TYPE player_type)
 	{

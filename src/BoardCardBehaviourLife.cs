@@ -163,9 +163,9 @@ public class BoardCardBehaviourLife : CardBehaviour<CardBehaviourLifeData, LifeD
             if (damage_effect_transform != null)
             {
                 TMPro.TextMeshPro text = damage_effect_transform.transform.Find("Dmg_FX_Text").GetComponent<TMPro.TextMeshPro>();
-                string copy = text.text;
-                copy = Board.Get.AddToString(copy, attack_points, false);
-                text.text = copy;
+                string number_to_display = text.text;
+                number_to_display = Board.Get.AddToString(number_to_display, attack_points, false);
+                text.text = number_to_display;
             }
             else
             {

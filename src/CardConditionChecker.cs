@@ -563,7 +563,7 @@ public class CardConditionChecker
         // Create new table if we need
         if (slot_data_table.Count == 0)
         {
-            for (int _raw = 0; _raw < BattleManager.Get.BattleData.BattleOptions.MaxCardsOnBoard; _raw++)
+            for (int _slot_index = 0; _slot_index < BattleManager.Get.BattleData.BattleOptions.MaxCardsOnBoard; _slot_index++)
             {
                 slot_data_table.Add(new BoardValuesSlotData());
             }

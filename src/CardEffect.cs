@@ -41,12 +41,12 @@ public class CardEffect : MonoBehaviour
     // own steps are still waiting.
     if (this.DestroyGameObjectAfterRoutine)
     {
-      IEnumerator<Routine> enumerator2 = CardEffect.DestroyEffect(this).GetEnumerator();
-      if (enumerator2 != null)
+      IEnumerator<Routine> destroy_enumerator = CardEffect.DestroyEffect(this).GetEnumerator();
+      if (destroy_enumerator != null)
       {
-        while (enumerator2.MoveNext())
+        while (destroy_enumerator.MoveNext())
         {
-          yield return enumerator2.Current;
+          yield return destroy_enumerator.Current;
         }
       }
     }

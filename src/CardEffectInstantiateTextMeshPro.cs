@@ -15,9 +15,9 @@ public class CardEffectInstantiateTextMeshPro : CardEffectInstantiate
   /// </summary>
   protected override void InstanceCreated()
   {
-    TextMeshPro componentInChildren = this.instance.GetComponentInChildren<TextMeshPro>();
-    if (componentInChildren == null)
+    TextMeshPro text_mesh = this.instance.GetComponentInChildren<TextMeshPro>();
+    if (text_mesh == null)
       return;
-    componentInChildren.text = this.text;
+    text_mesh.text = this.text;
   }
 }

@@ -155,7 +155,7 @@ public abstract class CardEventBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBe
 
     public bool HasTarget(GameObject potential_target)
     {
-        CardBehaviorPotentialTargetData bev_target_data = new CardBehaviorPotentialTargetData();
+        CardBehaviorPotentialTargetData target_data = new CardBehaviorPotentialTargetData();
         BoardCard potential_board_card = null;
         BoardHeroPickingInfos potential_target_hero = null;
 
@@ -178,22 +178,22 @@ public abstract class CardEventBehaviour<_DATA_TYPE_, _DATA_ITEM_TYPE_> : CardBe
         // parent board card, the hovered card, the hovered hero, then the turn player.
         if (ParentBoardCard != null)
         {
-            bev_target_data.ComputeEventBehaviorTargetTable(Board.Get.GetBoardCards(ParentBoardCard.Owner), Board.Get.GetOtherBoardCards(ParentBoardCard.Owner), CurrentBehaviorData, ParentBoardCard);
+            target_data.ComputeEventBehaviorTargetTable(Board.Get.GetBoardCards(ParentBoardCard.Owner), Board.Get.GetOtherBoardCards(ParentBoardCard.Owner), CurrentBehaviorData, ParentBoardCard);
         }
         else if (potential_board_card != null)
         {
-            bev_target_data.ComputeEventBehaviorTargetTable(Board.Get.GetBoardCards(potential_board_card.Owner), Board.Get.GetOtherBoardCards(potential_board_card.Owner), CurrentBehaviorData, potential_board_card);
+            target_data.ComputeEventBehaviorTargetTable(Board.Get.GetBoardCards(potential_board_card.Owner), Board.Get.GetOtherBoardCards(potential_board_card.Owner), CurrentBehaviorData, potential_board_card);
         } else if (potential_target_hero != null)
         {
             
-            bev_target_data.ComputeEventBehaviorTargetTable(Board.Get.GetBoardCards(potential_target_hero.PlayerType), Board.Get.GetOtherBoardCards(potential_target_hero.PlayerType), CurrentBehaviorData, null);
+            target_data.ComputeEventBehaviorTargetTable(Board.Get.GetBoardCards(potential_target_hero.PlayerType), Board.Get.GetOtherBoardCards(potential_target_hero.PlayerType), CurrentBehaviorData, null);
         }
         else
         {
-            bev_target_data.ComputeEventBehaviorTargetTable(Board.Get.GetBoardCards(BattleManager.TurnPlayerType), Board.Get.GetOtherBoardCards(BattleManager.TurnPlayerType), CurrentBehaviorData, null);
+            target_data.ComputeEventBehaviorTargetTable(Board.Get.GetBoardCards(BattleManager.TurnPlayerType), Board.Get.GetOtherBoardCards(BattleManager.TurnPlayerType), CurrentBehaviorData, null);
         }
         // Any hero requirement or any non-empty card or slot table counts as having a target.
-        if (bev_target_data.ItMustTargetOppositeHero || bev_target_data.ItMustTargetOwnerHero || bev_target_data.TargetCardTable.Count > 0 || bev_target_data.TargetSlotTable.Count > 0)
+        if (target_data.ItMustTargetOppositeHero || target_data.ItMustTargetOwnerHero || target_data.TargetCardTable.Count > 0 || target_data.TargetSlotTable.Count > 0)
         {
             return true;
         }

@@ -34,10 +34,10 @@ public class DeckPanelDropZone : MonoBehaviour, IDropHandler
     {
         // Clear all existing card
         foreach (RectTransform t in SlotTransformTable) {
-            foreach (Transform t2 in t.transform) {
+            foreach (Transform child_transform in t.transform) {
                 // Destroy is deferred to the end of the frame, so old cards still exist while new
                 // ones are parented below.
-                Destroy (t2.gameObject);
+                Destroy (child_transform.gameObject);
             }
         }
         
@@ -47,10 +47,10 @@ public class DeckPanelDropZone : MonoBehaviour, IDropHandler
         player_deck_card_data.Cards.Sort(delegate(CardData a, CardData b){
             return a.ManaData.Data.ManaCost.CompareTo(b.ManaData.Data.ManaCost);
             });
-        foreach (CardData d in player_deck_card_data.Cards)
+        foreach (CardData card_data in player_deck_card_data.Cards)
         {
             // Exists in our deck builder card list ?
-            DeckBuilderCardData data = DeckBuilderCardDataLibrary.GetCardDataByName(d.name);
+            DeckBuilderCardData data = DeckBuilderCardDataLibrary.GetCardDataByName(card_data.name);
             if (data != null)
             {
                 var card_instance = CreateDeckCard(data);
@@ -66,7 +66,7 @@ public class DeckPanelDropZone : MonoBehaviour, IDropHandler
                 i++;
             } else {
                 // Can be a non deck builder card
-                Debug.LogWarning (string.Format ("Card \"{0}\" can't be loaded ( non-spawnable card ? ).", d.name));
+                Debug.LogWarning (string.Format ("Card \"{0}\" can't be loaded ( non-spawnable card ? ).", card_data.name));
             }
         }
     }
@@ -98,10 +98,10 @@ public class DeckPanelDropZone : MonoBehaviour, IDropHandler
     public GameObject CreateDeckCard(DeckBuilderCardData linked_card_data)
     {
         var card_instance = GameObject.Instantiate(DeckCardPrefab);
-        DraggableDeckBuilderCard dcb = card_instance.GetComponent<DraggableDeckBuilderCard>();
+        DraggableDeckBuilderCard draggable_card = card_instance.GetComponent<DraggableDeckBuilderCard>();
         // On a failed setup the instance is removed at once and null is returned; callers must not
         // use it.
-        if (dcb.Setup(linked_card_data)) {
+        if (draggable_card.Setup(linked_card_data)) {
             return card_instance;
         } else {            
             GameObject.DestroyImmediate(card_instance);

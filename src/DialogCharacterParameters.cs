@@ -64,11 +64,11 @@ public class DialogCharacterParametersLibrary : ScriptableObject
         // Writes under Application.dataPath/Resources, a folder only present in an editor project,
         // not in a built player.
         var stream = new FileStream(Application.dataPath + "/Resources/dialog_character_parameters.json", FileMode.Create);
-        using (StreamWriter see = new StreamWriter(stream))
+        using (StreamWriter stream_writer = new StreamWriter(stream))
         {
-            see.Write(JsonUtility.ToJson(CharacterParametersTable));
-            see.Close();
-            see.Dispose();
+            stream_writer.Write(JsonUtility.ToJson(CharacterParametersTable));
+            stream_writer.Close();
+            stream_writer.Dispose();
         }
         stream.Close();
     }
@@ -77,16 +77,16 @@ public class DialogCharacterParametersLibrary : ScriptableObject
     {
         string json_content = string.Empty;
 
-        TextAsset binary_asset = Resources.Load("dialog_character_parameters") as TextAsset;
+        TextAsset text_asset = Resources.Load("dialog_character_parameters") as TextAsset;
 
         // The table is replaced and marked loaded before reading, so a missing file still leaves a
         // usable one-entry default table.
         CharacterParametersTable = new DialogCharacterParametersList();
         ItIsLoaded = true;
 
-        if (binary_asset != null)
+        if (text_asset != null)
         {
-            json_content = binary_asset.text;
+            json_content = text_asset.text;
         }
         else
         {

@@ -91,11 +91,11 @@ public class DialogDescription : ScriptableObject
 
         // Only the file name without extension is used, so the asset must sit at the top level of
         // a Resources folder.
-        TextAsset binary_asset = Resources.Load(Path.GetFileNameWithoutExtension(filename)) as TextAsset;
+        TextAsset text_asset = Resources.Load(Path.GetFileNameWithoutExtension(filename)) as TextAsset;
 
-        if (binary_asset != null)
+        if (text_asset != null)
         {
-            json_content = binary_asset.text;
+            json_content = text_asset.text;
         }
         else
         {
@@ -115,11 +115,11 @@ public class DialogDescription : ScriptableObject
     public static void Save(DialogDescription dialog_description, string filename)
     {
         var stream = new FileStream(filename, FileMode.Create);
-        using (StreamWriter see = new StreamWriter(stream))
+        using (StreamWriter stream_writer = new StreamWriter(stream))
         {
-            see.Write(JsonUtility.ToJson(dialog_description));
-            see.Close();
-            see.Dispose();
+            stream_writer.Write(JsonUtility.ToJson(dialog_description));
+            stream_writer.Close();
+            stream_writer.Dispose();
         }
         stream.Close();
     }

@@ -18,7 +18,7 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
     /// <summary>
     /// Filled in hierarchy order; slot l on a page takes the l-th matching card.
     /// </summary>
-    private List<RectTransform> LibrayrySlotTransformTable = new List<RectTransform>();
+    private List<RectTransform> LibrarySlotTransformTable = new List<RectTransform>();
     private int LibraryDisplayedPageIndex;
     private int LibraryPageCount;
     
@@ -27,10 +27,10 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
 	
     private void Awake()
     {
-        LibrayrySlotTransformTable.Clear();
+        LibrarySlotTransformTable.Clear();
         foreach (RectTransform t in transform) {
             if (t.tag == "DeckBuilderSlot") {
-                LibrayrySlotTransformTable.Add(t);
+                LibrarySlotTransformTable.Add(t);
             }
         }
     }
@@ -115,9 +115,9 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
         DeckBuilderCardDataLibrary.ResetAllScheduledEffects();
 
         // Clear all existing card
-        foreach (RectTransform t in LibrayrySlotTransformTable) {
-            foreach (Transform t2 in t.transform) {
-                Destroy (t2.gameObject);
+        foreach (RectTransform t in LibrarySlotTransformTable) {
+            foreach (Transform child_transform in t.transform) {
+                Destroy (child_transform.gameObject);
             }
         }
         
@@ -128,9 +128,9 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
             if (CheckManaFilter(DeckBuilderSceneControllerLink.GetManaFilterValue(), data.GetManaCost())) {
                 if (j >= page_layout_index && j < page_layout_index + 30) {
                     var card_instance = CreateLibraryCard(i);
-                    card_instance.transform.SetParent (LibrayrySlotTransformTable[l]);
+                    card_instance.transform.SetParent (LibrarySlotTransformTable[l]);
                     card_instance.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-                    card_instance.GetComponent<RectTransform>().sizeDelta = LibrayrySlotTransformTable[l].sizeDelta;
+                    card_instance.GetComponent<RectTransform>().sizeDelta = LibrarySlotTransformTable[l].sizeDelta;
                     card_instance.transform.localScale = Vector3.one;
                     card_instance.GetComponent<DraggableLibraryCard>().RefreshDisplay();
                     l ++;
@@ -162,8 +162,8 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
     private GameObject CreateLibraryCard(int card_data_index)
     {
         var card_instance = GameObject.Instantiate(DeckBuilderLibraryCardPrefab);
-        DraggableLibraryCard dcb = card_instance.GetComponent<DraggableLibraryCard>();
-        if (dcb.Setup(DeckBuilderCardDataLibrary.CardDataTable[card_data_index])) {
+        DraggableLibraryCard draggable_card = card_instance.GetComponent<DraggableLibraryCard>();
+        if (draggable_card.Setup(DeckBuilderCardDataLibrary.CardDataTable[card_data_index])) {
             return card_instance;
         } else {           
             GameObject.DestroyImmediate(card_instance);

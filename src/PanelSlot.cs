@@ -48,14 +48,14 @@ public class PanelSlot : MonoBehaviour
     private void StartZoom()
     {
         // Library card
-        DraggableLibraryCard desc_component = gameObject.GetComponentInChildren<DraggableLibraryCard>();
-        if (desc_component && desc_component.LinkedCardData.IsUnlocked()) {
-            ZoomRoutine = DeckBuilderSceneControllerLink.ZoomedCardLink.StartZoom (RectTransformComponent.position + Offset, RectTransformComponent.sizeDelta, desc_component.CardImageLink.sprite, desc_component.LinkedCardData.Data.TempHints);
+        DraggableLibraryCard library_card = gameObject.GetComponentInChildren<DraggableLibraryCard>();
+        if (library_card && library_card.LinkedCardData.IsUnlocked()) {
+            ZoomRoutine = DeckBuilderSceneControllerLink.ZoomedCardLink.StartZoom (RectTransformComponent.position + Offset, RectTransformComponent.sizeDelta, library_card.CardImageLink.sprite, library_card.LinkedCardData.Data.TempHints);
         } else {
             // Deck builder card
-            DraggableDeckBuilderCard ddc_component = gameObject.GetComponentInChildren<DraggableDeckBuilderCard>();
-            if (ddc_component && ddc_component.LinkedCardData.IsUnlocked()) {
-                ZoomRoutine = DeckBuilderSceneControllerLink.ZoomedCardLink.StartZoom (RectTransformComponent.position + Offset, RectTransformComponent.sizeDelta, ddc_component.CardImageLink.sprite, ddc_component.LinkedCardData.Data.TempHints);
+            DraggableDeckBuilderCard deck_builder_card = gameObject.GetComponentInChildren<DraggableDeckBuilderCard>();
+            if (deck_builder_card && deck_builder_card.LinkedCardData.IsUnlocked()) {
+                ZoomRoutine = DeckBuilderSceneControllerLink.ZoomedCardLink.StartZoom (RectTransformComponent.position + Offset, RectTransformComponent.sizeDelta, deck_builder_card.CardImageLink.sprite, deck_builder_card.LinkedCardData.Data.TempHints);
             }
         }
         // Set even when nothing started (locked card or no card), so StartZoom is not retried

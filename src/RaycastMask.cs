@@ -19,17 +19,17 @@ public class RaycastMask : MonoBehaviour, ICanvasRaycastFilter
 		// The sprite is read on every query, so changing the image's sprite updates the mask.
 		SpriteLink = ImageLink.sprite;
 
-		RectTransform child_rectransform = (RectTransform)transform;
+		RectTransform rect_transform = (RectTransform)transform;
 		Vector2 localCursor;
 		RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)transform, sp, eventCamera, out localCursor);
 		
 		// Moves the local point, which is relative to the pivot, so it is measured from the
 		// bottom-left corner of the rect.
-		Vector2 convert_pivot = new Vector2(localCursor.x + child_rectransform.pivot.x * child_rectransform.rect.width,
-		                                    localCursor.y + child_rectransform.pivot.y * child_rectransform.rect.height);
+		Vector2 convert_pivot = new Vector2(localCursor.x + rect_transform.pivot.x * rect_transform.rect.width,
+		                                    localCursor.y + rect_transform.pivot.y * rect_transform.rect.height);
 
 		Rect sprite_rect = SpriteLink.textureRect;
-		Rect image_rect = child_rectransform.rect;
+		Rect image_rect = rect_transform.rect;
 		
 		int texture_x = 0;
 		int texture_y = 0;
