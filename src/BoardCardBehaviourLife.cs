@@ -358,10 +358,10 @@ public class BoardCardBehaviourLife : CardBehaviour<CardBehaviourLifeData, LifeD
 
         CurrentShield += shield;
 
-        CardEffect refill_shield_effect_override = CurrentBehaviorData.RefillShieldEffectOverride ?? RefillShieldEffect;
-        if (refill_shield_effect_override != null)
+        CardEffect refill_shield_effect = CurrentBehaviorData.RefillShieldEffectOverride ?? RefillShieldEffect;
+        if (refill_shield_effect != null)
         {
-            foreach (Routine routine in CardEffect.InstantiateAndRunEffect(refill_shield_effect_override, ParentCard))
+            foreach (Routine routine in CardEffect.InstantiateAndRunEffect(refill_shield_effect, ParentCard))
             {
                 yield return routine;
             }

@@ -127,18 +127,18 @@ public abstract class Buff< _DATA_TYPE_ > : Buff where _DATA_TYPE_ : BuffData
     {
         // Assumes target has a slot with an attached card; a missing slot throws
         // NullReferenceException, an empty slot throws InvalidOperationException.
-        Type Type = GetType();
+        Type buff_type = GetType();
 
-        BoardCardSlot Slot = target.GetComponent<BoardCardSlot>();
-        Card Card = Slot.AttachedCard;
-        if (Card == null)
+        BoardCardSlot target_slot = target.GetComponent<BoardCardSlot>();
+        Card target_card = target_slot.AttachedCard;
+        if (target_card == null)
         {
             throw new InvalidOperationException("buff target is not a card");
         }
 
         // The clone is the same concrete buff type, added to the card itself rather than to the
         // slot.
-        Buff<_DATA_TYPE_> buff = Card.gameObject.AddComponent(Type) as Buff<_DATA_TYPE_>;
+        Buff<_DATA_TYPE_> buff = target_card.gameObject.AddComponent(buff_type) as Buff<_DATA_TYPE_>;
 
         buff.turnCounter = 0;
 
@@ -146,7 +146,7 @@ public abstract class Buff< _DATA_TYPE_ > : Buff where _DATA_TYPE_ : BuffData
         buff.CurrentData = CurrentData;
 
         // The card rebuilds its executor list so the new buff starts receiving events.
-        Card.ReloadEventExecutors();
+        target_card.ReloadEventExecutors();
 
         return buff;
     }
@@ -285,8 +285,8 @@ public abstract class BuffBoardCard<_DATA_TYPE_> : Buff<_DATA_TYPE_> where _DATA
             return false;
         }
 
-        CardMeshBoard CardMesh = target.GetComponentInChildren<CardMeshBoard>();
-        if (CardMesh == null)
+        CardMeshBoard card_mesh = target.GetComponentInChildren<CardMeshBoard>();
+        if (card_mesh == null)
         {
             return false;
         }
@@ -318,14 +318,14 @@ public abstract class BuffSlot<_DATA_TYPE_> : Buff<_DATA_TYPE_> where _DATA_TYPE
             return false;
         }
 
-        BoardCardSlot Slot = target.GetComponentInParent<BoardCardSlot>();
-        if (Slot == null)
+        BoardCardSlot target_slot = target.GetComponentInParent<BoardCardSlot>();
+        if (target_slot == null)
         {
             return false;
         }
 
         // Buffs whose data sets FreeSlotOnly cannot go onto an occupied slot.
-        if (!Slot.IsFree && CurrentData.FreeSlotOnly)
+        if (!target_slot.IsFree && CurrentData.FreeSlotOnly)
         {
             return false;
         }
@@ -335,23 +335,23 @@ public abstract class BuffSlot<_DATA_TYPE_> : Buff<_DATA_TYPE_> where _DATA_TYPE
 
     public override Buff CloneTo(GameObject target)
     {
-        System.Type Type = GetType();
+        System.Type buff_type = GetType();
 
-        BoardCardSlot Slot = target.GetComponentInParent<BoardCardSlot>();
-        if (Slot == null)
+        BoardCardSlot target_slot = target.GetComponentInParent<BoardCardSlot>();
+        if (target_slot == null)
         {
             throw new InvalidOperationException("buff target is not a slot");
         }
 
         // Unlike the card version, the clone goes on the slot's object.
-        Buff<_DATA_TYPE_> buff = Slot.gameObject.AddComponent(Type) as Buff<_DATA_TYPE_>;
+        Buff<_DATA_TYPE_> buff = target_slot.gameObject.AddComponent(buff_type) as Buff<_DATA_TYPE_>;
 
         buff.SetTurnCounter(0);
 
         buff.UnApplyEvent = UnApplyEvent;
         buff.CurrentData = CurrentData;
 
-        Slot.ReloadEventExecutors();
+        target_slot.ReloadEventExecutors();
         return buff;
     }
 

@@ -19,7 +19,7 @@ public class CardAttackRoutine : SequentialRoutine
 			// Windfury gives two attack passes. Each pass first checks that the card is still
 			// alive and that the game is not over.
 			int attacks_count = boardCard.Attack.CurrentBehaviorData.Windfury ? 2 : 1;
-			for (int attack_count = 0; attack_count < attacks_count; ++attack_count)
+			for (int attack_index = 0; attack_index < attacks_count; ++attack_index)
 			{
 				if (boardCard.Life.IsDead)
 				{

@@ -113,10 +113,10 @@ public class CardBehaviorPotentialTargetData
         if (behavior_data.TargetMode == CARD_TARGET_MODE.Random && TargetSlotTable.Count > 0)
         {
             int target_id = UnityEngine.Random.Range(0, TargetSlotTable.Count);
-            BoardCardSlot kept_card = TargetSlotTable[target_id];
+            BoardCardSlot kept_slot = TargetSlotTable[target_id];
 
             TargetSlotTable.Clear();
-            TargetSlotTable.Add(kept_card);
+            TargetSlotTable.Add(kept_slot);
         }
     }
 

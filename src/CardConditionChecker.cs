@@ -262,12 +262,12 @@ public class CardConditionChecker
                         }
 
                         // Add valid elements
-                        foreach (int _valid_value in _found_slot_indexes)
+                        foreach (int _found_slot_index in _found_slot_indexes)
                         {
                             // With the adjacent option, the neighbours of each best slot are
                             // collected instead of the slot itself, and only neighbours holding a
                             // minion are added.
-                            AddSlotOrAdjacentSlots(_valid_value, _list_to_use, _placement_rule_condition.ItMustSelectAdjacentSlot, _free_slot_indexes);
+                            AddSlotOrAdjacentSlots(_found_slot_index, _list_to_use, _placement_rule_condition.ItMustSelectAdjacentSlot, _free_slot_indexes);
                         }
                     }
                     break;
@@ -766,13 +766,12 @@ public class CardConditionChecker
     }
 
     /// <summary>
-    /// Despite the parameter name, with the option set only neighbours that hold a minion are
-    /// added, never the slot itself. Index bounds keep the first and last slot from reaching
-    /// outside the list.
+    /// With the option set, only neighbours that hold a minion are added, never the slot itself.
+    /// Index bounds keep the first and last slot from reaching outside the list.
     /// </summary>
-    private static void AddSlotOrAdjacentSlots(int slot_index, List<BoardValuesSlotData> list_to_use, bool it_must_add_adjacent_empty_slots, List<int> current_index_table)
+    private static void AddSlotOrAdjacentSlots(int slot_index, List<BoardValuesSlotData> list_to_use, bool it_must_select_adjacent_slot, List<int> current_index_table)
     {
-        if (it_must_add_adjacent_empty_slots)
+        if (it_must_select_adjacent_slot)
         {
             if ((slot_index > 0) && (list_to_use[slot_index - 1].ItIsUsed))
             {

@@ -11,16 +11,16 @@ public class CardEffectTweenSlotScale : CardEffectTween
     {
         // Scales the slot's card indicator; InvertTweenOrder swaps the two scales so the same
         // asset plays the opposite way.
-        Transform transform = this.ParentCard.GetComponentInParent<BoardCardSlot>().AttachedCardIndicator.transform;
+        Transform indicator_transform = this.ParentCard.GetComponentInParent<BoardCardSlot>().AttachedCardIndicator.transform;
         if (this.InvertTweenOrder)
         {
-            transform.localScale = this.EndScale;
-            transform.DOScale(this.StartScale, this.TweenDuration);
+            indicator_transform.localScale = this.EndScale;
+            indicator_transform.DOScale(this.StartScale, this.TweenDuration);
         }
         else
         {
-            transform.localScale = this.StartScale;
-            transform.DOScale(this.EndScale, this.TweenDuration);
+            indicator_transform.localScale = this.StartScale;
+            indicator_transform.DOScale(this.EndScale, this.TweenDuration);
         }
     }
 }

@@ -32,10 +32,10 @@ public class CardEventBehaviourAddBuff : CardEventBehaviour<CardBehaviourEventAd
         var message = string.Format("Target : {0}", LocalizationManager.GetLocalizedText("UCG_TargetCardOwnerType_" + CurrentBehaviorData.EventInstigatorOwnership.ToString()));
         builder.AppendLine(message);
 
-        string ally_enemy = LocalizationManager.GetLocalizedText("UCG_Enemy");
+        string enemy_label = LocalizationManager.GetLocalizedText("UCG_Enemy");
 
 		string target_description = LocalizationManager.GetLocalizedText("UCG_Target" + CurrentBehaviorData.TargetMode.ToString());
-		target_description = StringHelper.SafeFormat(target_description, ally_enemy);
+		target_description = StringHelper.SafeFormat(target_description, enemy_label);
 		builder.AppendLine(target_description);
 
 		return builder.ToString();

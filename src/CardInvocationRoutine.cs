@@ -45,7 +45,7 @@ public class CardInvocationRoutine : Routine
 
     private int effectAICounter;
 
-    private int equipmentAnimationToFinish;
+    private int equipmentBehaviourIndex;
 
     private GameObject equipmentCardTarget;
 
@@ -298,7 +298,7 @@ public class CardInvocationRoutine : Routine
             pickedCard = equipment_card;
             Board.Get.GetDeck(PlayerType).Hand.RemoveCard(equipment_card);
 
-            equipmentAnimationToFinish = 0;
+            equipmentBehaviourIndex = 0;
             // A location card is paid and stays on the board's location slot, where its behaviours
             // react to events. With more than one behaviour they run one after another through
             // DoNextEquipmentBehaviour. With one behaviour it runs directly. With zero behaviours
@@ -315,7 +315,7 @@ public class CardInvocationRoutine : Routine
                 HUDAttackButton.Get.OnAttackButtonClicked -= OnAttackButtonClicked;
                 EquipmentCardPlayed = equipment_card;
                 EquipmentCardPlayedTarget = equipment_card_target;
-                CoroutineHelper.Get.BeginExecute(equipment_card.BehaviourTable[equipmentAnimationToFinish].Execute(equipment_card_target), DoNextEquipmentBehaviour);
+                CoroutineHelper.Get.BeginExecute(equipment_card.BehaviourTable[equipmentBehaviourIndex].Execute(equipment_card_target), DoNextEquipmentBehaviour);
             }
             else
             {
@@ -351,15 +351,15 @@ public class CardInvocationRoutine : Routine
     /// </summary>
     private void DoNextEquipmentBehaviour(object sender, ResultCompletionEventArgs e)
     {
-        equipmentAnimationToFinish++;
+        equipmentBehaviourIndex++;
 
-        if (equipmentAnimationToFinish < EquipmentCardPlayed.BehaviourTable.Count - 1)
+        if (equipmentBehaviourIndex < EquipmentCardPlayed.BehaviourTable.Count - 1)
         {
-            CoroutineHelper.Get.BeginExecute(EquipmentCardPlayed.BehaviourTable[equipmentAnimationToFinish].Execute(EquipmentCardPlayedTarget), DoNextEquipmentBehaviour);
+            CoroutineHelper.Get.BeginExecute(EquipmentCardPlayed.BehaviourTable[equipmentBehaviourIndex].Execute(EquipmentCardPlayedTarget), DoNextEquipmentBehaviour);
         }
         else
         {
-            CoroutineHelper.Get.BeginExecute(EquipmentCardPlayed.BehaviourTable[equipmentAnimationToFinish].Execute(EquipmentCardPlayedTarget), OnEquipmentCardEffectCompleted);
+            CoroutineHelper.Get.BeginExecute(EquipmentCardPlayed.BehaviourTable[equipmentBehaviourIndex].Execute(EquipmentCardPlayedTarget), OnEquipmentCardEffectCompleted);
         }
     }
 

@@ -46,13 +46,13 @@ public class HandSpline : MonoBehaviour
         spline = Instantiate(SplineTemplate);
         // Every point starts from the first point's z and climbs by ControlPointElevation per
         // index, e.g. 0.1 gives z, z+0.1, z+0.2, so later cards sit above earlier ones.
-        float x_coordinate = spline.ControlPoints[0].localPosition.z;
+        float z_coordinate = spline.ControlPoints[0].localPosition.z;
 
         for (int i = 0; i < spline.ControlPoints.Count; ++i)
         {
             CurvySplineSegment control_point = spline.ControlPoints[i];
             control_point.localPosition = new Vector3(control_point.localPosition.x, control_point.localPosition.y, 
-                                                      x_coordinate + i * ControlPointElevation);
+                                                      z_coordinate + i * ControlPointElevation);
         }
 
         // Control points were moved directly, so the spline is marked dirty and refreshed before

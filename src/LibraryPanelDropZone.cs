@@ -20,7 +20,7 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
     /// </summary>
     private List<RectTransform> LibrarySlotTransformTable = new List<RectTransform>();
     private int LibraryDisplayedPageIndex;
-    private int LibraryPageCount;
+    private int LibraryLastPageIndex;
     
     //-------------------
 	// Unity functions
@@ -78,9 +78,9 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
     public void DisplayNextPage()
     {
         LibraryDisplayedPageIndex ++;
-        // LibraryPageCount is the last valid index, not a count, so paging wraps from the last
+        // LibraryLastPageIndex is the last valid index, so paging wraps from the last
         // page to 0.
-        if (LibraryDisplayedPageIndex > LibraryPageCount) {
+        if (LibraryDisplayedPageIndex > LibraryLastPageIndex) {
             LibraryDisplayedPageIndex = 0;
         }
         DisplayPage (LibraryDisplayedPageIndex);
@@ -91,7 +91,7 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
         LibraryDisplayedPageIndex --;
         if (LibraryDisplayedPageIndex < 0) {
             // Going back from the first page wraps to the last one.
-            LibraryDisplayedPageIndex = LibraryPageCount;
+            LibraryDisplayedPageIndex = LibraryLastPageIndex;
         }
         DisplayPage (LibraryDisplayedPageIndex);
     }
@@ -142,9 +142,9 @@ public class LibraryPanelDropZone : MonoBehaviour, IDropHandler
         LibraryDisplayedPageIndex = page_index;
         // Last page index: 30 matches give (30-1)/30 = 0, 31 give 1; no matches keep one empty
         // page.
-        LibraryPageCount = j > 0 ? (j - 1) / 30 : 0;
+        LibraryLastPageIndex = j > 0 ? (j - 1) / 30 : 0;
         // Shown one-based, e.g. index 0 of 1 displays "1 / 2".
-        PageNumberTextLink.text = string.Format("{0} / {1}", 1 + LibraryDisplayedPageIndex, 1 + LibraryPageCount);
+        PageNumberTextLink.text = string.Format("{0} / {1}", 1 + LibraryDisplayedPageIndex, 1 + LibraryLastPageIndex);
     }
     
     //-----------

@@ -153,10 +153,10 @@ public class LocalizationManager
 			}
 				
 			//Get node text.
-			XmlNode nameNode = text_node["Text"];
-			if (nameNode != null)
+			XmlNode textNode = text_node["Text"];
+			if (textNode != null)
 			{
-				current_translated_text = nameNode.InnerText;
+				current_translated_text = textNode.InnerText;
 			}
 
 			//Store it.
