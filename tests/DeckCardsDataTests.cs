@@ -3,12 +3,12 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class OwnTypesTests
+public class DeckCardsDataTests
 {
-	static OwnTypesTests()
+	static DeckCardsDataTests()
 	{
 		// Before anything touches Application, so the saved decks land in a folder of their own.
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "own_types_tests_" + Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "deck_cards_data_tests_" + Guid.NewGuid().ToString("N")));
 	}
 
 	[Fact]
